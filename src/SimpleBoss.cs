@@ -1,0 +1,106 @@
+using System.Collections;
+using System.Collections.Generic;
+using System;
+using Ixberex;
+using UnityEngine;
+
+
+namespace SydaTia.Game
+{
+	/// <summary>
+	/// Boss whose hp is split between itself and small enemies released each time hp drops past a
+	/// threshold.
+	/// </summary>
+	public class SimpleBoss : BossBase
+	{
+		//From config
+		private double m_T1Hp;
+		private double m_T1TotalHp;
+
+		private int m_T1CountTotal;
+
+		//Variable
+		private int m_ThresholdCount;
+
+		private int m_T1CountPerSplit;
+		// Use this for initialization
+		public override void InitBoss(BossType type, double hp)
+		{
+			base.InitBoss(type, hp);
+			m_EnermyId = 4;
+			double damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
+			// Each released enemy has the smallest size's hp from the next wave, scaled by the
+			// config rate.
+			m_T1Hp = damage * (TDEnermyTable.GetData(0)).hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
+			m_Hit = TSingleton<SpawnMgr>.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
+			damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
+			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
+
+			m_T1TotalHp = m_InitHp * m_TdBossConfig.reservedForNormal;
+			// The boss keeps only the share not reserved for small enemies.
+			m_InitHp = m_InitHp * (1 - m_TdBossConfig.reservedForNormal);
+			m_T1CountTotal = (int)(m_T1TotalHp / m_T1Hp);
+			m_ThresholdCount = Mathf.CeilToInt(1 / m_TdBossConfig.splitThreshold);
+			// For example 40 small enemies and a threshold of 0.25 give 4 splits of 10 each.
+			m_T1CountPerSplit = m_T1CountTotal / m_ThresholdCount;
+
+			m_InitHitHp = 0;
+			m_ColliderEnermy = new List<EnermyBase>();
+			this.UpdateTxt();
+		}
+
+		public override void Hit(double damage)
+		{
+			if (m_IsDie)
+			{
+				return;
+			}
+			m_InitHitHp += damage;
+			TSingleton<SpawnMgr>.S.CreateCoins(transform.position, 1, (long)damage);
+			if ((long)m_InitHitHp >= (long)m_InitHp)
+			{
+				m_ColliderEnermy = new List<EnermyBase>();
+				TSingleton<LevelMgr>.S.LevelState = LevelState.Die;
+				m_IsDie = true;
+				this.CallWithDelay(() =>
+				{
+					TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+					TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "FireworkRed");
+					TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
+					TSingleton<EventSystem>.S.Send(EventID.DestoryAllEnermy);
+					TSingleton<LevelMgr>.S.LevelComplete();
+				}, 2f);	
+			}
+			else
+			{
+				double rate = (this.m_InitHp - this.m_InitHitHp) / this.m_InitHp;
+				if (rate < m_ThresholdCount * m_TdBossConfig.splitThreshold)
+				{
+					m_ThresholdCount--;
+					StartCoroutine(GenerateT1());
+				}
+				this.UpdateTxt();
+			}
+		}
+
+		protected IEnumerator GenerateT1()
+		{
+			float radius = 1;
+			var count = 0;
+			var eof = new WaitForEndOfFrame();
+			for (int i = 0; i < m_T1CountPerSplit; i++)
+			{
+				var pf = this.transform.position + (Vector3)(UnityEngine.Random.insideUnitCircle * radius);
+				var enermy = TSingleton<SpawnMgr>.S.SpawnEnemy(0);
+				enermy.transform.position = pf;
+				count++;
+				// Stops after six spawns, so more than six per split never appear.
+				if (count > 5)
+				{
+					yield return eof;
+					yield break;
+				}
+			}
+		}
+	}
+}

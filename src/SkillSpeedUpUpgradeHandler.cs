@@ -1,0 +1,19 @@
+using DG.Tweening;
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class SkillSpeedUpUpgradeHandler : SkillUpgradeHandler
+    {
+        public override void ReleaseSkill(PlaneItem planeItem)
+        {
+            m_IsReleaseAble = false;
+            // Sends the interval scale read by TowerBase, then restores 1 after the duration.
+            TSingleton<EventSystem>.S.Send(EventID.OnBulletSpeedScale, m_EffectValue, planeItem);
+            TMonoSingleton<Timer>.S.Post2Really((v) => {
+                TSingleton<EventSystem>.S.Send(EventID.OnBulletSpeedScale, 1f, planeItem);
+            }, duration);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class SkillTrapUpgradeHandler : SkillUpgradeHandler
+    {
+        /// <summary>
+        /// Plays the effect and marks the skill used.
+        /// </summary>
+        public override void ReleaseSkill(PlaneItem planeItem)
+        {
+            m_IsReleaseAble = false;
+            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName, false);
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using Ixberex;
+
+namespace SydaTia.Game
+{
+	public class TDAchievementType
+	{
+		private string m_Process;
+		private EInt m_Id = (EInt)0;
+		
+		public TDAchievementType()
+		{ 
+		}
+		
+		public void Reset()
+		{
+		}
+
+		public int id
+		{
+			get
+			{
+				return (int)m_Id;
+			}
+		}
+
+		public string process
+		{
+			get
+			{
+				return m_Process;
+			}
+		}
+
+		/// <summary>
+		/// filedIndex maps each column position to a field number, so columns mapped to any other
+		/// number are skipped.
+		/// </summary>
+		public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+		{
+			int fetchCount=0;
+			while((fetchCount = dataR.MoreFieldOnRow()) != -1)
+			{
+				switch (filedIndex[fetchCount])
+				{
+                case 0:
+                    m_Id = (EInt)dataR.ReadInt();
+                    break;
+                case 1:
+                    m_Process = dataR.ReadString();
+                    break;
+				default:
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Keys must match the case labels in ReadRow.
+		/// </summary>
+		public static Dictionary<string,int> GetFieldHeadIndex()
+		{
+			var dict = new Dictionary<string,int>(2);
+			dict.Add("Id",0);
+			dict.Add("Process",1);
+			return dict;
+		}
+	}
+}

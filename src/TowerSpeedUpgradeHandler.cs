@@ -1,0 +1,23 @@
+using Ixberex;
+using UnityEngine;
+
+namespace SydaTia.Game
+{
+    public class TowerSpeedUpgradeHandler : UpgradeHandler
+    {
+        public double effectValue
+        {
+            get
+            {
+                return m_EffectValue;
+            }
+        }
+
+        protected double m_EffectValue;
+
+        protected override void CalculateValue()
+        {
+            m_EffectValue = TSingleton<SpawnMgr>.S.GetAttSpeedAppliedByMinSpeed((int)m_Info.GetItemLevel());
+        }
+    }
+}
