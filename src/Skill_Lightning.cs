@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ixberex;
-using QFramework;
 
 namespace SydaTia.Game
 {
