@@ -133,12 +133,13 @@ namespace SydaTia.Game
             m_FlyTapTarget = pos;
         }
 
-        public void CreateCoins(Vector3 pos,int count,long reward,bool addRealCoin=true)
+        public void CreateCoins(Vector3 pos,int count,long reward=0,bool addRealCoin=true)
         {
             // Real gold is reward times both boost rates. Example: 50 * 10 * 2 = 1000. Coin
             // visuals play either way.
             if(addRealCoin)
             Ixberex.DataClassHandler<GameData>.data.AddGoldCount(reward * m_BoostRate * m_BoostCareRate);
+            if (addRealCoin) Ixberex.DataClassHandler<GameData>.data.AddBankShare(reward * m_BoostRate * m_BoostCareRate);
 
             for (int i = 0; i < count; i++)
             {

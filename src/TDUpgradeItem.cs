@@ -29,7 +29,7 @@ namespace SydaTia.Game
             var skillData = GetSkillDataByKey();
             level_EffectValueMap = skillData.valueRate.Split('|').Select(Convert.ToSingle).ToList<float>();
             level_SkillDurMap = skillData.durationRate.Split('|').Select(Convert.ToSingle).ToList<float>();
-            level_UpgradeCostMap = skillData.priceRate.Split('|').Select(Convert.ToInt64).ToList<long>();
+            level_UpgradeCostMap = skillData.priceRate.Split('|').Select(s => Convert.ToInt64(s)).ToList<long>();
 
         }
 

@@ -16,7 +16,9 @@ namespace SydaTia.Game
 
         private static void CompleteRowAdd(TDUpgradeItem tdData)
         {
-
+            // Player rows are skills: their per-level lists come from the skill config.
+            if (tdData.belong == "Player")
+                tdData.InitData();
         }
 
         /// <summary>

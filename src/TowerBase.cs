@@ -40,6 +40,7 @@ namespace SydaTia.Game
         private double m_PulletsPerSec;
         private double m_HitInterval = 1f;
         private double m_HitSpeedScale = 1.0f;
+        private double m_DamageRate = 1.0f;
         private TowerData m_Data;
         private EnermyBase m_ClosestEnermy;
         private BigIntUpgradeHandler m_SpeedHandler;
@@ -55,6 +56,7 @@ namespace SydaTia.Game
         {
             TSingleton<EventSystem>.S.Register(EventID.OnOpenSmallPlanePartner, UpdateSmallPlaneState);
             TSingleton<EventSystem>.S.Register(EventID.OnBulletSpeedScale, UpdateBulletSpeedScale);
+            TSingleton<EventSystem>.S.Register(EventID.OnDamageRateChange, UpdateDamageRate);
         }
 
         /// <summary>
@@ -72,6 +74,22 @@ namespace SydaTia.Game
                     m_HitSpeedScale = speedDiv;
                 }
                 OnUpdateSpeed();
+            }
+        }
+
+        /// <summary>
+        /// Expects param[0] as a float rate and param[1] as the PlaneItem. Only the matching tower
+        /// stores it, and it multiplies the damage of every bullet the tower fires.
+        /// </summary>
+        void UpdateDamageRate(int key, params object[] param)
+        {
+            if (param != null && param.Length > 1)
+            {
+                PlaneItem item = param[1] as PlaneItem;
+                if (item.towerData == m_Data)
+                {
+                    m_DamageRate = (float)param[0];
+                }
             }
         }
 
@@ -217,11 +235,11 @@ namespace SydaTia.Game
                     crit = 2;
                 }
 
-                TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier*crit, transform.position, m_ClosestEnermy, angle, "Bullect");
+                TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate * crit, transform.position, m_ClosestEnermy, angle, "Bullect");
                 if (m_IsOpenSmallPlane)
                 {
-                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier, m_LeftSubTower, m_ClosestEnermy, angle, "Bullect");
-                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier, m_RightSubTower, m_ClosestEnermy, angle, "Bullect");
+                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_LeftSubTower, m_ClosestEnermy, angle, "Bullect");
+                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_RightSubTower, m_ClosestEnermy, angle, "Bullect");
                 }
 
                 TMonoSingleton<AudioMgr>.S.PlaySound("shoot");

@@ -55,8 +55,8 @@ namespace SydaTia.Game
         public float warningRate { get; private set; }
 
         /// <summary>
-        /// Sets warningRate from the first enemy near the base line. When nothing qualifies,
-        /// warningRate keeps its last value.
+        /// Sets warningRate from the first enemy near the base line and sends OnWarningTips, true
+        /// while it is below 1. When nothing qualifies, warningRate keeps its last value.
         /// </summary>
         void Update()
         {
@@ -81,6 +81,7 @@ namespace SydaTia.Game
             // The rate is 0 at the base line and 1 at two units or more, because Lerp clamps. An
             // enemy 1 unit away gives 0.5.
             warningRate = Mathf.Lerp(0, 1, newDis / maxDis);
+            TSingleton<EventSystem>.S.Send(EventID.OnWarningTips, warningRate < 1);
         }
         public override void OnSingletonInit()
         {

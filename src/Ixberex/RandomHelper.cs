@@ -1,0 +1,33 @@
+namespace Ixberex
+{
+    /// <summary>
+    /// Random numbers from one generator, which <see cref="seed"/> restarts.
+    /// </summary>
+    public static class RandomHelper
+    {
+        private static int m_Seed;
+        private static System.Random m_Random = new System.Random();
+
+        public static int seed
+        {
+            get { return m_Seed; }
+            set
+            {
+                m_Seed = value;
+                m_Random = new System.Random(value);
+            }
+        }
+
+        /// <summary>An int from min up to but not including max.</summary>
+        public static int Range(int min, int max)
+        {
+            return m_Random.Next(min, max);
+        }
+
+        /// <summary>A float from min to max.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (float)m_Random.NextDouble() * (max - min);
+        }
+    }
+}

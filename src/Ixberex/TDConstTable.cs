@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace Ixberex
+{
+    /// <summary>
+    /// The table <c>const</c> (columns Key, Value): values by the name of an enum member.
+    /// </summary>
+    public static class TDConstTable
+    {
+        private static readonly TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "const");
+        private static readonly Dictionary<string, string> m_Values = new Dictionary<string, string>();
+
+        public static TDTableMetaData metaData
+        {
+            get { return m_MetaData; }
+        }
+
+        public static string QueryString<T>(T key, string defaultValue = "")
+        {
+            string value;
+            return m_Values.TryGetValue(key.ToString(), out value) ? value : defaultValue;
+        }
+
+        public static int QueryInt<T>(T key, int defaultValue = 0)
+        {
+            string value;
+            return m_Values.TryGetValue(key.ToString(), out value) ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+        }
+
+        public static float QueryFloat<T>(T key, float defaultValue = 0)
+        {
+            string value;
+            return m_Values.TryGetValue(key.ToString(), out value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+        }
+
+        public static void Parse(byte[] fileData)
+        {
+            KeyValueTable.Parse(fileData, m_Values);
+        }
+    }
+}
