@@ -157,8 +157,9 @@ namespace SydaTia.Game
         void OnCoinsAdd(int key, params object[] para)
         {
             // Free first plane. The first time coins reach 10 with the prefs flag unset, 20 gold
-            // is added and the buy is clicked after 0.1 s. The flag is written only inside that
-            // delayed call. m_IsInitGuide stops this slot from repeating it during the wait.
+            // is added and the buy is clicked after 0.1 s. The flag is written at once, so only the
+            // first slot to see the coins takes it. m_IsInitGuide stops this slot from repeating it
+            // during the wait.
             if (!m_IsInitGuide)
             {
                 if (PlayerInfoMgr.playerCoins >= 10)
@@ -166,9 +167,9 @@ namespace SydaTia.Game
                     if (PlayerPrefs.GetInt("PlaneItemGuide_Free_Unlock", 0) == 0)
                     {
                         DataClassHandler<GameData>.data.AddGoldCount(20);
+                        PlayerPrefs.SetInt("PlaneItemGuide_Free_Unlock", 1);
                         this.CallWithDelay(() =>
                         {
-                            PlayerPrefs.SetInt("PlaneItemGuide_Free_Unlock", 1);
                             ClickBuyTower();
                         }, 0.1f);
                         m_IsInitGuide = true;

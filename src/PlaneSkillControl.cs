@@ -127,6 +127,7 @@ namespace SydaTia.Game
 			if (skillType == SkillType.Skill_Ray)
 			{
 				plane.towerData.SetSkillState(SkillType.Skill_Ray);
+				TSingleton<EventSystem>.S.Send((int)EventID.OnGuideUnlockSkillRay, plane.towerData);
 			}
 
 			TSingleton<EventSystem>.S.Send((int)EventID.OnPlaneLevelUp);

@@ -35,6 +35,11 @@ namespace Ixberex
             get { return m_IsOpen; }
         }
 
+        /// <summary>
+        /// Opened with <see cref="UIMgr.OpenTopPanel{T}"/>: stays above the other panels.
+        /// </summary>
+        internal bool isTopPanel { get; set; }
+
         #region Public
 
         public void CloseSelfPanel()
@@ -92,7 +97,7 @@ namespace Ixberex
         /// </summary>
         protected void OpenDependPanel<T>(T uiID, int layer, params object[] args) where T : IConvertible
         {
-            AbstractPanel panel = UIMgr.S.Open(Convert.ToInt32(uiID), true, null, args);
+            AbstractPanel panel = UIMgr.S.Open(Convert.ToInt32(uiID), isTopPanel, null, args);
             if (panel == null)
             {
                 return;
@@ -103,7 +108,7 @@ namespace Ixberex
             }
             if (layer < 0)
             {
-                transform.SetAsLastSibling();
+                UIMgr.S.Raise(this, isTopPanel);
             }
         }
 

@@ -7,7 +7,8 @@ namespace Ixberex
     /// <summary>
     /// Knows every asset under the resources root by its file name, for <see cref="ResLoader"/>:
     /// name (without extension; ".prefab.json" and ".asset.json" count as one) to the path under
-    /// the root that <c>Resources.Load</c> takes. File names are unique across the root.
+    /// the root that <c>Resources.Load</c> takes. File names are unique across the root (else the
+    /// first path in ordinal order wins).
     /// </summary>
     public class ResMgr : TMonoSingleton<ResMgr>
     {
@@ -22,7 +23,9 @@ namespace Ixberex
                 Log.e("No resources folder: " + root);
                 return;
             }
-            foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+            string[] files = Directory.GetFiles(root, "*", SearchOption.AllDirectories);
+            System.Array.Sort(files, System.StringComparer.Ordinal);
+            foreach (string file in files)
             {
                 string relative = Path.GetRelativePath(root, file).Replace('\\', '/');
                 string name = Path.GetFileName(relative);

@@ -35,7 +35,8 @@ namespace Ixberex
         #region Public
 
         /// <summary>
-        /// Opens the panel (or, when it is open already, calls its OnPanelOpen again), then calls
+        /// Opens the panel above the other panels but under the top ones (or, when it is open
+        /// already, raises it and calls its OnPanelOpen again), then calls
         /// <paramref name="callback"/> with it.
         /// </summary>
         public void OpenPanel<T>(T uiID, Action<AbstractPanel> callback = null, params object[] args) where T : IConvertible
@@ -44,7 +45,8 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// As <see cref="OpenPanel{T}"/>, and puts the panel above all others.
+        /// As <see cref="OpenPanel{T}"/>, and puts the panel above all others, where it stays
+        /// while panels opened with <see cref="OpenPanel{T}"/> come and go.
         /// </summary>
         public void OpenTopPanel<T>(T uiID, Action<AbstractPanel> callback = null, params object[] args) where T : IConvertible
         {
@@ -67,25 +69,23 @@ namespace Ixberex
         internal AbstractPanel Open(int uiID, bool top, Action<AbstractPanel> callback, object[] args)
         {
             AbstractPanel panel;
-            if (m_Panels.TryGetValue(uiID, out panel) && panel.isOpen)
+            m_Panels.TryGetValue(uiID, out panel);
+            bool isOpen = panel != null && panel.isOpen;
+            if (panel == null)
             {
-                panel.transform.SetAsLastSibling();
+                panel = Create(uiID);
+                if (panel == null)
+                {
+                    return null;
+                }
+            }
+            Raise(panel, top);
+            if (isOpen)
+            {
                 panel.ReOpen(args);
             }
             else
             {
-                if (panel == null)
-                {
-                    panel = Create(uiID);
-                    if (panel == null)
-                    {
-                        return null;
-                    }
-                }
-                if (top)
-                {
-                    panel.transform.SetAsLastSibling();
-                }
                 panel.Open(args);
             }
             if (callback != null)
@@ -93,6 +93,34 @@ namespace Ixberex
                 callback(panel);
             }
             return panel;
+        }
+
+        /// <summary>
+        /// Puts the panel above the others of its layer: a top panel above all, any other under
+        /// the open top panels.
+        /// </summary>
+        internal void Raise(AbstractPanel panel, bool top)
+        {
+            panel.isTopPanel = top;
+            panel.transform.SetAsLastSibling();
+            if (top)
+            {
+                return;
+            }
+            Transform root = uiRoot.transform;
+            List<Transform> topPanels = new List<Transform>();
+            for (int i = 0; i < root.childCount; i++)
+            {
+                AbstractPanel other = root.GetChild(i).GetComponent<AbstractPanel>();
+                if (other != null && other.isOpen && other.isTopPanel)
+                {
+                    topPanels.Add(other.transform);
+                }
+            }
+            for (int i = 0; i < topPanels.Count; i++)
+            {
+                topPanels[i].SetAsLastSibling();
+            }
         }
 
         internal void ClosePanel(AbstractPanel panel)

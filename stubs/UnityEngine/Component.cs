@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component and Behaviour (headless).
-using System;
 
 namespace UnityEngine
 {
@@ -26,11 +25,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
@@ -39,11 +33,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return transform.FindInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return transform.FindInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()

@@ -20,11 +20,6 @@ namespace UnityEngine
         private RectTransform m_Transform;
 
         /// <summary>A new empty active object in the scene.</summary>
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        /// <summary>A new empty active object in the scene.</summary>
         public GameObject(string name) : this(name, false)
         {
         }
@@ -162,26 +157,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_Transform.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_Transform.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return m_Transform.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_Transform.GetComponentsInChildren<T>(includeInactive);
         }
 
         #endregion

@@ -7,10 +7,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     /// <summary>A finger on the screen in the current frame.</summary>
@@ -24,7 +21,6 @@ namespace UnityEngine
     /// <summary>Key codes; no key is ever pressed headless.</summary>
     public enum KeyCode
     {
-        None = 0,
         A = 97
     }
 
@@ -37,7 +33,7 @@ namespace UnityEngine
         private static readonly Queue<Vector2> s_Queue = new Queue<Vector2>();
         private static Touch[] s_Touches = new Touch[0];
 
-        public static bool multiTouchEnabled { get; set; }
+        public static bool multiTouchEnabled { get; set; } = true;
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
 

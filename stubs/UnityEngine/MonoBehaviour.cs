@@ -23,14 +23,6 @@ namespace UnityEngine
             return Scene.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.m_Done = true;
-            }
-        }
-
         /// <summary>Stops the coroutine running this very enumerator; a new enumerator stops nothing.</summary>
         public void StopCoroutine(IEnumerator routine)
         {
@@ -68,7 +60,7 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A running coroutine; yielding it waits until it ends.</summary>
+    /// <summary>A running coroutine.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal IEnumerator m_Routine;

@@ -89,43 +89,19 @@ namespace UnityEngine
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, null);
+            return (T)Cloner.Clone(original, null);
         }
 
         /// <summary>Clones under a parent; the clone keeps the original's local values.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloner.Clone(original, parent, false, null);
+            return (T)Cloner.Clone(original, parent);
         }
 
-        /// <summary>Clones under a parent; worldPositionStays keeps the original's world values.</summary>
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, worldPositionStays, null);
-        }
-
-        /// <summary>Clones at a world position and rotation.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Clone(original, null, false, (position, rotation));
-        }
-
-        /// <summary>Clones under a parent at a world position and rotation.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, (position, rotation));
-        }
-
-        /// <summary>Destroys a GameObject or component at the end of the frame.</summary>
+        /// <summary>Destroys a GameObject with its children at the end of the frame.</summary>
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        /// <summary>Destroys a GameObject or component after t seconds of scaled time, at the end of a frame.</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            Scene.QueueDestroy(obj, t);
+            Scene.QueueDestroy(obj);
         }
 
         /// <summary>Keeps an object across scene loads; there is one scene headless, so nothing to do.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics (headless): circle and box colliders, triggers and queries.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Headless;
 
 namespace UnityEngine
@@ -89,7 +90,7 @@ namespace UnityEngine
     /// which one is a trigger gets OnTriggerEnter2D, then OnTriggerStay2D while it lasts, then
     /// OnTriggerExit2D (colliders on one object or on an object and its descendants never pair).
     /// Queries include triggers; a cast with a zero direction or a tiny distance is an overlap
-    /// at its origin, a longer one tests points along its path.
+    /// at its origin.
     /// </summary>
     public static class Physics2D
     {
@@ -139,6 +140,38 @@ namespace UnityEngine
                 float x = Mathf.Clamp(Vector2.Dot(d, axisX), -half.x, half.x);
                 float y = Mathf.Clamp(Vector2.Dot(d, axisY), -half.y, half.y);
                 return center + axisX * x + axisY * y;
+            }
+
+            /// <summary>
+            /// Where a ray (unit direction) first enters this box grown by `grow` on every side (a
+            /// circle: its centre grown to that radius), or -1 if it never does.
+            /// </summary>
+            internal float Entry(Vector2 origin, Vector2 dir, float grow)
+            {
+                Vector2 o = new Vector2(Vector2.Dot(origin - center, axisX), Vector2.Dot(origin - center, axisY));
+                Vector2 d = new Vector2(Vector2.Dot(dir, axisX), Vector2.Dot(dir, axisY));
+                if (half == Vector2.zero)
+                {
+                    float b = Vector2.Dot(o, d), disc = b * b - (o.sqrMagnitude - grow * grow);
+                    return disc < 0 || -b + Math.Sqrt(disc) < 0 ? -1 : Math.Max(0, -b - (float)Math.Sqrt(disc));
+                }
+                float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+                for (int i = 0; i < 2; i++)
+                {
+                    float oi = i == 0 ? o.x : o.y, di = i == 0 ? d.x : d.y, ext = (i == 0 ? half.x : half.y) + grow;
+                    if (Math.Abs(di) < 1e-9f)
+                    {
+                        if (Math.Abs(oi) > ext)
+                        {
+                            return -1;
+                        }
+                        continue;
+                    }
+                    float t1 = (-ext - oi) / di, t2 = (ext - oi) / di;
+                    tMin = Math.Max(tMin, Math.Min(t1, t2));
+                    tMax = Math.Min(tMax, Math.Max(t1, t2));
+                }
+                return tMin > tMax || tMax < 0 ? -1 : Math.Max(0, tMin);
             }
 
             internal bool Overlaps(Shape o)
@@ -198,32 +231,30 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The colliders that the shape touches along its path, nearest first: points 0.02 units
-        /// apart (or half the shape's size if larger), over at most 1000 units.
+        /// The colliders that the shape touches along its path, nearest first (those it overlaps
+        /// at its origin come first). A zero direction is an overlap test at the origin. Along a
+        /// path the moving shape counts as its bounding circle, so a box cast is a little generous.
         /// </summary>
         private static List<RaycastHit2D> Cast(Shape shape, Vector2 direction, float distance)
         {
-            List<RaycastHit2D> hits = new List<RaycastHit2D>();
-            List<(Collider2D, Shape)> colliders = LiveShapes();
             Vector2 dir = direction.normalized;
-            float length = dir == Vector2.zero ? 0 : Math.Min(distance, 1000f);
-            float step = Math.Max(0.02f, Math.Min(shape.radius + Math.Min(shape.half.x, shape.half.y), 1f));
-            Vector2 origin = shape.center;
-            for (float t = 0; ; t = Math.Min(t + step, length))
+            float length = dir == Vector2.zero ? 0 : distance;
+            float reach = shape.radius + shape.half.magnitude;
+            List<(float, RaycastHit2D)> hits = new List<(float, RaycastHit2D)>();
+            foreach ((Collider2D collider, Shape other) in LiveShapes())
             {
-                shape.center = origin + dir * t;
-                foreach ((Collider2D collider, Shape other) in colliders)
+                float t = shape.Overlaps(other) ? 0 : length > 0 ? other.Entry(shape.center, dir, reach + other.radius) : -1;
+                if (t >= 0 && t <= length)
                 {
-                    if (!hits.Exists(h => h.collider == collider) && shape.Overlaps(other))
-                    {
-                        hits.Add(new RaycastHit2D { collider = collider, point = shape.center });
-                    }
-                }
-                if (t >= length)
-                {
-                    return hits;
+                    hits.Add((t, new RaycastHit2D { collider = collider, point = shape.center + dir * t }));
                 }
             }
+            List<RaycastHit2D> sorted = new List<RaycastHit2D>();
+            foreach ((float, RaycastHit2D) hit in hits.OrderBy(h => h.Item1))
+            {
+                sorted.Add(hit.Item2);
+            }
+            return sorted;
         }
 
         #endregion

@@ -1,5 +1,4 @@
 // Stand-in for Unity's renderers, Camera, ParticleSystem and AudioSource (headless).
-using System.Collections.Generic;
 using UnityEngine.Headless;
 
 namespace UnityEngine
@@ -44,23 +43,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A line through points (two at the origin and (0, 0, 1) unless set).</summary>
+    /// <summary>A line through two points (the origin and (0, 0, 1) unless set).</summary>
     public sealed class LineRenderer : Renderer
     {
         [SerializeField]
-        private List<Vector3> m_Positions = new List<Vector3> { Vector3.zero, Vector3.forward };
+        private Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
 
         public int positionCount
         {
-            get { return m_Positions.Count; }
-            set
-            {
-                while (m_Positions.Count < value)
-                {
-                    m_Positions.Add(Vector3.zero);
-                }
-                m_Positions.RemoveRange(value, m_Positions.Count - value);
-            }
+            get { return m_Positions.Length; }
         }
 
         public void SetPosition(int index, Vector3 position)

@@ -69,11 +69,6 @@ namespace UnityEngine
             get { return rotation * Vector3.up; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -121,11 +116,6 @@ namespace UnityEngine
         {
             get { return m_Parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { return m_Parent == null ? this : m_Parent.root; }
         }
 
         public int childCount { get { return m_Children.Count; } }

@@ -13,8 +13,9 @@ namespace UnityEngine.Headless
     {
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
         private static readonly List<Component> s_Components = new List<Component>();
+        private static readonly Dictionary<Type, object> s_ByType = new Dictionary<Type, object>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+        private static readonly List<Object> s_DestroyQueue = new List<Object>();
 
         #region Registry
 
@@ -26,6 +27,7 @@ namespace UnityEngine.Headless
         internal static void Register(Component c)
         {
             s_Components.Add(c);
+            s_ByType.Clear();
         }
 
         /// <summary>The live objects in creation order.</summary>
@@ -34,9 +36,16 @@ namespace UnityEngine.Headless
             return s_Objects.FindAll(go => !go.m_Destroyed);
         }
 
-        /// <summary>The live components of type T in creation order.</summary>
+        /// <summary>
+        /// The live components of type T in creation order. The list is shared until the next
+        /// change of the scene's components: read it, never change it.
+        /// </summary>
         internal static List<T> Components<T>() where T : Component
         {
+            if (s_ByType.TryGetValue(typeof(T), out object cached))
+            {
+                return (List<T>)cached;
+            }
             List<T> list = new List<T>();
             foreach (Component c in s_Components)
             {
@@ -45,6 +54,7 @@ namespace UnityEngine.Headless
                     list.Add(t);
                 }
             }
+            s_ByType[typeof(T)] = list;
             return list;
         }
 
@@ -163,12 +173,12 @@ namespace UnityEngine.Headless
             RunDestroyQueue();
         }
 
-        /// <summary>Sends a message to every script of the scene (application events).</summary>
+        /// <summary>Sends a message to every script on an active object (application events).</summary>
         internal static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour mb in Components<MonoBehaviour>())
             {
-                if (mb.m_Awoken)
+                if (mb.m_Awoken && mb.m_GameObject.activeInHierarchy)
                 {
                     Messages.Send(mb, message, args);
                 }
@@ -223,22 +233,17 @@ namespace UnityEngine.Headless
                 co.m_Done = true;
                 return;
             }
-            object wait = co.m_Routine.Current;
-            if (wait is WaitForSeconds seconds)
+            co.m_Wait = co.m_Routine.Current;
+            if (co.m_Wait is WaitForSeconds seconds)
             {
                 co.m_ResumeAt = Time.time + seconds.m_Seconds;
             }
-            else if (wait is IEnumerator nested)
-            {
-                wait = StartCoroutine(co.m_Owner, nested);
-            }
-            co.m_Wait = wait;
         }
 
         /// <summary>
-        /// Resumes the coroutines that are due: after Update those waiting for a frame, for time
-        /// or for another coroutine (never in the frame they last ran); at the end of the frame
-        /// those waiting for it.
+        /// Resumes the coroutines that are due: after Update those waiting for a frame (null or
+        /// any other value) or for time, never in the frame they last ran; at the end of the
+        /// frame those waiting for it.
         /// </summary>
         private static void RunCoroutines(bool endOfFrame)
         {
@@ -258,10 +263,6 @@ namespace UnityEngine.Headless
                     {
                         continue;
                     }
-                    if (co.m_Wait is Coroutine inner && !inner.m_Done)
-                    {
-                        continue;
-                    }
                 }
                 Advance(co);
             }
@@ -272,66 +273,56 @@ namespace UnityEngine.Headless
 
         #region Destroy
 
-        internal static void QueueDestroy(Object obj, float delay)
+        internal static void QueueDestroy(Object obj)
         {
             if (obj)
             {
-                s_DestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+                s_DestroyQueue.Add(obj);
             }
         }
 
         private static void RunDestroyQueue()
         {
-            List<KeyValuePair<Object, float>> due = s_DestroyQueue.FindAll(e => e.Value <= Time.time + 1e-4f);
-            s_DestroyQueue.RemoveAll(e => e.Value <= Time.time + 1e-4f);
-            foreach (KeyValuePair<Object, float> entry in due)
-            {
-                DestroyNow(entry.Key);
-            }
-            if (due.Count > 0)
-            {
-                s_Objects.RemoveAll(go => go.m_Destroyed);
-                s_Components.RemoveAll(c => c.m_Destroyed);
-            }
-        }
-
-        private static void DestroyNow(Object obj)
-        {
-            if (!obj)
+            if (s_DestroyQueue.Count == 0)
             {
                 return;
             }
+            Object[] due = s_DestroyQueue.ToArray();
+            s_DestroyQueue.Clear();
+            foreach (Object obj in due)
+            {
+                DestroyNow(obj);
+            }
+            s_Objects.RemoveAll(go => go.m_Destroyed);
+            s_Components.RemoveAll(c => c.m_Destroyed);
+            s_ByType.Clear();
+        }
+
+        /// <summary>Destroys a scene GameObject and its children: OnDisable, then OnDestroy, then gone.</summary>
+        private static void DestroyNow(Object obj)
+        {
             GameObject go = obj as GameObject;
-            Component component = obj as Component;
-            if (go != null && !go.m_IsAsset)
+            if (!go || go.m_IsAsset)
             {
-                Transform t = go.transform;
-                if (t.m_Parent != null)
-                {
-                    t.m_Parent.m_Children.Remove(t);
-                    t.m_Parent = null;
-                }
-                List<Component> all = new List<Component>();
-                Transform[] nodes = t.CollectInChildren<Transform>(true);
-                foreach (Transform node in nodes)
-                {
-                    node.m_GameObject.m_Dying = true;
-                    all.AddRange(node.m_GameObject.m_Components);
-                }
-                EndComponents(all);
-                foreach (Transform node in nodes)
-                {
-                    node.m_GameObject.m_Destroyed = true;
-                }
+                return;
             }
-            else if (component != null && !(component is Transform) && !component.m_GameObject.m_IsAsset)
+            Transform t = go.transform;
+            List<Component> all = new List<Component>();
+            Transform[] nodes = t.CollectInChildren<Transform>(true);
+            foreach (Transform node in nodes)
             {
-                component.m_GameObject.m_Components.Remove(component);
-                EndComponents(new List<Component> { component });
+                node.m_GameObject.m_Dying = true;
+                all.AddRange(node.m_GameObject.m_Components);
             }
-            else if (go == null && component == null)
+            EndComponents(all);
+            foreach (Transform node in nodes)
             {
-                obj.m_Destroyed = true;
+                node.m_GameObject.m_Destroyed = true;
+            }
+            if (t.m_Parent != null)
+            {
+                t.m_Parent.m_Children.Remove(t);
+                t.m_Parent = null;
             }
         }
 

@@ -206,7 +206,7 @@ namespace UnityEngine.Headless
     /// </summary>
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3, Quaternion)? placement)
+        internal static Object Clone(Object original, Transform parent)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source == null)
@@ -231,16 +231,6 @@ namespace UnityEngine.Headless
             {
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
-            }
-            if (placement.HasValue)
-            {
-                t.position = placement.Value.Item1;
-                t.rotation = placement.Value.Item2;
-            }
-            else if (worldPositionStays)
-            {
-                t.position = source.transform.position;
-                t.rotation = source.transform.rotation;
             }
             foreach (Transform node in t.CollectInChildren<Transform>(true))
             {

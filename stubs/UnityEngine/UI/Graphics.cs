@@ -1,5 +1,4 @@
 // Stand-in for Unity's UI graphics (headless): Canvas, CanvasGroup, Graphic, Image, RawImage, Text.
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
