@@ -55,6 +55,9 @@ namespace SydaTia.Game
 
         private void ClickSkip()
         {
+            // Stops the countdown so that, after the close button, its completion does not start
+            // the wave a second time.
+            m_ImgFill.DOKill();
             LevelMgr.S.LevelStart();
             HideSelfWithAnim();
         }

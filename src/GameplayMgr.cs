@@ -47,14 +47,16 @@ namespace SydaTia.Game
 
 			InitGamePool();
 
-			//record time
-			CheckTimeReward(false);
             TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationPauseChange, OnGamePauseChange);
             TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationFocusChange, OnGameFocusChange);
 
 			TSingleton<EventSystem>.S.Register(EventID.OnRate, OpenRatePanel);
 
             UIMgr.S.OpenPanel(UIID.GamingPanel);
+
+			//record time (after the gaming panel opens: its skill page resets the time scale that the
+			//offline reward panel sets to 0)
+			CheckTimeReward(false);
 
 			SpawnMgr.S.StartCreateCloud();
 			LevelMgr.S.LevelStart();
@@ -73,6 +75,7 @@ namespace SydaTia.Game
                 SoundButton.defaultClickSound = TDConstTable.QueryString(ConstType.SOUND_DEFAULT_BUTTON);
                 UIMgr.S.ClosePanelAsUIID(UIID.LogoPanel);
                 m_Inited = true;
+                m_IsPlaying = true;
 
                 //统计签到通过
                 if (DataClassHandler<GameData>.data.signData.passDay != -1)
@@ -239,7 +242,7 @@ namespace SydaTia.Game
 							float rate = reward / 1440.0f;
 							if (rate < 1000)
 								rate = 1000;
-                            UIMgr.S.OpenTopPanel(UIID.OfflineRewardPanel, null, interval*rate);
+                            UIMgr.S.OpenTopPanel(UIID.OfflineRewardPanel, null, (long)(interval * rate));
 						}
 						if (isPauseCheck)
 						{

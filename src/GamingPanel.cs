@@ -357,8 +357,8 @@ namespace SydaTia.Game
 			int huoyanfengbao = DataClassHandler<GameData>.data.prestiges;
 
 			m_ImgBonusBg.gameObject.SetActive(!(huoyanfengbao == 0));
-			// The multiplier shown is prestige rate times m_BoostAdCount, which UpdateBoostTime
-			// keeps current.
+			// The multiplier shown is prestige rate times the boost factor m_BoostAdCount, which
+			// UpdateBoostTime keeps current.
 			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostAdCount);
 		}
 
@@ -409,10 +409,9 @@ namespace SydaTia.Game
 			m_BtnBoost.interactable = remainTime <= 0;
 			m_TxtTimeBoost.text = remainTime <= 0 ? TDLanguageTable.Get("BoostBtnDes") : remainTime.FormatTime();
 			// While a boost runs the multiplier is ten times the prestige rate, for example rate 2
-			// gives x20. OnReLife reads the stored value, so it must be set before OnReLife runs.
-			m_BoostAdCount = remainTime <= 0 ? DataClassHandler<GameData>.data.GetPrestigesConiRate() : 
-				DataClassHandler<GameData>.data.GetPrestigesConiRate() * 10;
-			m_TxtBonusCoins.text = string.Format("x{0}", m_BoostAdCount);
+			// gives x20. m_BoostAdCount keeps the boost's own factor (1 or 10) for OnReLife.
+			m_BoostAdCount = remainTime <= 0 ? 1 : 10;
+			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostAdCount);
 			m_ImgBonusBg.gameObject.SetActive(remainTime > 0 || DataClassHandler<GameData>.data.prestiges > 0);
 			m_CD_BufferImg.gameObject.SetActive(remainTime > 0);
 			if (remainTime <= 0)

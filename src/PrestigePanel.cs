@@ -44,8 +44,8 @@ namespace SydaTia.Game
             // The next bonus reads MAX when prestiges is already the last table row.
             m_TxtNextBonus.text = DataClassHandler<GameData>.data.prestiges + 1 >= TDPrestigesTable.count ? "MAX" : string.Format("X{0}", TDPrestigesTable.GetData(DataClassHandler<GameData>.data.prestiges + 1).bonusFactor);
             // Shows the next threshold plus one, the first wave number that enables the button: a
-            // threshold of 40 reads Wave 41.
-            m_TxtBtnDes.text = string.Format("{0} \n{1} {2}", TDLanguageTable.Get("PreAvaliable"), TDLanguageTable.Get("Wave"), TDPrestigesTable.GetData(DataClassHandler<GameData>.data.prestiges + 1).waveThreshold +1);
+            // threshold of 40 reads Wave 41 (at the last prestige, the last row's threshold).
+            m_TxtBtnDes.text = string.Format("{0} \n{1} {2}", TDLanguageTable.Get("PreAvaliable"), TDLanguageTable.Get("Wave"), PrestigesMgr.S.GetPrestigeThreshold(DataClassHandler<GameData>.data.prestiges + 1) +1);
             OnWaveAdd(0);
         }
 

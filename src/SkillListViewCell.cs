@@ -67,13 +67,14 @@ namespace SydaTia.Game
 
 
         /// <summary>
-        /// Only a shown and rewarded ad grants the free level. ClickButton(1) applies it, the UI
-        /// refreshes, and the mask shows while the handler counts its free timer.
+        /// Only a shown and rewarded ad grants the free level. ClickButton(1) applies it without
+        /// payment, the UI refreshes, and the mask shows while the handler counts its free timer.
         /// </summary>
         void OnAdFinishedEvent(bool isShowSuccess, bool isRewardSuccess, string rewardID)
         {
             if (isShowSuccess && isRewardSuccess)
             {
+                m_Handler.freeLevelUpAvaliable = true;
                 m_Handler.ClickButton(1);
                 this.UpdateUI();
                 m_TimerMask.gameObject.SetActive(true);

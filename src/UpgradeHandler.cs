@@ -117,14 +117,16 @@ namespace SydaTia.Game
         }
         public virtual void ClickButton(int levelCount = 1)
         {
-            // The level callback is skipped for the first purchase from level 0.
-            if (On_ActionUpdateLevel != null && m_Info.GetItemLevel() > 0)
-            {
-                On_ActionUpdateLevel(levelCount);
-            }
+            // The level callback is skipped for the first purchase from level 0; it runs once the
+            // level is added, so its listeners (the skill unlock check) see the new level.
+            bool isLevelUp = On_ActionUpdateLevel != null && m_Info.GetItemLevel() > 0;
             // The free flag is read by AddItemLevel before it is cleared on the next line.
             m_Info.AddItemLevel(levelCount, freeLevelUpAvaliable);
             freeLevelUpAvaliable = false;
+            if (isLevelUp)
+            {
+                On_ActionUpdateLevel(levelCount);
+            }
             CalculateValue();
             FirePriceUpdateEvent();
             FireValueUpdateEvent();
