@@ -43,11 +43,6 @@ namespace Ixberex
             return new BigInteger(a.m_Value + b.m_Value);
         }
 
-        public static BigInteger operator -(BigInteger a, BigInteger b)
-        {
-            return new BigInteger(a.m_Value - b.m_Value);
-        }
-
         public static BigInteger operator *(BigInteger a, BigInteger b)
         {
             return new BigInteger(a.m_Value * b.m_Value);
@@ -81,27 +76,6 @@ namespace Ixberex
         public static bool operator >=(BigInteger a, BigInteger b)
         {
             return a.m_Value >= b.m_Value;
-        }
-
-        public static bool operator ==(BigInteger a, BigInteger b)
-        {
-            return a is null ? b is null : !(b is null) && a.m_Value == b.m_Value;
-        }
-
-        public static bool operator !=(BigInteger a, BigInteger b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            BigInteger other = obj as BigInteger;
-            return !(other is null) && m_Value == other.m_Value;
-        }
-
-        public override int GetHashCode()
-        {
-            return m_Value.GetHashCode();
         }
 
         public override string ToString()

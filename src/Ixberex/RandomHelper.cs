@@ -5,15 +5,12 @@ namespace Ixberex
     /// </summary>
     public static class RandomHelper
     {
-        private static int m_Seed;
         private static System.Random m_Random = new System.Random();
 
         public static int seed
         {
-            get { return m_Seed; }
             set
             {
-                m_Seed = value;
                 m_Random = new System.Random(value);
             }
         }

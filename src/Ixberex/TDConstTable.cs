@@ -22,16 +22,16 @@ namespace Ixberex
             return m_Values.TryGetValue(key.ToString(), out value) ? value : defaultValue;
         }
 
-        public static int QueryInt<T>(T key, int defaultValue = 0)
+        public static int QueryInt<T>(T key)
         {
             string value;
-            return m_Values.TryGetValue(key.ToString(), out value) ? int.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+            return m_Values.TryGetValue(key.ToString(), out value) ? int.Parse(value, CultureInfo.InvariantCulture) : 0;
         }
 
-        public static float QueryFloat<T>(T key, float defaultValue = 0)
+        public static float QueryFloat<T>(T key)
         {
             string value;
-            return m_Values.TryGetValue(key.ToString(), out value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+            return m_Values.TryGetValue(key.ToString(), out value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0;
         }
 
         public static void Parse(byte[] fileData)

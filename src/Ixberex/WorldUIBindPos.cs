@@ -13,7 +13,6 @@ namespace Ixberex
 
         public Vector3 followPosition
         {
-            get { return m_FollowPosition; }
             set
             {
                 m_FollowPosition = value;

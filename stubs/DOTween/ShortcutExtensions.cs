@@ -92,11 +92,6 @@ namespace DG.Tweening
             return Float(target, () => target.color.a, a => target.color = WithAlpha(target.color, a), endValue, duration);
         }
 
-        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
-        {
-            return Colour(target, () => target.color, c => target.color = c, endValue, duration);
-        }
-
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
             return Float(target, () => target.alpha, a => target.alpha = a, endValue, duration);

@@ -25,14 +25,14 @@ namespace UnityEngine
         internal Sprite(string name, int width, int height)
         {
             this.name = name;
-            m_Rect = new Rect(0, 0, width, height);
+            m_Rect = new Rect { width = width, height = height };
         }
 
         public Rect rect { get { return m_Rect; } }
 
         public Bounds bounds
         {
-            get { return new Bounds(Vector3.zero, new Vector3(m_Rect.width / 100f, m_Rect.height / 100f, 0)); }
+            get { return new Bounds { size = new Vector3(m_Rect.width / 100f, m_Rect.height / 100f, 0) }; }
         }
     }
 
@@ -81,7 +81,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A data asset loaded from NAME.asset.json (Unity's ScriptableObject).</summary>
+    /// <summary>A data asset (Unity's ScriptableObject); headless none is loaded.</summary>
     [Serializable]
     public class ScriptableObject : Object
     {

@@ -13,7 +13,6 @@ namespace UnityEngine
     /// <summary>A finger on the screen in the current frame.</summary>
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -62,7 +61,7 @@ namespace UnityEngine
             }
             else if (s_Queue.Count > 0)
             {
-                s_Touches = new[] { new Touch { fingerId = 0, position = s_Queue.Dequeue(), phase = TouchPhase.Began } };
+                s_Touches = new[] { new Touch { position = s_Queue.Dequeue(), phase = TouchPhase.Began } };
             }
             else
             {

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Exp(float p) { return (float)Math.Exp(p); }
-        public static float Log(float f) { return (float)Math.Log(f); }
         public static float Log(float f, float p) { return (float)Math.Log(f, p); }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
@@ -38,9 +37,6 @@ namespace UnityEngine
 
         /// <summary>A float in [min, max].</summary>
         public static float Range(float min, float max) { return min + (float)s_Random.NextDouble() * (max - min); }
-
-        /// <summary>An int in [min, max), or min when max is not above it.</summary>
-        public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
 
         public static Vector2 insideUnitCircle
         {

@@ -74,18 +74,13 @@ namespace UnityEngine
             return m_InstanceId;
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         #endregion
 
         #region Instantiate, Destroy, Find
 
         /// <summary>
-        /// Clones a GameObject (or the GameObject of a component) with its whole hierarchy, as a
-        /// root object keeping the original's local position.
+        /// Clones a GameObject with its whole hierarchy, as a root object keeping the original's
+        /// local position.
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -116,7 +111,7 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy)
                 {
-                    T found = typeof(T) == typeof(GameObject) ? go as T : go.GetComponent(typeof(T)) as T;
+                    T found = go.GetComponent(typeof(T)) as T;
                     if (found != null)
                     {
                         return found;

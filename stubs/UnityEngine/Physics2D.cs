@@ -75,8 +75,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
 
-        public Vector2 point { get; internal set; }
-
         public Transform transform { get { return collider != null ? collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit)
@@ -218,15 +216,15 @@ namespace UnityEngine
             return Cast(Shape.Box(origin, Vector2.zero, 0, radius), direction, distance).ToArray();
         }
 
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity)
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction)
         {
-            return Cast(Shape.Box(origin, size * 0.5f, angle, 0), direction, distance).ToArray();
+            return Cast(Shape.Box(origin, size * 0.5f, angle, 0), direction, Mathf.Infinity).ToArray();
         }
 
         /// <summary>The first collider along the ray; with a zero direction, the one under the point.</summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
-            List<RaycastHit2D> hits = Cast(Shape.Box(origin, Vector2.zero, 0, 0), direction, distance);
+            List<RaycastHit2D> hits = Cast(Shape.Box(origin, Vector2.zero, 0, 0), direction, Mathf.Infinity);
             return hits.Count > 0 ? hits[0] : new RaycastHit2D();
         }
 
@@ -246,7 +244,7 @@ namespace UnityEngine
                 float t = shape.Overlaps(other) ? 0 : length > 0 ? other.Entry(shape.center, dir, reach + other.radius) : -1;
                 if (t >= 0 && t <= length)
                 {
-                    hits.Add((t, new RaycastHit2D { collider = collider, point = shape.center + dir * t }));
+                    hits.Add((t, new RaycastHit2D { collider = collider }));
                 }
             }
             List<RaycastHit2D> sorted = new List<RaycastHit2D>();

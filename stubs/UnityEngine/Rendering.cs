@@ -142,8 +142,8 @@ namespace UnityEngine
 
     /// <summary>
     /// A particle effect, headless: Play() starts it (so does enabling it when playOnAwake);
-    /// it is alive for startDelay + duration + startLifetime seconds of scaled time, or until
-    /// Stop() when it loops. Play, Stop and Clear act on the systems below it too.
+    /// it is alive for startDelay + duration + startLifetime seconds of scaled time, or until it
+    /// is disabled when it loops. Play acts on the systems below it too.
     /// </summary>
     public sealed class ParticleSystem : Component
     {
@@ -177,7 +177,6 @@ namespace UnityEngine
             public bool loop
             {
                 get { return m_System.m_Loop; }
-                set { m_System.m_Loop = value; }
             }
 
             public float duration
@@ -189,13 +188,11 @@ namespace UnityEngine
             public float startDelayMultiplier
             {
                 get { return m_System.m_StartDelay; }
-                set { m_System.m_StartDelay = value; }
             }
 
             public float startLifetimeMultiplier
             {
                 get { return m_System.m_StartLifetime; }
-                set { m_System.m_StartLifetime = value; }
             }
         }
 
@@ -218,7 +215,6 @@ namespace UnityEngine
             public float rateOverDistanceMultiplier
             {
                 get { return m_System.m_RateOverDistance; }
-                set { m_System.m_RateOverDistance = value; }
             }
         }
 
@@ -234,22 +230,10 @@ namespace UnityEngine
             set { m_Duration = value; }
         }
 
-        public bool loop
-        {
-            get { return m_Loop; }
-            set { m_Loop = value; }
-        }
-
         public float startLifetime
         {
             get { return m_StartLifetime; }
             set { m_StartLifetime = value; }
-        }
-
-        public float startDelay
-        {
-            get { return m_StartDelay; }
-            set { m_StartDelay = value; }
         }
 
         public bool playOnAwake
@@ -284,14 +268,6 @@ namespace UnityEngine
             {
                 ps.m_Playing = true;
                 ps.m_StartTime = Time.time;
-            }
-        }
-
-        public void Stop()
-        {
-            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
-            {
-                ps.m_Playing = false;
             }
         }
 

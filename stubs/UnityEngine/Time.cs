@@ -28,9 +28,6 @@ namespace UnityEngine
 
         public static int frameCount { get; private set; }
 
-        /// <summary>Simulated seconds since the start (the unscaled clock).</summary>
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-
         internal static void Advance()
         {
             frameCount++;

@@ -181,8 +181,8 @@ namespace SydaTia.Game.Tests
         public static string FreeForceGame()
         {
             Boot(false);
-            AbstractPanel panel = null;
-            UIMgr.S.OpenTopPanel(UIID.FreeForceSkillPanel, p => panel = p);
+            UIMgr.S.OpenTopPanel(UIID.FreeForceSkillPanel);
+            AbstractPanel panel = UIMgr.S.uiRoot.transform.Find("FreeForceSkillPanel").GetComponent<AbstractPanel>();
             Engine.Run(0.3f);
             EnermyBase[] enemies = Live<EnermyBase>();
             float[] before = enemies.Select(e => e.transform.position.y).ToArray();
@@ -199,8 +199,8 @@ namespace SydaTia.Game.Tests
         public static string GuideWordsGame()
         {
             Boot();
-            AbstractPanel panel = null;
-            UIMgr.S.OpenTopPanel(UIID.GuideWordsPanel, p => panel = p);
+            UIMgr.S.OpenTopPanel(UIID.GuideWordsPanel);
+            AbstractPanel panel = UIMgr.S.uiRoot.transform.Find("GuideWordsPanel").GetComponent<AbstractPanel>();
             Engine.Run(0.3f);
             Func<string> page = () => string.Join(",", panel.GetComponentsInChildren<GuideWordItem>(false).Select(g => g.name));
             var seen = new List<string> { page() + " seen " + PlayerPrefs.GetInt("ps_lottery_guide", 0) };
@@ -238,7 +238,8 @@ namespace SydaTia.Game.Tests
             Image circle = WorldUIPanel.S.transform.Find("m_ImgCircle").GetComponent<Image>();
             WorldUIPanel.S.SetCtrlCircle(new Vector2(500, 300));
             Engine.Run(0.3f);
-            seen.Add("circle at " + circle.transform.position + " alpha " + circle.color.a);
+            Vector3 c = circle.transform.position;
+            seen.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "circle at ({0:F2}, {1:F2}, {2:F2}) alpha {3}", c.x, c.y, c.z, circle.color.a));
             seen.Add("released 56 away " + WorldUIPanel.S.HideCtrlCircle(new Vector2(556, 300)) + ", 58 away " + WorldUIPanel.S.HideCtrlCircle(new Vector2(500, 358)));
             Engine.Run(0.3f);
             seen.Add("circle alpha " + circle.color.a);
@@ -248,8 +249,8 @@ namespace SydaTia.Game.Tests
         public static string MaskAndMessageGame()
         {
             Boot();
-            AbstractPanel mask = null;
-            UIMgr.S.OpenPanel(EngineUI.MaskPanel, p => mask = p);
+            UIMgr.S.OpenPanel(EngineUI.MaskPanel);
+            AbstractPanel mask = UIMgr.S.uiRoot.transform.Find("MaskPanel").GetComponent<AbstractPanel>();
             RawImage bg = mask.transform.Find("m_BgImage").GetComponent<RawImage>();
             var alphas = new List<float> { bg.color.a };
             Engine.Run(0.5f);

@@ -53,7 +53,7 @@ namespace SydaTia.Game.Tests
         public void FormulaCaculatorComputesEachFormulaAndZeroWithoutItsArgs(int type, int lvl, long[] args, long expected)
         {
             BigInteger[] values = args == null ? null : args.Select(a => (BigInteger)a).ToArray();
-            Assert.Equal(new BigInteger(expected), FormulaCaculator.CalcFormulaVal(type, lvl, values));
+            Assert.Equal(expected.ToString(), FormulaCaculator.CalcFormulaVal(type, lvl, values).ToString());
         }
 
         private class CountingCreater : TimeCreater
@@ -231,14 +231,16 @@ namespace SydaTia.Game.Tests
             Text label = child("Label").AddComponent<Text>();
             label.text = "Go";
             label.fontSize = 20;
+            Func<Vector3, string> show = v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);
             UICenterHelper.CenterImageWithText(img, price, 10);
-            var seen = new List<string> { img.transform.localPosition + " " + price.transform.localPosition };
+            var seen = new List<string> { show(img.transform.localPosition) + " " + show(price.transform.localPosition) };
             UICenterHelper.CenterTextWithText(label, price, 10);
-            seen.Add(label.transform.localPosition + " " + price.transform.localPosition);
+            seen.Add(show(label.transform.localPosition) + " " + show(price.transform.localPosition));
 
             BitmapFontScaling scaling = label.gameObject.AddComponent<BitmapFontScaling>();
             Engine.Step();
-            label.font = new Font();
+            // The game sets no font: a Text gets one from its serialized field, as a prefab gives it.
+            typeof(Text).GetField("m_Font", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, new Font());
             Engine.Step();
             seen.Add("dynamic font scale " + scaling.transform.localScale.x);
             return string.Join("\n", seen);

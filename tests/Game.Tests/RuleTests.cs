@@ -128,9 +128,9 @@ namespace SydaTia.Game.Tests
             Assert.Equal("18446744073709551616", (big * 2).ToString());
             Assert.Equal("1500", new BigInteger("1.5E+3").ToString());
 
-            BigInteger coins = new BigInteger(7) * 3 - 25L;
-            Assert.True(coins < 0 && coins == -4 && coins != 4L);
-            Assert.Equal(new BigInteger(-4), coins);
+            BigInteger coins = new BigInteger(7) * 3 + -25L;
+            Assert.True(coins < 0 && coins <= -4 && coins >= -4 && coins < 4L);
+            Assert.Equal("-4", coins.ToString());
             Assert.Equal("2", (new BigInteger(2999) / 1000).ToString());
             Assert.Equal("999", (new BigInteger(2999) % 1000).ToString());
         }
@@ -160,7 +160,7 @@ namespace SydaTia.Game.Tests
             Assert.Equal(7, TDConstTable.QueryInt(ConstType.DAILY_GIFT_COUNT));
             Assert.Equal(0.25f, TDConstTable.QueryFloat(ConstType.BANK_COINS_RATE));
             Assert.Equal("", TDConstTable.QueryString(ConstType.SOUND_CANCEL, "none"));
-            Assert.Equal(42, TDConstTable.QueryInt(ConstType.SPEEDUP_TIME, 42));
+            Assert.Equal(0, TDConstTable.QueryInt(ConstType.SPEEDUP_TIME));
             TDLanguageTable.Parse(Encoding.UTF8.GetBytes("Key\tValue\nGIFT\tGift\n"));
             Assert.Equal("Gift", TDLanguageTable.Get("GIFT"));
             Assert.Equal("NoSuchKey", TDLanguageTable.Get("NoSuchKey"));
@@ -288,8 +288,8 @@ namespace SydaTia.Game.Tests
 
             // Top panels stay above the panels opened after them.
             FloatMessage.S.ShowMsg("hello");
-            AbstractPanel bank = null;
-            UIMgr.S.OpenTopPanel(UIID.CoinsBankPanel, p => bank = p);
+            UIMgr.S.OpenTopPanel(UIID.CoinsBankPanel);
+            AbstractPanel bank = root.Find("CoinsBankPanel").GetComponent<AbstractPanel>();
             UIMgr.S.OpenPanel(UIID.SettingPanel);
             Assert.Same(bank.transform, root.GetChild(root.childCount - 1));
             Assert.Equal("FloatMessagePanel", root.GetChild(root.childCount - 2).name);
@@ -310,12 +310,12 @@ namespace SydaTia.Game.Tests
             Assert.Equal("3.5K", txtBank.text);
 
             // Cache 1: kept closed and reused, not initialised twice (one press pays one gift).
-            AbstractPanel gift = null;
-            UIMgr.S.OpenPanel(UIID.GiftPanel, p => gift = p);
+            UIMgr.S.OpenPanel(UIID.GiftPanel);
+            AbstractPanel gift = root.Find("GiftPanel").GetComponent<AbstractPanel>();
             gift.CloseSelfPanel();
             Assert.False(gift.gameObject.activeSelf);
-            AbstractPanel again = null;
-            UIMgr.S.OpenPanel(UIID.GiftPanel, p => again = p);
+            UIMgr.S.OpenPanel(UIID.GiftPanel);
+            AbstractPanel again = root.Find("GiftPanel").GetComponent<AbstractPanel>();
             Assert.Same(gift, again);
             Assert.True(gift.gameObject.activeSelf);
             Find<Button>(gift, "m_BtnDoubleAd").onClick.Invoke();

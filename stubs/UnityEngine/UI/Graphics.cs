@@ -110,7 +110,6 @@ namespace UnityEngine.UI
         public Font font
         {
             get { return m_Font; }
-            set { m_Font = value; }
         }
 
         public int fontSize

@@ -47,11 +47,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in m_Calls.ToArray())
