@@ -453,6 +453,17 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
+        public void AFractionalRateOffersAndPaysAWholeNumberOfCoins()
+        {
+            // A plane at level 100 makes the rate a minute fractional; the amount is passed whole.
+            PlayerRun run = Feature.Run(s => { s["lastPlayTimeString"] = Feature.Stamp(-20 * 60); Feature.Levels(s, 100, 100); });
+            string output = run.Run("wait 1", "screen", "click m_BtnSingle", "screen");
+            string offered = Feature.Line(PlayerRun.Screen(output, 0), "text OfflineRewardPanel/m_RewardDesLable");
+            Assert.NotNull(offered);
+            Assert.Contains("text GamingPanel/m_TxtCoin " + offered.Substring(offered.IndexOf('"')), PlayerRun.Screen(output, 1));
+        }
+
+        [Fact]
         public void ResumingAfterTwentyMinutesOffersTheReward()
         {
             Assert.Equal("ok", Isolated.Run<string>(typeof(OfflineRewardTests), nameof(Resume)));
