@@ -11,7 +11,9 @@
 //                the two frames of the touch (Began, Ended)
 //   click PATH   presses the Button or Toggle whose hierarchy path ends with PATH (whole names,
 //                "(Clone)" left out): a Button invokes onClick, a Toggle flips isOn. Only an
-//                active, interactable one is pressed; none or several matching is an error.
+//                active, interactable one is pressed, and only when the topmost raycast target
+//                at its centre is it or lies inside it (else it is covered); none or several
+//                matching is an error.
 //   screen       prints what a person would see (below)
 //   pause        the app goes to the background; resume: it comes back
 //   quit         the app quits (it saves) and the player exits
@@ -36,6 +38,7 @@ using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 
@@ -161,6 +164,12 @@ public static class Program
             Error("click " + path + ": " + (target.isActiveAndEnabled ? "not interactable" : "not active"));
             return;
         }
+        string cover = TopmostAt(target.transform);
+        if (cover != null)
+        {
+            Error("click " + path + ": " + cover);
+            return;
+        }
         try
         {
             if (target is Button button)
@@ -176,6 +185,32 @@ public static class Program
         {
             Debug.LogException(e);
         }
+    }
+
+    /// <summary>
+    /// Null when the topmost raycast target at the centre of t is t or lies inside it, as a touch
+    /// there reaches t; else what covers it.
+    /// </summary>
+    private static string TopmostAt(Transform t)
+    {
+        EventSystem eventSystem = EventSystem.current;
+        PointerEventData data = new PointerEventData(eventSystem);
+        data.position = (Vector2)t.position + new Vector2(Screen.width / 2f, Screen.height / 2f);
+        List<RaycastResult> hits = new List<RaycastResult>();
+        eventSystem.RaycastAll(data, hits);
+        if (hits.Count == 0)
+        {
+            return "no raycast target there";
+        }
+        for (Transform p = hits[0].gameObject.transform; p != null; p = p.parent)
+        {
+            if (p == t)
+            {
+                return null;
+            }
+        }
+        Transform top = hits[0].gameObject.transform;
+        return "covered by " + PathOf(top, top.GetComponentInParent<Canvas>().transform);
     }
 
     #endregion

@@ -348,8 +348,8 @@ namespace SydaTia.Game.Tests
         [Fact]
         public void TheGiftWaitsItsTimeAndGoesWithTheLastGift()
         {
-            PlayerRun run = Feature.Run(s => { s["giftCount"] = 1; s["giftDay"] = DateTime.Now.ToString("yyyy-MM-dd"); s["giftTimeStamp"] = Feature.Stamp(-170); });
-            string output = run.Run("wait 1", "screen", "wait 10", "screen", "click m_BtnGift", "wait 1", "click m_BtnDoubleAd", "wait 1", "screen");
+            PlayerRun run = Feature.Run(s => { s["giftCount"] = 1; s["giftDay"] = DateTime.Now.ToString("yyyy-MM-dd"); s["giftTimeStamp"] = Feature.Stamp(-177); });
+            string output = run.Run("wait 1", "screen", "wait 4", "screen", "click m_BtnGift", "wait 1", "click m_BtnDoubleAd", "wait 1", "screen");
             Assert.Contains("button GamingPanel/m_BtnGift (disabled)", PlayerRun.Screen(output, 0));
             Assert.Contains("button GamingPanel/m_BtnGift", PlayerRun.Screen(output, 1));
             Assert.Null(Feature.Line(PlayerRun.Screen(output, 2), "button GamingPanel/m_BtnGift"));
@@ -416,7 +416,7 @@ namespace SydaTia.Game.Tests
         public void ASavedSpeedUpGoesOnAndEnds()
         {
             PlayerRun run = SkillSave(s => s["speedupTimeStamp"] = Feature.Stamp(8));
-            string output = run.Run("wait 1", "click Plane0/m_BtnSkill", "wait 1", "screen", "wait 15", "click Plane0/m_BtnSkill", "wait 1", "screen");
+            string output = run.Run("wait 1", "click Plane0/m_BtnSkill", "wait 1", "screen", "wait 8", "click Plane0/m_BtnSkill", "wait 1", "screen");
             Assert.Contains("fill GamingPanel/Plane0/m_BtnSkill/m_SkillBtnMask 0.80", PlayerRun.Screen(output, 0));
             Assert.Contains("fill GamingPanel/Plane0/m_BtnSkill/m_SkillBtnMask 0.90", PlayerRun.Screen(output, 1));
         }
@@ -492,7 +492,7 @@ namespace SydaTia.Game.Tests
         public void MusicAndSoundStayOffAfterARestartAndVibrationStartsOff()
         {
             PlayerRun run = Feature.Run(s => { });
-            string[] open = { "wait 1", "click m_BtnOpenSetting", "click m_BtnSetting", "wait 1" };
+            string[] open = { "wait 1", "click m_BtnOpenSetting", "wait 0.5", "click m_BtnSetting", "wait 1" };
             string output = run.Run(open.Concat(new[] { "screen", "click m_ToggleMusci", "click m_ToggleSound", "click m_ToggleShock", "screen" }).ToArray());
             Assert.Contains("toggle SettingPanel/m_ToggleMusci on", PlayerRun.Screen(output, 0));
             Assert.Contains("toggle SettingPanel/m_ToggleSound on", PlayerRun.Screen(output, 0));

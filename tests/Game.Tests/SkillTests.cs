@@ -129,8 +129,9 @@ namespace SydaTia.Game.Tests
             PlayerRun run = Game("60", 0, 15, 0, 0);
             run.WithSave(save => save["skillUpgrades"][1]["m_ItemLevel"] = 9);
             string output = run.Run("wait 1", "click m_BtnSkillUpgrade", "wait 1", "screen",
-                "click Cell0/m_UpgradeBtn/m_BtnAction", "wait 0.5", "click Cell0/m_BtnFreeLvUp", "wait 0.5",
-                "click Cell1/m_BtnFreeLvUp", "wait 1", "screen", "wait 60", "screen", "wait 240", "screen", "quit");
+                "click Cell0/m_UpgradeBtn/m_BtnAction", "wait 0.5", "click Cell0/m_BtnFreeLvUp", "wait 0.5", "click Cell0/m_BtnFreeLvUp",
+                "click Cell1/m_BtnFreeLvUp", "wait 1", "screen", "wait 60", "screen", "wait 240", "screen",
+                "click Cell0/m_BtnFreeLvUp", "wait 0.5", "screen", "quit");
             string[] list = PlayerRun.Screen(output), bought = PlayerRun.Screen(output, 1);
             const string cell = "SkillUpgradePanel/m_ListView/Cell";
 
@@ -151,6 +152,9 @@ namespace SydaTia.Game.Tests
             Assert.Contains("button " + cell + "1/m_BtnFreeLvUp (disabled)", bought);
             Assert.Contains(PlayerRun.Screen(output, 2), l => l.StartsWith("text " + cell + "0/m_BtnFreeLvUp/m_FreeLvUpTimerLable \"03:5"));
             Assert.Contains("text " + cell + "0/m_BtnFreeLvUp/m_FreeLvUpTimerLable \"05:00\"", PlayerRun.Screen(output, 3));
+            // While the timer runs its mask lies over the free button; once it ends a press gives a level.
+            Assert.Contains("error: click Cell0/m_BtnFreeLvUp: covered by SkillUpgradePanel/m_ListView/Cell0/m_TimerMask", run.Log);
+            Assert.Contains("text " + cell + "0/m_TxtLv \"Lv.3\"", PlayerRun.Screen(output, 4));
         }
     }
 
