@@ -402,7 +402,7 @@ namespace SydaTia.Game
 
             // Level-up text and the skill-unlock check share one path, so every level change from
             // either handler checks for unlocks.
-            TMonoSingleton<PlaneSkillControl>.S.CheckSkillUnlcok(this);
+            TMonoSingleton<PlaneSkillControl>.S.CheckSkillUnlcok(this, count);
         }
 
         void UpdatePlaneSkillSelectState(int key, params object[] param)

@@ -109,25 +109,29 @@ namespace SydaTia.Game
 			}
 		}
 
-		public void CheckSkillUnlcok(PlaneItem plane)
+		public void CheckSkillUnlcok(PlaneItem plane, int levelCount)
 		{
 			var m_PlaneSkillUpdateInfo = m_PlaneSkillUpdateInfos.FirstOrDefault(sk => sk.belone == plane);
 
 			var allTowerSkills = TDUpgradeItemTable.dataList.Where(data => data.belong == "Player").ToArray();
-			// Only the first player skill whose unlock level equals the plane's current level
-			// counts, so unlocks happen once, on reaching that exact level.
-			var am = allTowerSkills.FirstOrDefault(c => c.unlockReqLv == plane.towerData.GetLevel());
-			if (m_PlaneSkillUpdateInfo == null || am == null)
+			// Every player skill whose unlock level this level-up of levelCount levels reached or
+			// passed unlocks, so each unlocks once, also when a free level-up adds several levels.
+			int level = plane.towerData.GetLevel();
+			var unlocked = allTowerSkills.Where(c => c.unlockReqLv > level - levelCount && c.unlockReqLv <= level).ToArray();
+			if (m_PlaneSkillUpdateInfo == null || unlocked.Length == 0)
 				return;
 
-			var skillType = am.skillType;
-			m_PlaneSkillUpdateInfo.OnSkillUnLock(skillType);
-
-			// 当解锁的是主技能时 直接使用
-			if (skillType == SkillType.Skill_Ray)
+			foreach (var am in unlocked)
 			{
-				plane.towerData.SetSkillState(SkillType.Skill_Ray);
-				TSingleton<EventSystem>.S.Send((int)EventID.OnGuideUnlockSkillRay, plane.towerData);
+				var skillType = am.skillType;
+				m_PlaneSkillUpdateInfo.OnSkillUnLock(skillType);
+
+				// 当解锁的是主技能时 直接使用
+				if (skillType == SkillType.Skill_Ray)
+				{
+					plane.towerData.SetSkillState(SkillType.Skill_Ray);
+					TSingleton<EventSystem>.S.Send((int)EventID.OnGuideUnlockSkillRay, plane.towerData);
+				}
 			}
 
 			TSingleton<EventSystem>.S.Send((int)EventID.OnPlaneLevelUp);

@@ -56,9 +56,16 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Send(EventID.OnSkillStateChange, m_Entity);
         }
 
+        /// <summary>
+        /// Prestige: the slot is as a new one, its upgrades back to 0 and no current skill; the
+        /// plane's slot is told to show that.
+        /// </summary>
         public void ReLife()
         {
             m_Helper.ReLife();
+            m_CurrentSkill = -1;
+            TSingleton<EventSystem>.S.Send(EventID.OnSkillStateChange, m_Entity);
+            TSingleton<EventSystem>.S.Send(EventID.OnPlaneLevelUp);
         }
     }
 }

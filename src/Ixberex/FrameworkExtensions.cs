@@ -11,8 +11,9 @@ namespace Ixberex
     public static class FrameworkExtensions
     {
         /// <summary>
-        /// Calls <paramref name="action"/> after <paramref name="delay"/> seconds of scaled time, as a
-        /// coroutine of <paramref name="behaviour"/> (so not while it is inactive or destroyed).
+        /// Calls <paramref name="action"/> after <paramref name="delay"/> seconds of real (unscaled)
+        /// time, so also while the game's time is slowed or frozen, as a coroutine of
+        /// <paramref name="behaviour"/> (so not while it is inactive or destroyed).
         /// </summary>
         public static void CallWithDelay(this MonoBehaviour behaviour, Action action, float delay)
         {
@@ -21,7 +22,11 @@ namespace Ixberex
 
         private static IEnumerator DelayRoutine(Action action, float delay)
         {
-            yield return new WaitForSeconds(delay);
+            float end = Time.unscaledTime + delay;
+            while (Time.unscaledTime < end)
+            {
+                yield return null;
+            }
             action();
         }
 

@@ -117,12 +117,18 @@ namespace SydaTia.Game.Tests
         [Fact]
         public void PrestigeResetsTheRunAndRaisesTheBonus()
         {
-            PlayerRun run = Feature.Run(s => { s["wave"] = 30; s["prestiges"] = 1; s["relifeDiamond"] = 16; s["coins"] = "5000"; Feature.Levels(s, 5, 5, 5, 5, 5, 5, 5, 5); });
+            PlayerRun run = Feature.Run(s =>
+            {
+                s["wave"] = 30; s["prestiges"] = 1; s["relifeDiamond"] = 16; s["coins"] = "5000";
+                Feature.Levels(s, 8, 8, 5, 5, 5, 5, 5, 5);
+                s["lstTowerData"][0]["m_CurrentSkill"] = 0;
+            });
             string output = run.Run("wait 1", "screen", "click m_BtnPrestige", "wait 1", "screen", "click PrestigePanel/m_BtnPrestige", "wait 2", "screen");
             Assert.Contains("button GamingPanel/m_BtnPrestige", PlayerRun.Screen(output, 0));
+            Assert.Contains("button GamingPanel/Plane0/m_BtnSkill", PlayerRun.Screen(output, 0));
             string[] panel = PlayerRun.Screen(output, 1);
             Assert.Contains("text PrestigePanel/m_TxtWave \"31\"", panel);
-            Assert.Contains("text PrestigePanel/m_TxtTowerLevel \"28\"", panel);
+            Assert.Contains("text PrestigePanel/m_TxtTowerLevel \"34\"", panel);
             Assert.Contains("text PrestigePanel/m_TxtCurrentBonus \"X2\"", panel);
             Assert.Contains("text PrestigePanel/m_TxtNextBonus \"X3\"", panel);
             Assert.EndsWith("Wave 31\"", Feature.Line(panel, "text PrestigePanel/m_TxtBtnDes"));
@@ -134,7 +140,10 @@ namespace SydaTia.Game.Tests
             Assert.Contains("text GamingPanel/m_TxtDiamond \"47\"", after);
             Assert.Contains("button GamingPanel/Plane0/m_BtnBuy (disabled)", after);
             Assert.Null(Feature.Line(after, "button GamingPanel/m_BtnPrestige"));
+            // Each plane is as a new one: no skill, and no skill button.
+            Assert.Null(Feature.Line(after, "button GamingPanel/Plane0/m_BtnSkill"));
             Assert.Equal(2, (int)run.Save["prestiges"]);
+            Assert.Equal(-1, (int)run.Save["lstTowerData"][0]["m_CurrentSkill"]);
         }
 
         [Theory]
@@ -296,14 +305,15 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void ExperienceBringsAFreeLevelUpForTheLowestUpgrade()
+        public void ExperienceBringsAFreeLevelUpForTheLowestUpgradeAndPassingRaysLevelGivesRay()
         {
+            // In-process: the package flies a way drawn at random, so a script can't aim its tap.
             Assert.Equal("ok", Isolated.Run<string>(typeof(CarePackageTests), nameof(FreeLevelUp)));
         }
 
         public static string FreeLevelUp()
         {
-            GameData data = Feature.Boot("\"freeLevelupXp\":29.99", 2, 2, 2, 2, 2, 1, 2, 2);
+            GameData data = Feature.Boot("\"freeLevelupXp\":29.99", 6, 5, 14, 14, 14, 14, 14, 14);
             CarePackageItem item = null;
             while (Time.time < 30 && (item = Feature.Package()) == null)
             {
@@ -312,12 +322,14 @@ namespace SydaTia.Game.Tests
             Assert.Equal("care_levelup", item.m_Render.sprite.name);
             Assert.True(Feature.Collect(item));
             Engine.Run(0.6f);
-            UpgradeButton power = UnityEngine.Object.FindObjectsOfType<UpgradeButton>(false).Single(b => b.name == "m_BtnPower" && b.transform.parent.name == "Plane2");
+            UpgradeButton power = UnityEngine.Object.FindObjectsOfType<UpgradeButton>(false).Single(b => b.name == "m_BtnPower" && b.transform.parent.name == "Plane0");
             Assert.True(power.m_TxtFreeLeveUp.gameObject.activeSelf);
             power.m_BtnAction.onClick.Invoke();
             Engine.Run(0.1f);
-            Assert.Equal(4, data.lstTowerData[2].lstUpgrades[1].m_ItemLevel);
+            Assert.Equal(8, data.lstTowerData[0].lstUpgrades[1].m_ItemLevel);
             Assert.False(power.m_TxtFreeLeveUp.gameObject.activeSelf);
+            // Plane level 8 -> 11 passes Ray's unlock level (10).
+            Assert.Equal((int)SkillType.Skill_Ray, data.lstTowerData[0].m_CurrentSkill);
             return "ok";
         }
     }
@@ -434,6 +446,10 @@ namespace SydaTia.Game.Tests
             Assert.Contains("text OfflineRewardPanel/m_RewardDesLable \"20.0K\"", open);
             Assert.Contains("text OfflineRewardPanel/m_BtnSingle/m_TxtSingle \"20.0K\"", open);
             Assert.Contains("text OfflineRewardPanel/m_BtnDouble/m_TxtDouble \"40.0K\"", open);
+            // Frozen game time does not hold the delayed calls: the logo is gone, the close button comes after 2 s.
+            Assert.Null(Feature.Line(open, "text LogoPanel"));
+            Assert.Null(Feature.Line(open, "button OfflineRewardPanel/m_BtnClose"));
+            Assert.Contains("button OfflineRewardPanel/m_BtnClose", PlayerRun.Screen(output, 1));
             Assert.NotEmpty(Feature.Enemies(open));
             Assert.Equal(Feature.Enemies(open), Feature.Enemies(PlayerRun.Screen(output, 1)));
             string[] paid = PlayerRun.Screen(output, 2);
