@@ -224,8 +224,11 @@ namespace SydaTia.Game.Tests
         public static string Booster()
         {
             GameData data = Feature.Boot("");
-            int start = Feature.Field().Length;
             Feature.SpawnAndCollect(2);
+            // Counted from here: a tap that missed the package may have killed one before the boost.
+            Engine.Run(1.5f);
+            int start = Feature.Field().Length;
+            long before = long.Parse(data.coins);
             for (int i = 0; i < 3; i++)
             {
                 Feature.Tap(new Vector3(0, 1, 0));
@@ -234,7 +237,7 @@ namespace SydaTia.Game.Tests
             Engine.Run(1.5f);
             int kills = start - Feature.Field().Length;
             Assert.True(kills > 0);
-            Assert.Equal(2 * kills, long.Parse(data.coins));
+            Assert.Equal(before + 2 * kills, long.Parse(data.coins));
             return "ok";
         }
 
@@ -576,7 +579,6 @@ namespace SydaTia.Game.Tests
             Assert.True(int.Parse(Feature.Line(collected, "text GamingPanel/m_TxtCoin").Split('"')[1]) >= 503);
             Assert.Null(Feature.Line(collected, "button GamingPanel/Plane0/m_BtnSpeed/m_GiftADBtn"));
             string[] refilled = PlayerRun.Screen(output, 3);
-            Assert.Contains("text CoinsBankPanel/m_TxtBankCoins", Feature.Line(refilled, "text CoinsBankPanel/m_TxtBankCoins"));
             Assert.NotEqual("0", Feature.Line(refilled, "text CoinsBankPanel/m_TxtBankCoins").Split('"')[1]);
         }
     }

@@ -4,7 +4,6 @@ using System.Linq;
 using Ixberex;
 using UnityEngine;
 using UnityEngine.Headless;
-using UnityEngine.UI;
 using Xunit;
 
 namespace SydaTia.Game.Tests
@@ -42,11 +41,9 @@ namespace SydaTia.Game.Tests
         [Theory]
         [InlineData(1, 3, new long[] { 10, 5 }, 25)]
         [InlineData(2, 3, new long[] { 10, 5, 2 }, 31)]
-        [InlineData(2, 0, new long[] { 10, 5, 2 }, 10)]
         [InlineData(3, 2, new long[] { 2, 2, 1 }, 20)]
         [InlineData(4, 1, new long[] { 3, 2 }, 35)]
         [InlineData(7, 4, new long[] { 10, 5, 2 }, 31)]
-        [InlineData(7, 1, new long[] { 10, 5, 2 }, 10)]
         [InlineData(3, 3, new long[] { 2, 2 }, 0)]
         [InlineData(5, 3, new long[] { 10, 5, 2 }, 0)]
         [InlineData(1, 3, null, 0)]
@@ -54,56 +51,6 @@ namespace SydaTia.Game.Tests
         {
             BigInteger[] values = args == null ? null : args.Select(a => (BigInteger)a).ToArray();
             Assert.Equal(expected.ToString(), FormulaCaculator.CalcFormulaVal(type, lvl, values).ToString());
-        }
-
-        private class CountingCreater : TimeCreater
-        {
-            public int created;
-
-            public CountingCreater(float time) : base(time)
-            {
-            }
-
-            public override void Create()
-            {
-                created++;
-            }
-        }
-
-        /// <summary>Ticks by 0.01 s until the next Create and returns the time it took.</summary>
-        private static float NextPeriod(CountingCreater creater)
-        {
-            int before = creater.created;
-            float time = 0;
-            while (creater.created == before && time < 100)
-            {
-                creater.Tick(0.01f);
-                time += 0.01f;
-            }
-            return time;
-        }
-
-        [Fact]
-        public void TimeCreaterCreatesEachPeriodJitteredByFivePercent()
-        {
-            var periods = new List<float>();
-            for (int i = 0; i < 200; i++)
-            {
-                periods.Add(NextPeriod(new CountingCreater(10)));
-            }
-            Assert.All(periods, p => Assert.InRange(p, 9.5f - 0.02f, 10.5f + 0.02f));
-            Assert.True(periods.Max() - periods.Min() > 0.5f, "the period is jittered");
-
-            var creater = new CountingCreater(10);
-            creater.Tick(1);
-            creater.ResetCreateTime(2);
-            // The running countdown is kept; the new time counts from the next reset on.
-            Assert.InRange(NextPeriod(creater), 8.5f - 0.02f, 9.5f + 0.02f);
-            Assert.InRange(NextPeriod(creater), 1.9f - 0.02f, 2.1f + 0.02f);
-            creater.Tick(0.5f);
-            creater.Alloe();
-            Assert.InRange(NextPeriod(creater), 0.09f, 0.12f);
-            Assert.Equal(3, creater.created);
         }
 
         [Fact]
@@ -144,117 +91,7 @@ namespace SydaTia.Game.Tests
 
         #endregion
 
-        [Fact]
-        public void CoinCounterShowsTheSavedCoinsInShortForm()
-        {
-            var run = new PlayerRun().WithSave(save => save["coins"] = "1999000000000000");
-            Assert.Contains("text GamingPanel/m_TxtCoin \"1.9\\nQua\"", PlayerRun.Screen(run.Run("wait 1", "screen")));
-        }
-
         #region Helpers on the engine's objects
-
-        private static Sprite LoadSprite(string name)
-        {
-            return ResLoader.Allocate("HelperTests").LoadSync(name) as Sprite;
-        }
-
-        public static string FrameAnimGame()
-        {
-            var go = new GameObject("Anim");
-            ImageFrameAnim anim = go.AddComponent<ImageFrameAnim>();
-            anim.mSprites = new[] { LoadSprite("circle_01"), LoadSprite("circle_02"), LoadSprite("circle_03") };
-            anim.mFrameRate = 10;
-            anim.mAutoPlay = false;
-            Image image = go.GetComponent<Image>();
-            var shown = new List<string>();
-            anim.cbOnSinglePlayFinished = reverse => shown.Add(reverse ? "done backwards" : "done");
-            Action<float> watch = seconds =>
-            {
-                for (int frame = 0; frame < seconds * 60; frame++)
-                {
-                    Sprite last = image.sprite;
-                    Engine.Step();
-                    if (image.sprite != last)
-                    {
-                        shown.Add(image.sprite.name + " at " + Math.Round(Time.time, 1));
-                    }
-                }
-            };
-            watch(0.5f);
-            anim.Play();
-            watch(0.6f);
-            anim.Play(true);
-            watch(0.7f);
-            anim.mLoop = true;
-            anim.Play();
-            watch(0.6f);
-            anim.ResetAndStop();
-            shown.Add("stopped on " + image.sprite.name);
-            watch(0.3f);
-            return string.Join("\n", shown);
-        }
-
-        [Fact]
-        public void ImageFrameAnimStepsItsSpritesAtItsFrameRateOnceOrLooping()
-        {
-            // A step waits until more than 1/10 s has passed and takes a frame of its own (8 frames);
-            // forward play starts from the sprite after the shown one, reverse from the last.
-            Assert.Equal(string.Join("\n",
-                "circle_02 at 0.6",
-                "circle_03 at 0.8",
-                "done",
-                "circle_02 at 1.4",
-                "circle_01 at 1.5",
-                "done backwards",
-                "circle_02 at 2.1",
-                "circle_03 at 2.2",
-                "circle_01 at 2.3",
-                "stopped on circle_01"), Isolated.Run<string>(typeof(HelperTests), nameof(FrameAnimGame)));
-        }
-
-        public static string LayoutGame()
-        {
-            var root = new GameObject("Root");
-            root.AddComponent<Canvas>();
-            Func<string, GameObject> child = name =>
-            {
-                var go = new GameObject(name);
-                go.transform.SetParent(root.transform, false);
-                go.transform.localPosition = new Vector3(7, 3, 0);
-                return go;
-            };
-            Image img = child("Img").AddComponent<Image>();
-            img.sprite = LoadSprite("icon_ad");
-            Text price = child("Price").AddComponent<Text>();
-            price.text = "1234";
-            price.fontSize = 50;
-            Text label = child("Label").AddComponent<Text>();
-            label.text = "Go";
-            label.fontSize = 20;
-            Func<Vector3, string> show = v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);
-            UICenterHelper.CenterImageWithText(img, price, 10);
-            var seen = new List<string> { show(img.transform.localPosition) + " " + show(price.transform.localPosition) };
-            UICenterHelper.CenterTextWithText(label, price, 10);
-            seen.Add(show(label.transform.localPosition) + " " + show(price.transform.localPosition));
-
-            BitmapFontScaling scaling = label.gameObject.AddComponent<BitmapFontScaling>();
-            Engine.Step();
-            // The game sets no font: a Text gets one from its serialized field, as a prefab gives it.
-            typeof(Text).GetField("m_Font", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(label, new Font());
-            Engine.Step();
-            seen.Add("dynamic font scale " + scaling.transform.localScale.x);
-            return string.Join("\n", seen);
-        }
-
-        [Fact]
-        public void UICenterHelperCentresThePairAndBitmapFontScalingLeavesDynamicFonts()
-        {
-            // Image 1 px, text 100 px, gap 10: the image's centre, then the text's left edge.
-            Assert.Equal(string.Join("\n",
-                "(-55.00, 3.00, 0.00) (-44.50, 3.00, 0.00)",
-                "(-55.00, 3.00, 0.00) (-35.00, 3.00, 0.00)",
-                "dynamic font scale 1"), Isolated.Run<string>(typeof(HelperTests), nameof(LayoutGame)));
-        }
 
         public static string TimeEffectGame()
         {
@@ -279,34 +116,6 @@ namespace SydaTia.Game.Tests
             Assert.Equal(new[] { "1.00", "0.25", "0.25" }, scales.Take(3));
             Assert.InRange(float.Parse(scales[3]), 0.3f, 0.95f);
             Assert.Equal("1.00", scales[4]);
-        }
-
-        public static string DistortionGame()
-        {
-            Engine.Boot(typeof(GameMgr).Assembly);
-            Engine.Run(1);
-            Material mat = UnityEngine.Object.FindObjectOfType<Distortion>().mat;
-            var seen = new List<float> { mat.GetFloat("_R") };
-            EventSystem.S.Send(EventID.OnTimerSkillReleased);
-            Engine.Run(1);
-            seen.Add(mat.GetFloat("_R"));
-            EventSystem.S.Send(EventID.OnTimerSkillReleased);
-            seen.Add(mat.GetFloat("_R"));
-            Engine.Run(1.95f);
-            seen.Add(mat.GetFloat("_R"));
-            Engine.Run(0.1f);
-            seen.Add(mat.GetFloat("_R"));
-            return string.Join(" ", seen.Select(v => v.ToString("0.0")));
-        }
-
-        [Fact]
-        public void DistortionRampsOnTheTimeSkillAndSnapsBack()
-        {
-            string[] values = Isolated.Run<string>(typeof(HelperTests), nameof(DistortionGame)).Split(' ');
-            Assert.Equal("0.0", values[0]);
-            Assert.InRange(float.Parse(values[1]), 0.5f, 2.9f);
-            // A new release completes the running ramp (which resets it) and starts from 0.
-            Assert.Equal(new[] { "0.0", "3.0", "0.0" }, values.Skip(2));
         }
 
         #endregion

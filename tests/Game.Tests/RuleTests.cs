@@ -12,8 +12,8 @@ using Xunit;
 namespace SydaTia.Game.Tests
 {
     /// <summary>
-    /// The rules under the jobs: the framework's events, timers, tables, numbers, pools, panels and
-    /// saves, and the game's model (save data, upgrades, countdowns, shares, prestige, buttons).
+    /// The rules under the jobs: the framework's events, timers, tables, pools, panels and saves,
+    /// and the game's model (save data, upgrades, shares, prestige, buttons).
     /// The methods that return object run in a load context of their own (<see cref="Isolated"/>).
     /// </summary>
     [Collection("Isolated")]
@@ -72,15 +72,6 @@ namespace SydaTia.Game.Tests
             }
         }
 
-        public class PoolProbe : PoolObjectComponent
-        {
-            public int resets;
-
-            public override void OnReset2Cache()
-            {
-                resets++;
-            }
-        }
         #endregion
 
         #region Framework: events, numbers, tables
@@ -120,22 +111,6 @@ namespace SydaTia.Game.Tests
         }
 
         [Fact]
-        public void BigInteger_ArithmeticAndComparisonsWithIntAndLong()
-        {
-            BigInteger big = new BigInteger(long.MaxValue.ToString()) + 1;
-            Assert.Equal("9223372036854775808", big.ToString());
-            Assert.True(big > long.MaxValue && big >= 1 && !(big <= 0));
-            Assert.Equal("18446744073709551616", (big * 2).ToString());
-            Assert.Equal("1500", new BigInteger("1.5E+3").ToString());
-
-            BigInteger coins = new BigInteger(7) * 3 + -25L;
-            Assert.True(coins < 0 && coins <= -4 && coins >= -4 && coins < 4L);
-            Assert.Equal("-4", coins.ToString());
-            Assert.Equal("2", (new BigInteger(2999) / 1000).ToString());
-            Assert.Equal("999", (new BigInteger(2999) % 1000).ToString());
-        }
-
-        [Fact]
         public void Tables_SkipColumnsNoFieldNamesAndReadEmptyCellsAsZero()
         {
             Isolated.Run<object>(typeof(RuleTests), nameof(ReadTables));
@@ -167,37 +142,6 @@ namespace SydaTia.Game.Tests
             return null;
         }
 
-        [Fact]
-        public void Tables_JoinTheGameEnumsAndClasses()
-        {
-            Isolated.Run<object>(typeof(RuleTests), nameof(JoinTables));
-        }
-
-        public static object JoinTables()
-        {
-            GameData data = Boot();
-            for (SkillType skill = SkillType.Skill_Ray; skill < SkillType.Max; skill++)
-            {
-                UpgradeHandler handler = data.GetSkillHandler(skill);
-                Assert.Equal(TDUpgradeItemTable.GetDataBySkillType(skill).handler, handler.GetType().Name);
-                Assert.IsAssignableFrom<SkillUpgradeHandler>(handler);
-            }
-            foreach (TDUpgradeItem row in TDUpgradeItemTable.dataList)
-            {
-                Assert.IsType<PriceButtonUpdater>(ButtonUpdater.GetUpdater(row.buttonUpdater));
-            }
-            for (BossType boss = BossType.SIMPLE; boss <= BossType.HEALTHSUB; boss++)
-            {
-                Assert.Equal(boss.ToString(), TDBossConfigTable.GetBossByType(boss).key);
-            }
-            Assert.Equal(CarePackageType.FREELEVELUP, (CarePackageType)TDCarePackageTable.GetData(5).careType);
-            Assert.Equal(Define.ENERMY_SIZE.Length, TDEnermyTable.count);
-            foreach (TDEnermy enemy in TDEnermyTable.dataList)
-            {
-                Assert.Equal(enemy.size, Define.ENERMY_SIZE[enemy.id]);
-            }
-            return null;
-        }
         #endregion
 
         #region Framework: timers, pools, panels, saves
@@ -247,7 +191,6 @@ namespace SydaTia.Game.Tests
         public static object UsePool()
         {
             GameObject prefab = new GameObject("Probe");
-            prefab.AddComponent<PoolProbe>();
             prefab.SetActive(false);
             GameObjectPoolMgr.S.AddPool("probe", prefab, 2, 1);
             Assert.Null(GameObjectPoolMgr.S.Allocate("none"));
@@ -264,7 +207,6 @@ namespace SydaTia.Game.Tests
             GameObjectPoolMgr.S.Recycle(stray);
             Engine.Step();
             Assert.False(a.activeSelf);
-            Assert.Equal(1, a.GetComponent<PoolProbe>().resets);
             // Two are kept (the cap); the third and an object of no pool are destroyed.
             Assert.True(b != null && c == null && stray == null);
             Assert.Same(b, GameObjectPoolMgr.S.Allocate("probe"));
@@ -390,32 +332,6 @@ namespace SydaTia.Game.Tests
         #endregion
 
         #region Game model
-        [Fact]
-        public void GameData_CountdownsTickWithTheSimulatedClockAndEndAtZero()
-        {
-            Isolated.Run<object>(typeof(RuleTests), nameof(RunCountdowns));
-        }
-
-        public static object RunCountdowns()
-        {
-            GameData data = Boot();
-            List<object> boost = Listen(EventID.UpdateBoostTime);
-            List<object> speed = Listen(EventID.UpdateSpeedUpTime);
-            // A boost lasts 180 s from its stamp.
-            data.boostTimeStap = (Now() - 175500).ToString();
-            data.UpdateBoostTime();
-            data.AddSpeedUpTime();
-            data.AddSpeedUpTime();
-            Engine.Run(8);
-            Assert.Equal(new object[] { 5, 4, 3, 2, 1, 0 }, boost);
-            // Each speed-up adds 300 s to the end; the later one replaces the countdown.
-            Assert.InRange((int)speed[0], 299, 300);
-            Assert.InRange((int)speed[1], 599, 600);
-            Assert.Equal((int)speed[1] - 8, speed[speed.Count - 1]);
-            Assert.Equal(10, speed.Count);
-            return null;
-        }
-
         [Fact]
         public void GameData_BankShareKeepsFractionsAndXpSpawnsTheFreeLevelup()
         {

@@ -90,7 +90,8 @@ namespace SydaTia.Game.Tests
         [Fact]
         public void SkillButtonReleasesTheReadySkillAndRestartsItsCoolDown()
         {
-            string output = Game("1000000", 10, 13, 0, 0).Run("wait 1", "screen", "click Plane0/m_BtnSkill", "wait 5", "screen",
+            // Wave 1, which plane 0 clears, so that no continue offer covers the second press.
+            string output = Game("1000000", 0, 7, 6, 0).Run("wait 1", "screen", "click Plane0/m_BtnSkill", "wait 5", "screen",
                 "wait 5.1", "screen", "click Plane0/m_BtnSkill", "wait 0.1", "screen", "quit");
 
             Assert.Equal(0, Mask(PlayerRun.Screen(output), 0));
