@@ -74,13 +74,16 @@ namespace SydaTia.Game.Tests
             return UnityEngine.Object.FindObjectsOfType<CarePackageItem>(false).FirstOrDefault();
         }
 
-        /// <summary>Taps the package where no button covers it, again while a panel takes the tap.</summary>
+        /// <summary>
+        /// Taps the package where no button covers it and no circle lies over it (a tap there hits
+        /// the circle), again while a panel takes the tap.
+        /// </summary>
         public static bool Collect(CarePackageItem item)
         {
             for (int i = 0; i < 1200 && item.gameObject.activeSelf; i++)
             {
                 Vector3 p = item.transform.position;
-                if (i % 10 == 0 && Math.Abs(p.x) < 2.4f && p.y < 5.2f)
+                if (i % 10 == 0 && Math.Abs(p.x) < 2.4f && p.y < 5.2f && Field().All(e => Vector3.Distance(e.transform.position, p) > 1))
                 {
                     Tap(p);
                 }

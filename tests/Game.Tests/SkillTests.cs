@@ -126,9 +126,11 @@ namespace SydaTia.Game.Tests
         [Fact]
         public void SkillUpgradePanelSellsLevelsGivesFreeOnesOnATimerAndEndsAtTen()
         {
-            // Wave 0 enemies pay 1 coin: Ray's 50 leaves too little for any later price.
-            PlayerRun run = Game("60", 0, 15, 0, 0);
-            run.WithSave(save => save["skillUpgrades"][1]["m_ItemLevel"] = 9);
+            // Four level-31 planes clear every wave of the five minutes (to about wave 21; two prestiges
+            // hold the difficulty at 1 up to wave 50), so no continue offer covers the last press, and
+            // Reload (level 32) stays locked. Ray's 50 leaves too little for its next price.
+            PlayerRun run = Game("60", 0, 17, 17, 0, 17, 17, -1, 17, 17, -1, 17, 17, -1);
+            run.WithSave(save => { save["skillUpgrades"][1]["m_ItemLevel"] = 9; save["prestiges"] = 2; });
             string output = run.Run("wait 1", "click m_BtnSkillUpgrade", "wait 1", "screen",
                 "click Cell0/m_UpgradeBtn/m_BtnAction", "wait 0.5", "click Cell0/m_BtnFreeLvUp", "wait 0.5", "click Cell0/m_BtnFreeLvUp",
                 "click Cell1/m_BtnFreeLvUp", "wait 1", "screen", "wait 60", "screen", "wait 240", "screen",
@@ -140,9 +142,9 @@ namespace SydaTia.Game.Tests
             Assert.Contains("text " + cell + "0/m_SkillName \"Laser Ray\"", list);
             Assert.Contains("text " + cell + "0/m_TxtLv \"Unlock\"", list);
             Assert.Contains("text " + cell + "0/m_UpgradeBtn/m_BtnAction/m_TxtPrice \"50\"", list);
-            Assert.Contains("text " + cell + "2/m_SkillEffectLable \"Unlocks at plane level 14\"", list);
-            Assert.Contains("button " + cell + "2/m_UpgradeBtn/m_BtnAction (disabled)", list);
-            Assert.Contains("button " + cell + "2/m_BtnFreeLvUp (disabled)", list);
+            Assert.Contains("text " + cell + "11/m_SkillEffectLable \"Unlocks at plane level 32\"", list);
+            Assert.Contains("button " + cell + "11/m_UpgradeBtn/m_BtnAction (disabled)", list);
+            Assert.Contains("button " + cell + "11/m_BtnFreeLvUp (disabled)", list);
 
             Assert.Contains("text " + cell + "0/m_TxtLv \"Lv.2\"", bought);
             Assert.Contains("text " + cell + "0/m_UpgradeBtn/m_BtnAction/m_TxtPrice \"200\"", bought);
