@@ -569,7 +569,8 @@ namespace SydaTia.Game.Tests
         [Fact]
         public void TheBankFillsOpensFromItsButtonAndTheUpgradeGiftAndCollectsIntoTheCoins()
         {
-            PlayerRun run = Feature.Run(s => { s["bankCoins"] = "500"; s["coins"] = "3"; Feature.Levels(s, 5, 5); });
+            // Plane 0 clears every wave it meets, so no continue offer covers the last press.
+            PlayerRun run = Feature.Run(s => { s["bankCoins"] = "500"; s["coins"] = "3"; Feature.Levels(s, 17, 17); });
             string output = run.Run("wait 0.5", "screen", "click Plane0/m_BtnSpeed/m_GiftADBtn", "wait 1", "screen", "click m_BtnCollect", "wait 1", "screen",
                 "wait 20", "click m_BtnCoinsBank", "wait 1", "screen");
             string[] start = PlayerRun.Screen(output, 0);

@@ -344,7 +344,8 @@ namespace SydaTia.Game.Tests
         {
             SkillField.Start(skill, 0, 2);
             Assert.True(SkillField.Run(0.5f).StillShare < 0.1);
-            HashSet<EnermyBase> onField = SkillField.OnField();
+            // Only those clear of the side edges: a hit's squash widens a circle, and the edge clamp pushes it in.
+            HashSet<EnermyBase> onField = new HashSet<EnermyBase>(SkillField.OnField().Where(e => Math.Abs(e.transform.position.x) < 2.3f));
             SkillField.Click("Plane0/m_BtnSkill");
             Watch frozen = SkillField.Run(2.8f, onField);
             Assert.True(frozen.Moves > 0);
