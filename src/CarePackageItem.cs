@@ -66,8 +66,8 @@ namespace SydaTia.Game
 				// Within about 0.32 units counts as arrived.
 				if(Vector3.SqrMagnitude(normalized) >= 0.1f){
 					m_Timer += Time.deltaTime;
-					// Each hop takes about 4 seconds; t is not clamped, so a late frame can
-					// overshoot past the end point.
+					// Each hop takes about 4 seconds; t stops at 1, so a late frame lands on the
+					// end point.
 					transform.position = SimpleBezier(m_StartPos, m_EndPos, m_Peak, m_Timer, 4f);
 				}else{
 					m_TargetPointIndex = m_TargetPointIndex + m_IntOps;
@@ -103,7 +103,7 @@ namespace SydaTia.Game
 
 		private Vector3 SimpleBezier(Vector3 startPoint, Vector3 endPoint, Vector3 peakPoint, float time, float duration)
 		{
-			var t = time / duration;
+			var t = Mathf.Clamp01(time / duration);
 			var t1 = 1 - t;
 			return t1 * t1 * startPoint + 2.0f * t1 * t * peakPoint + t * t * endPoint;
 		}

@@ -110,12 +110,13 @@ namespace SydaTia.Game
         private IEnumerator Blink()
         {
             m_Time = 0;
-            // m_Time grows in Update; the display is off for 0.1 s then back on for one frame.
+            // m_Time grows in Update; the display is off for 0.1 s then back on for 0.1 s.
             while (m_Time < 2.5f)
             {
                 UpdateDisplay(false);
                 yield return new WaitForSeconds(0.1f);
                 UpdateDisplay(true);
+                yield return new WaitForSeconds(0.1f);
             }
         }
 

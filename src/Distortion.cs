@@ -20,6 +20,11 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.OnTimerSkillReleased, PlayEffect);
         }
 
+        void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnTimerSkillReleased, PlayEffect);
+        }
+
         void PlayEffect(int key, params object[] param)
         {
             // Completing the running tween fires its OnComplete reset before the new ramp starts.

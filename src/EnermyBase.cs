@@ -51,6 +51,7 @@ namespace SydaTia.Game
 		protected virtual void OnEnable()
 		{
 			m_SpeedScale = 1;
+			m_SpeedScaleCare = 1;
 			TSingleton<EventSystem>.S.Register(EventID.OnEnemyMoveSpeedChange, OnSpeedChange);
 			TSingleton<EventSystem>.S.Register(EventID.OnForceInfluence, OnForceInfluence);
 			TSingleton<EventSystem>.S.Register(EventID.DestoryAllEnermy, DestoryAllEnermy);

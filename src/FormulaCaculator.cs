@@ -61,9 +61,9 @@ namespace SydaTia.Game
                         return val;
                     }
 
-                    // Type 3: ((lvl + 1)^args[1] + args[2]) * args[0], with the power taken in
-                    // float. With 2, 2, 1, lvl 2 gives (9 + 1) * 2 = 20.
-                    val = (new BigInteger((Mathf.Pow(lvl + 1, float.Parse(args[1].ToString()))).ToString()) + args[2]) * args[0];
+                    // Type 3: ((lvl + 1)^args[1] + args[2]) * args[0], with the power taken
+                    // exactly. With 2, 2, 1, lvl 2 gives (9 + 1) * 2 = 20.
+                    val = (new BigInteger(System.Numerics.BigInteger.Pow(lvl + 1, int.Parse(args[1].ToString())).ToString()) + args[2]) * args[0];
 
                     break;
                 case 4:
@@ -77,7 +77,7 @@ namespace SydaTia.Game
                     // 2 gives 3 + 2 * 16 = 35.
                     for (int i = lvl; i >= 0; i--)
                     {
-                        var squreVal = 4 * (Mathf.Pow(i, 3)) + 6 * (Mathf.Pow(i, 2)) + (4 * i) + 1;
+                        var squreVal = 4L * i * i * i + 6L * i * i + (4 * i) + 1;
                         val += (args[1] * new BigInteger(squreVal.ToString()));
                     }
 

@@ -46,6 +46,7 @@ namespace SydaTia.Game
 			{
 				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(m_LstBossSub[i].gameObject);
 			}
+			m_LstBossSub.Clear();
 			m_EnermyId = 4;
 			double damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
 			m_Hit = TSingleton<SpawnMgr>.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave);

@@ -48,8 +48,7 @@ namespace SydaTia.Game
 
         protected override void OnFinish(bool forceClean)
         {
-
-
+            TSingleton<EventSystem>.S.UnRegister(EventID.AddWord, OnFinishStep);
         }
 
         // 1玩家添加文章 
@@ -65,7 +64,6 @@ namespace SydaTia.Game
             if (guideLineTag == m_Params)
             {
                 TSingleton<EventSystem>.S.Send(EventID.ShowGuideLine, false);
-                // The AddWord handler is removed only here, after a matching tag.
                 TSingleton<EventSystem>.S.UnRegister(EventID.AddWord, OnFinishStep);
                 FinishStep();
             }

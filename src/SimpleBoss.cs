@@ -94,11 +94,11 @@ namespace SydaTia.Game
 				var enermy = TSingleton<SpawnMgr>.S.SpawnEnemy(0);
 				enermy.transform.position = pf;
 				count++;
-				// Stops after six spawns, so more than six per split never appear.
+				// Six spawns a frame: after each sixth the rest follow at the end of the frame.
 				if (count > 5)
 				{
 					yield return eof;
-					yield break;
+					count = 0;
 				}
 			}
 		}

@@ -38,7 +38,7 @@ namespace SydaTia.Game
 			// Extra 0.3 seconds on top of the upgraded duration.
 			this.m_DurationValue = skill.duration + 0.3f;
 
-			if (this.m_IsSingleSkill && this.m_DurationValue == - 1)
+			if (this.m_IsSingleSkill && skill.duration == - 1)
 			{
 				DoAttack();
 			}

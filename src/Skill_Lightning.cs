@@ -13,7 +13,7 @@ namespace SydaTia.Game
 
         private void OnDrawGizmosSelected()
         {
-            Debug.DrawLine(transform.position, transform.up * m_Dis, Color.red);
+            Debug.DrawLine(transform.position, transform.position + transform.up * m_Dis, Color.red);
         }
 
         protected override void DoAttack()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Ixberex;
 using UnityEngine;
@@ -27,8 +28,8 @@ namespace SydaTia.Game
         public void InitData()
         {
             var skillData = GetSkillDataByKey();
-            level_EffectValueMap = skillData.valueRate.Split('|').Select(Convert.ToSingle).ToList<float>();
-            level_SkillDurMap = skillData.durationRate.Split('|').Select(Convert.ToSingle).ToList<float>();
+            level_EffectValueMap = skillData.valueRate.Split('|').Select(s => Convert.ToSingle(s, CultureInfo.InvariantCulture)).ToList<float>();
+            level_SkillDurMap = skillData.durationRate.Split('|').Select(s => Convert.ToSingle(s, CultureInfo.InvariantCulture)).ToList<float>();
             level_UpgradeCostMap = skillData.priceRate.Split('|').Select(s => Convert.ToInt64(s)).ToList<long>();
 
         }

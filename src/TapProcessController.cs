@@ -34,6 +34,12 @@ namespace SydaTia.Game
             m_LstObjBullect.Reverse();
         }
 
+        private void OnDestroy()
+        {
+            TSingleton<EventSystem>.S.UnRegister(EventID.UpdateBullectCount, UpdateBullectCount);
+            TSingleton<EventSystem>.S.UnRegister(EventID.CareTypeCriticTap, CareTypeCriticTap);
+        }
+
         private void UpdateBullectCount(int key, params object[] para)
         {
             int bullects = int.Parse(para[0].ToString());

@@ -70,6 +70,17 @@ namespace SydaTia.Game
             UpdateUI();
         }
 
+        private void OnDestroy()
+        {
+            EventSystem.S.UnRegister(EventID.OnCoinsAdd, OnCoinsAdd);
+            EventSystem.S.UnRegister(EventID.UpdateRelifeDiamond, UpdateRelifeDiamond);
+            EventSystem.S.UnRegister(EventID.FreeUpgradeTrigger, FreeUpgradeTrigger);
+            if (m_Handler != null)
+            {
+                m_Handler.On_ActionUpdatePrice -= OnUpdatePrice;
+            }
+        }
+
         private void ClickBtnUpgrade()
         {
             m_Handler.ProcessClickAction();

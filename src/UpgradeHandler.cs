@@ -46,11 +46,10 @@ namespace SydaTia.Game
 
         public void FirePriceUpdateEvent()
         {
-            // The price is only recalculated when a listener exists, otherwise the cached price
-            // stays stale.
+            // The price is recalculated whether or not a listener exists.
+            CalculatePrice();
             if (On_ActionUpdatePrice != null)
             {
-                CalculatePrice();
                 On_ActionUpdatePrice();
             }
         }

@@ -106,6 +106,17 @@ namespace SydaTia.Game.Tests
             return string.Join("\n", seen);
         }
 
+        public static string SimpleGame()
+        {
+            Boot();
+            DataClassHandler<GameData>.data.wave = 9;
+            BossBase boss = SpawnMgr.S.SpwanBoss(BossType.SIMPLE);
+            boss.Hit(1);
+            Engine.Step();
+            Engine.Step();
+            return Live<EnermyBase>().Length + " released";
+        }
+
         public static string ClonedGame()
         {
             Boot();
@@ -301,6 +312,12 @@ namespace SydaTia.Game.Tests
                 "58 after a shot of 10",
                 "boss dead, wave 1",
                 "0 bombs 10 s later"), Play(nameof(BombGame)));
+        }
+
+        [Fact]
+        public void SimpleBossReleasesItsWholeShareOfSmallEnemiesAtASplit()
+        {
+            Assert.Equal("9 released", Play(nameof(SimpleGame)));
         }
 
         [Fact]

@@ -282,8 +282,15 @@ namespace SydaTia.Game.Tests
             Vector3[] at = Feature.Field().Select(e => e.transform.position).ToArray();
             Engine.Run(4.5f);
             Assert.Equal(at, Feature.Field().Select(e => e.transform.position).ToArray());
+            // One killed while frozen comes back from the pool moving.
+            EnermyBase killed = Feature.Field()[0];
+            TMonoSingleton<GameObjectPoolMgr>.S.Recycle(killed.gameObject);
             Engine.Run(1);
-            Assert.NotEqual(at, Feature.Field().Select(e => e.transform.position).ToArray());
+            Assert.NotEqual(at.Skip(1), Feature.Field().Select(e => e.transform.position).ToArray());
+            Assert.Same(killed, TSingleton<SpawnMgr>.S.SpawnEnemy(0));
+            Vector3 from = killed.transform.position;
+            Engine.Run(0.5f);
+            Assert.NotEqual(from, killed.transform.position);
             return "ok";
         }
 

@@ -43,6 +43,8 @@ namespace SydaTia.Game.Tests
         [InlineData(2, 3, new long[] { 10, 5, 2 }, 31)]
         [InlineData(3, 2, new long[] { 2, 2, 1 }, 20)]
         [InlineData(4, 1, new long[] { 3, 2 }, 35)]
+        [InlineData(4, 1000, new long[] { 3, 2 }, 2008012008005)]
+        [InlineData(3, 2, new long[] { 1, 17, 0 }, 129140163)]
         [InlineData(7, 4, new long[] { 10, 5, 2 }, 31)]
         [InlineData(3, 3, new long[] { 2, 2 }, 0)]
         [InlineData(5, 3, new long[] { 10, 5, 2 }, 0)]

@@ -432,6 +432,26 @@ namespace SydaTia.Game.Tests
             Assert.Equal(1, Isolated.Run<int>(typeof(PlayIsolatedTests), nameof(StartsAfterTheContinueCloseButton)));
         }
 
+        public static string PlanePriceUnderACommaCulture()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            return Feature.Boot("", 5, 5).lstTowerData[0].GetHandlerByKey("TowerSpeed").Price.ToString();
+        }
+
+        [Fact]
+        public void PlanePricesReadTheirRateAlikeUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                Assert.Equal("10", Isolated.Run<string>(typeof(PlayIsolatedTests), nameof(PlanePriceUnderACommaCulture)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         public static string SavesWhileRunning()
         {
             Boot();
