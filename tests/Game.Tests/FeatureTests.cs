@@ -255,7 +255,8 @@ namespace SydaTia.Game.Tests
             Feature.Boot("");
             TMonoSingleton<CarePackageMgr>.S.SpawnCarePackage(TDCarePackageTable.GetData(3));
             CarePackageItem item = Feature.Package();
-            while (Math.Abs(item.transform.position.x) > 2.4f)
+            // A tap where a circle lies over the package hits the circle.
+            while (Math.Abs(item.transform.position.x) > 2.4f || Feature.Field().Any(e => Vector3.Distance(e.transform.position, item.transform.position) < 1))
             {
                 Engine.Step();
             }
