@@ -418,7 +418,8 @@ namespace SydaTia.Game.Tests
             Watch before = SkillField.Run(0.5f);
             Assert.True(before.Rises < before.Moves / 10);
             SkillField.Click("Plane0/m_BtnSkill");
-            Watch pushed = SkillField.Run(1);
+            // Circles split off or spawned after the push only fall: watch those it reached.
+            Watch pushed = SkillField.Run(1, SkillField.OnField());
             Assert.True(pushed.Rises > pushed.Moves / 2, "risen " + pushed.Rises + " of " + pushed.Moves);
             return 0;
         }
