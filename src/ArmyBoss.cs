@@ -67,9 +67,9 @@ namespace SydaTia.Game
 				// Death is delayed 2 seconds; m_IsDie set first makes further hits return early
 				// meanwhile.
 				this.CallWithDelay(()=>{
-					TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
-					TMonoSingleton<EffectControl>.S.PlayBombEffect(this.transform.position, "FireworkRed");
-					TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
+					GameObjectPoolMgr.S.Recycle(gameObject);
+					EffectControl.S.PlayBombEffect(this.transform.position, "FireworkRed");
+					AudioMgr.S.PlaySound("iceball");
 					EventSystem.S.Send(EventID.DestoryAllEnermy);
 					LevelMgr.S.LevelComplete();
 				},2f);

@@ -20,7 +20,7 @@ namespace SydaTia.Game
         /// </summary>
         public void HitByBomb(int key, params object[] prama)
         {
-            TMonoSingleton<EffectControl>.S.PlayBombEffect(this.transform.position, "FireworkRed");
+            EffectControl.S.PlayBombEffect(this.transform.position, "FireworkRed");
             this.Hit(m_DamageDealtByBomb / 10);
 
 
@@ -59,11 +59,11 @@ namespace SydaTia.Game
 
             // A reused pooled boss could still own a repeating timer from its last life; cancel it
             // before posting a new one.
-            TMonoSingleton<Timer>.S.Cancel(m_IntTimer);
+            Timer.S.Cancel(m_IntTimer);
 
 
             // Repeats without end every 10 seconds until the boss dies.
-            m_IntTimer = TMonoSingleton<Timer>.S.Post2Scale(count =>
+            m_IntTimer = Timer.S.Post2Scale(count =>
                 {
                     GenerateClones();
                 }, 10f, -1);
@@ -105,16 +105,16 @@ namespace SydaTia.Game
             if ((long)m_InitHitHp >= (long)m_InitHp)
             {
                 // Stop spawning clones once dead.
-                TMonoSingleton<Timer>.S.Cancel(m_IntTimer);
+                Timer.S.Cancel(m_IntTimer);
 
                 m_ColliderEnermy = new List<EnermyBase>();
                 LevelMgr.S.LevelState = LevelState.Die;
                 m_IsDie = true;
                 this.CallWithDelay(() =>
                     {
-                        TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
-                        TMonoSingleton<EffectControl>.S.PlayBombEffect(this.transform.position, "FireworkRed");
-                        TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
+                        GameObjectPoolMgr.S.Recycle(gameObject);
+                        EffectControl.S.PlayBombEffect(this.transform.position, "FireworkRed");
+                        AudioMgr.S.PlaySound("iceball");
                         EventSystem.S.Send(EventID.DestoryAllEnermy);
                         LevelMgr.S.LevelComplete();
                     }, 2f);

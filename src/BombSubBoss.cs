@@ -45,12 +45,12 @@ namespace SydaTia.Game
                 // valid.
                 EventSystem.S.Send(EventID.Bomb);
 
-                TMonoSingleton<GameCamMgr>.S.ShakeExtraOnce(1f, 1f, 0.2f);
-                TMonoSingleton<EffectControl>.S.PlayBombEffect(this.transform.position,"efff_die");
+                GameCamMgr.S.ShakeExtraOnce(1f, 1f, 0.2f);
+                EffectControl.S.PlayBombEffect(this.transform.position,"efff_die");
 
                 m_IsDie = true;
                 m_ColliderEnermy = new List<EnermyBase>();
-                TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+                GameObjectPoolMgr.S.Recycle(gameObject);
             }
             else
             {

@@ -30,7 +30,7 @@ namespace SydaTia.Game
 
 		private void DestoryAllEnermy(int key, params object[] param)
 		{
-			TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+			GameObjectPoolMgr.S.Recycle(gameObject);
 		}
 
 
@@ -64,10 +64,10 @@ namespace SydaTia.Game
 			transform.position += direction * 30f * Time.deltaTime;
 
 			// No bottom check; only the sides and top recycle the bullet.
-			if (this.transform.position.x > TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2||
-				this.transform.position.x < -TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2||
-				this.transform.position.y > TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2)
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+			if (this.transform.position.x > GameCamMgr.S.ScreenWidth / 2||
+				this.transform.position.x < -GameCamMgr.S.ScreenWidth / 2||
+				this.transform.position.y > GameCamMgr.S.ScreenHeight / 2)
+				GameObjectPoolMgr.S.Recycle(gameObject);
 		}
 
 
@@ -80,7 +80,7 @@ namespace SydaTia.Game
 				{
 					// Any enemy hit is damaged, not only the aimed one.
 					enermy.Hit(m_Damage);
-					TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+					GameObjectPoolMgr.S.Recycle(gameObject);
 				}
 			}
 		}

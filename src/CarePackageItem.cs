@@ -36,7 +36,7 @@ namespace SydaTia.Game
 			InitTrajectory();
 
 			m_TdCare = tdCare;
-			m_Render.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.LoadSync(tdCare.icon) as Sprite;
+			m_Render.sprite = GameplayMgr.S.ResLoader.LoadSync(tdCare.icon) as Sprite;
 
 			m_IsNeedRecyle = needRecyle;
 
@@ -112,8 +112,8 @@ namespace SydaTia.Game
 		{
 			m_IsLoad = false;
 			// Lets the manager schedule the next package.
-			TMonoSingleton<CarePackageMgr>.S.ResetSpawnTime();
-			TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+			CarePackageMgr.S.ResetSpawnTime();
+			GameObjectPoolMgr.S.Recycle(gameObject);
 		}
 
 		public void GetReward()
@@ -131,7 +131,7 @@ namespace SydaTia.Game
 					EventSystem.S.Send(EventID.CareTypeBoost, m_TdCare.effectValue, m_TdCare.effectTime);
 					break;
 				case CarePackageType.EXPLOSION:
-					TMonoSingleton<EffectControl>.S.PlayEffect("ExplosionFireballFire",this.transform.position, true);
+					EffectControl.S.PlayEffect("ExplosionFireballFire",this.transform.position, true);
 					EventSystem.S.Send(EventID.CareTypeExplosion, m_TdCare.effectValue, string.Format("{0},{1},{2}", transform.position.x, transform.position.y, transform.position.z));
 					break;
 				case CarePackageType.FREEZE:
@@ -141,7 +141,7 @@ namespace SydaTia.Game
 					int minLevel = 0;
                     int towerId = 0;
 					// Finds the lowest-level tower to upgrade for free.
-					TMonoSingleton<TowerMgr>.S.CalLowestLevelTower(ref minLevel,ref towerId);
+					TowerMgr.S.CalLowestLevelTower(ref minLevel,ref towerId);
 					EventSystem.S.Send(EventID.FreeUpgradeTrigger, minLevel,towerId, string.Format("{0},{1},{2}", transform.position.x, transform.position.y, transform.position.z));
 					break;
 			}

@@ -87,8 +87,8 @@ namespace SydaTia.Game
 
             if (tdCare != null)
             {
-                GameObject go = TMonoSingleton<GameObjectPoolMgr>.S.Allocate("CarePackageItem");
-                go.transform.SetParent(TMonoSingleton<GameplayMgr>.S.trsRootEntity);
+                GameObject go = GameObjectPoolMgr.S.Allocate("CarePackageItem");
+                go.transform.SetParent(GameplayMgr.S.trsRootEntity);
                 CarePackageItem item = go.GetComponent<CarePackageItem>();
                 item.Init(m_LstWays[RandomHelper.Range(0, m_LstWays.Count)], tdCare, isFreeLvPoolType);
             }

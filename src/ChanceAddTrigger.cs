@@ -25,13 +25,13 @@ namespace SydaTia.Game
         public void Start(Action<bool, ITrigger> l)
         {
             m_Listener = l;
-            TSingleton<EventSystem>.S.Register(EventID.WheelChanceChanged, OnEventListerner);
+            EventSystem.S.Register(EventID.WheelChanceChanged, OnEventListerner);
         }
 
         public void Stop()
         {
             m_Listener = null;
-            TSingleton<EventSystem>.S.UnRegister(EventID.WheelChanceChanged, OnEventListerner);
+            EventSystem.S.UnRegister(EventID.WheelChanceChanged, OnEventListerner);
         }
 
         protected void OnEventListerner(int key, params object[] args)

@@ -19,12 +19,12 @@ namespace SydaTia.Game
             m_Listener = l;
             // Reset so that isReady turns true only on an UnLockPicBtn received after this Start.
             m_IsBtnEnable = false;
-            TSingleton<EventSystem>.S.Register(EventID.UnLockPicBtn, OnTriggerStart);
+            EventSystem.S.Register(EventID.UnLockPicBtn, OnTriggerStart);
         }
 
         public void Stop()
         {
-            TSingleton<EventSystem>.S.UnRegister(EventID.UnLockPicBtn, OnTriggerStart);
+            EventSystem.S.UnRegister(EventID.UnLockPicBtn, OnTriggerStart);
             m_Listener = null;
         }
 

@@ -66,9 +66,9 @@ namespace SydaTia.Game
                     {
                         // Stops a pending Disappear so no clones spawn after death.
                         StopAllCoroutines();
-                        TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
-                        TMonoSingleton<EffectControl>.S.PlayBombEffect(this.transform.position, "FireworkRed");
-                        TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
+                        GameObjectPoolMgr.S.Recycle(gameObject);
+                        EffectControl.S.PlayBombEffect(this.transform.position, "FireworkRed");
+                        AudioMgr.S.PlaySound("iceball");
                         EventSystem.S.Send(EventID.DestoryAllEnermy);
                         LevelMgr.S.LevelComplete();
                     }, 2f);

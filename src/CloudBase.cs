@@ -15,7 +15,7 @@ namespace SydaTia.Game
 		{
 			// Range result picks the sprite; which sprites can be chosen depends on RandomHelper's
 			// bounds.
-			renderer.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.LoadSync("cloud_0" + RandomHelper.Range(1,3)) as Sprite;
+			renderer.sprite = GameplayMgr.S.ResLoader.LoadSync("cloud_0" + RandomHelper.Range(1,3)) as Sprite;
 
 			var scale = RandomHelper.Range(0.8f,1.5f);
 			transform.localScale = new Vector3(scale,scale,scale);
@@ -27,8 +27,8 @@ namespace SydaTia.Game
 		{
 			this.transform.Translate(new Vector3(1, 0, 0) * Time.deltaTime * m_Speed);
 			// Recycled 1 unit past the right edge so it leaves the view fully.
-			if(this.transform.position.x > TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2 + 1)
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+			if(this.transform.position.x > GameCamMgr.S.ScreenWidth / 2 + 1)
+				GameObjectPoolMgr.S.Recycle(gameObject);
 
 		}
 	}

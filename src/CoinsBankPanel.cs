@@ -56,7 +56,7 @@ namespace SydaTia.Game
                 BigInteger bank = data.GetBankCoinsNum();
                 data.bankCoins = "0";
                 PlayerInfoMgr.AddCoins(bank, true);
-                TSingleton<EventSystem>.S.Send(EventID.OnBankCoinsChange);
+                EventSystem.S.Send(EventID.OnBankCoinsChange);
                 HideSelfWithAnim();
             }
         }

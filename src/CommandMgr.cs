@@ -50,7 +50,7 @@ namespace SydaTia.Game
             }
 
             DataClassHandler<GameData>.Save(false);
-            TSingleton<EventSystem>.S.Send(EventID.UpdateCommandLevel);
+            EventSystem.S.Send(EventID.UpdateCommandLevel);
         }
 
         public void AddCommanderXp(CommanderXpType xpType)

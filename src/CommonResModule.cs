@@ -8,12 +8,12 @@ namespace SydaTia.Game
         {
             // Queues the button sound before LoadSync so it loads in the same batch.
             HolderCommondAudio();
-            TSingleton<ResHolder>.S.loader.LoadSync();
+            ResHolder.S.loader.LoadSync();
         }
 
         private void HolderCommondAudio()
         {
-            TSingleton<ResHolder>.S.AddRes(TDConstTable.QueryString<ConstType>(ConstType.SOUND_DEFAULT_BUTTON, string.Empty));
+            ResHolder.S.AddRes(TDConstTable.QueryString<ConstType>(ConstType.SOUND_DEFAULT_BUTTON, string.Empty));
         }
     }
 }

@@ -17,12 +17,12 @@ namespace SydaTia.Game
                 mat = ResLoader.Allocate("Temp").LoadSync("DisScreenMat") as Material;
             }
             mat.SetFloat("_R", 0);
-            TSingleton<EventSystem>.S.Register(EventID.OnTimerSkillReleased, PlayEffect);
+            EventSystem.S.Register(EventID.OnTimerSkillReleased, PlayEffect);
         }
 
         void OnDestroy()
         {
-            TSingleton<EventSystem>.S.UnRegister(EventID.OnTimerSkillReleased, PlayEffect);
+            EventSystem.S.UnRegister(EventID.OnTimerSkillReleased, PlayEffect);
         }
 
         void PlayEffect(int key, params object[] param)

@@ -52,10 +52,10 @@ namespace SydaTia.Game
 		{
 			m_SpeedScale = 1;
 			m_SpeedScaleCare = 1;
-			TSingleton<EventSystem>.S.Register(EventID.OnEnemyMoveSpeedChange, OnSpeedChange);
-			TSingleton<EventSystem>.S.Register(EventID.OnForceInfluence, OnForceInfluence);
-			TSingleton<EventSystem>.S.Register(EventID.DestoryAllEnermy, DestoryAllEnermy);
-			TSingleton<EventSystem>.S.Register(EventID.CareTypeFreezeEnermy, CareTypeFreezeEnermy);
+			EventSystem.S.Register(EventID.OnEnemyMoveSpeedChange, OnSpeedChange);
+			EventSystem.S.Register(EventID.OnForceInfluence, OnForceInfluence);
+			EventSystem.S.Register(EventID.DestoryAllEnermy, DestoryAllEnermy);
+			EventSystem.S.Register(EventID.CareTypeFreezeEnermy, CareTypeFreezeEnermy);
 			// Half of the visible width in world units, used to pull high enemies back toward the
 			// centre.
 			m_ScreenWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
@@ -63,16 +63,16 @@ namespace SydaTia.Game
 
 		protected virtual void OnDisable()
 		{
-			TSingleton<EventSystem>.S.UnRegister(EventID.OnEnemyMoveSpeedChange, OnSpeedChange);
-			TSingleton<EventSystem>.S.UnRegister(EventID.OnForceInfluence, OnForceInfluence);
-			TSingleton<EventSystem>.S.UnRegister(EventID.DestoryAllEnermy, DestoryAllEnermy);
-			TSingleton<EventSystem>.S.UnRegister(EventID.CareTypeFreezeEnermy, CareTypeFreezeEnermy);
+			EventSystem.S.UnRegister(EventID.OnEnemyMoveSpeedChange, OnSpeedChange);
+			EventSystem.S.UnRegister(EventID.OnForceInfluence, OnForceInfluence);
+			EventSystem.S.UnRegister(EventID.DestoryAllEnermy, DestoryAllEnermy);
+			EventSystem.S.UnRegister(EventID.CareTypeFreezeEnermy, CareTypeFreezeEnermy);
 		}
 
 		void DestoryAllEnermy(int key, params object[] para)
 		{
-			TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "efff_die");
-			TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+			EffectControl.S.PlayBombEffect(transform.position, "efff_die");
+			GameObjectPoolMgr.S.Recycle(gameObject);
 		}
 
 		void OnForceInfluence(int key, params object[] param)
@@ -113,7 +113,7 @@ namespace SydaTia.Game
 			m_EnermyId = enermyId;
 			// Needs m_EnermyId set first, since the hit count is read from the table by id.
 			CalHp();
-			renderer.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.LoadSync("circle_0" + RandomHelper.Range(1, 5)) as Sprite;
+			renderer.sprite = GameplayMgr.S.ResLoader.LoadSync("circle_0" + RandomHelper.Range(1, 5)) as Sprite;
 			m_InitHitHp = 0;
 			// A fresh list, so a pooled object never keeps neighbours from its last life.
 			m_ColliderEnermy = new List<EnermyBase>();
@@ -136,10 +136,10 @@ namespace SydaTia.Game
 			double hp = 0;
 			if (DataClassHandler<GameData>.data.wave > 0)
 			{
-				var damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
+				var damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
 				// Hp grows with the wave's expected damage, the table's hit count and the prestige
 				// difficulty; wave 0 always gives 1 hp.
-				hp = damage * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
+				hp = damage * m_Hit * PrestigesMgr.S.GetDifficultyFactor();
 			}
 			else
 			{
@@ -190,7 +190,7 @@ namespace SydaTia.Game
 
 		protected virtual void Update()
 		{
-			if (TSingleton<LevelMgr>.S.LevelState == LevelState.Die)
+			if (LevelMgr.S.LevelState == LevelState.Die)
 			{
 				return;
 			}
@@ -206,7 +206,7 @@ namespace SydaTia.Game
 				// spawn point.
 				if (m_ColliderEnermy.Count > 0)
 				{
-					transform.position = TSingleton<SpawnMgr>.S.GetRandomSpawnPos();
+					transform.position = SpawnMgr.S.GetRandomSpawnPos();
 					m_ColliderEnermy.Clear();
 				}
 			}
@@ -285,13 +285,13 @@ namespace SydaTia.Game
 			transform.Translate(currentMovement * Time.deltaTime * m_SpeedScale * m_SpeedScaleCare);
 			Vector3 pos2 = transform.position;
 			// Keeps the circle inside the screen width, using its scale as the margin.
-			pos2.x = Mathf.Clamp(pos2.x, transform.localScale.x - TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2f, TMonoSingleton<GameCamMgr>.S.ScreenWidth / 2f - transform.localScale.x);
+			pos2.x = Mathf.Clamp(pos2.x, transform.localScale.x - GameCamMgr.S.ScreenWidth / 2f, GameCamMgr.S.ScreenWidth / 2f - transform.localScale.x);
 			transform.position = pos2;
-			UpdateDisplay(transform.position.y < TMonoSingleton<GameCamMgr>.S.ScreenHeight / 2f + 1f);
+			UpdateDisplay(transform.position.y < GameCamMgr.S.ScreenHeight / 2f + 1f);
 
-			if (transform.position.y < TMonoSingleton<TowerMgr>.S.DiePostionY)
+			if (transform.position.y < TowerMgr.S.DiePostionY)
 			{
-				TSingleton<LevelMgr>.S.LevelDie();
+				LevelMgr.S.LevelDie();
 			}
         }
 
@@ -303,7 +303,7 @@ namespace SydaTia.Game
 
 		private void RepulseOtherEnemies()
 		{
-			TSingleton<SpawnMgr>.S.AddCurrentWaveHp(m_InitHp);
+			SpawnMgr.S.AddCurrentWaveHp(m_InitHp);
 			// Reports its hp to the wave total, then pushes every enemy it overlaps outward and
 			// upward.
 			RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, transform.localScale.x, Vector2.up, 0.01f);
@@ -332,7 +332,7 @@ namespace SydaTia.Game
 			for (int i = 0; i < 4; i++)
 			{
 				var isLeft = i % 2;
-				var subEnemy = TSingleton<SpawnMgr>.S.SpawnEnemy(sizeId - 1, true);
+				var subEnemy = SpawnMgr.S.SpawnEnemy(sizeId - 1, true);
 				subEnemy.transform.position = transform.position + new Vector3(-transform.localScale.x * 0.5f + offset * RandomHelper.Range(1f, 1.5f) * isLeft, transform.localScale.x * 0.5f - offset * RandomHelper.Range(0.2f, 0.5f));
 			}
 		}
@@ -347,17 +347,17 @@ namespace SydaTia.Game
 			{
 				return;
 			}
-			TMonoSingleton<AudioMgr>.S.PlaySound("hitted");
-			TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "Bomb" + m_EnermyId);
+			AudioMgr.S.PlaySound("hitted");
+			EffectControl.S.PlayBombEffect(transform.position, "Bomb" + m_EnermyId);
 			// The smallest size dies on any hit, whatever the damage, and splits into nothing.
 			if (m_EnermyId == 0)
 			{
-				TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "efff_die");
-				TSingleton<SpawnMgr>.S.CreateCoins(transform.position, m_EnermyId + 1, CalReward());
+				EffectControl.S.PlayBombEffect(transform.position, "efff_die");
+				SpawnMgr.S.CreateCoins(transform.position, m_EnermyId + 1, CalReward());
 				RepulseOtherEnemies();
 				m_ColliderEnermy = new List<EnermyBase>();
-				TSingleton<SpawnMgr>.S.RemoveEnemy(m_EnermyId);
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+				SpawnMgr.S.RemoveEnemy(m_EnermyId);
+				GameObjectPoolMgr.S.Recycle(this.gameObject);
 				m_IsDie = true;
 				return;
 			}
@@ -366,15 +366,15 @@ namespace SydaTia.Game
 			// enemy alive.
 			if ((long)m_InitHitHp >= (long)m_InitHp)
 			{
-				TSingleton<SpawnMgr>.S.CreateCoins(transform.position, m_EnermyId + 1, CalReward());
+				SpawnMgr.S.CreateCoins(transform.position, m_EnermyId + 1, CalReward());
 				if (m_EnermyId > 0)
 				{
 					GenerateSubEnemies(m_EnermyId);
 				}
 				RepulseOtherEnemies();
 				m_ColliderEnermy = new List<EnermyBase>();
-				TSingleton<SpawnMgr>.S.RemoveEnemy(m_EnermyId);
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+				SpawnMgr.S.RemoveEnemy(m_EnermyId);
+				GameObjectPoolMgr.S.Recycle(this.gameObject);
 				m_IsDie = true;
 			}
 			else

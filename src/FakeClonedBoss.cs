@@ -30,14 +30,14 @@ namespace SydaTia.Game
 			}
 			// Each hit counts tenfold, but coins are paid on the plain damage.
 			m_InitHitHp += (damage * 10);
-			TSingleton<SpawnMgr>.S.CreateCoins(transform.position, 1, (long)damage);
+			SpawnMgr.S.CreateCoins(transform.position, 1, (long)damage);
 			if ((long)m_InitHitHp >= (long)m_InitHp)
 			{
-				TMonoSingleton<GameCamMgr>.S.ShakeExtraOnce(1f, 1f, 0.2f);
-				TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "efff_die");
+				GameCamMgr.S.ShakeExtraOnce(1f, 1f, 0.2f);
+				EffectControl.S.PlayBombEffect(transform.position, "efff_die");
 				m_IsDie = true;
 				m_ColliderEnermy = new List<EnermyBase>();
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+				GameObjectPoolMgr.S.Recycle(this.gameObject);
 			}
 			else
 			{

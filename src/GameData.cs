@@ -76,7 +76,7 @@ namespace SydaTia.Game
                 if (giftCount != dailyCount)
                 {
                     giftCount = dailyCount;
-                    TSingleton<EventSystem>.S.Send(EventID.OnGiftCountChange);
+                    EventSystem.S.Send(EventID.OnGiftCountChange);
                 }
             }
 
@@ -102,7 +102,7 @@ namespace SydaTia.Game
         public void AddWave()
         {
             wave++;
-            TSingleton<EventSystem>.S.Send(EventID.OnWaveAdd);
+            EventSystem.S.Send(EventID.OnWaveAdd);
         }
 
         /// <summary>
@@ -119,10 +119,10 @@ namespace SydaTia.Game
             {
                 lstTowerData[i].ReLife();
             }
-            TSingleton<EventSystem>.S.Send(EventID.UpdateRelifeDiamond);
-            TSingleton<EventSystem>.S.Send(EventID.ReLife);
-            TSingleton<EventSystem>.S.Send(EventID.OnWaveAdd);
-            TSingleton<EventSystem>.S.Send(EventID.OnCoinsAdd, false);
+            EventSystem.S.Send(EventID.UpdateRelifeDiamond);
+            EventSystem.S.Send(EventID.ReLife);
+            EventSystem.S.Send(EventID.OnWaveAdd);
+            EventSystem.S.Send(EventID.OnCoinsAdd, false);
         }
 
         public void AddSpCoins(int count)
@@ -140,7 +140,7 @@ namespace SydaTia.Game
             if (freeLevelupXp >= TDConstTable.QueryFloat(ConstType.FREE_LEVELUP_XP))
             {
                 freeLevelupXp = 0;
-                TMonoSingleton<CarePackageMgr>.S.SpwanFreeLevelup();
+                CarePackageMgr.S.SpwanFreeLevelup();
             }
         }
 
@@ -196,7 +196,7 @@ namespace SydaTia.Game
             }
             bankCoinsPart -= whole;
             bankCoins = (GetBankCoinsNum() + new BigInteger(whole)).ToString();
-            TSingleton<EventSystem>.S.Send(EventID.OnBankCoinsChange);
+            EventSystem.S.Send(EventID.OnBankCoinsChange);
         }
         #endregion
 
@@ -209,7 +209,7 @@ namespace SydaTia.Game
         public void CostGiftCount(int count)
         {
             giftCount -= count;
-            TSingleton<EventSystem>.S.Send(EventID.OnGiftCountChange);
+            EventSystem.S.Send(EventID.OnGiftCountChange);
         }
 
         /// <summary>
@@ -251,15 +251,15 @@ namespace SydaTia.Game
         /// </summary>
         private int StartCountdown(int timerID, int seconds, EventID eventID)
         {
-            TMonoSingleton<Timer>.S.Cancel(timerID);
+            Timer.S.Cancel(timerID);
             if (seconds <= 0)
             {
                 return -1;
             }
-            TSingleton<EventSystem>.S.Send(eventID, seconds);
-            return TMonoSingleton<Timer>.S.Post2Really(count =>
+            EventSystem.S.Send(eventID, seconds);
+            return Timer.S.Post2Really(count =>
             {
-                TSingleton<EventSystem>.S.Send(eventID, seconds - count);
+                EventSystem.S.Send(eventID, seconds - count);
             }, 1, seconds);
         }
         #endregion

@@ -18,8 +18,8 @@ namespace SydaTia.Game
         {
             Object.Instantiate(Resources.Load<GameObject>("GameRoot"));
             UIDataModule.RegisterStaticPanel();
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.LogoPanel);
-            S.AddCom<StartProcessModule>().onFinish = () => TMonoSingleton<GameplayMgr>.S.InitGameplay();
+            UIMgr.S.OpenPanel(UIID.LogoPanel);
+            S.AddCom<StartProcessModule>().onFinish = () => GameplayMgr.S.InitGameplay();
         }
 
         public T AddCom<T>() where T : AbstractModule
@@ -29,12 +29,12 @@ namespace SydaTia.Game
 
         private void OnApplicationPause(bool pauseStatus)
         {
-            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationPauseChange, pauseStatus);
+            EventSystem.S.Send(EngineEventID.OnApplicationPauseChange, pauseStatus);
         }
 
         private void OnApplicationFocus(bool hasFocus)
         {
-            TSingleton<EventSystem>.S.Send(EngineEventID.OnApplicationFocusChange, hasFocus);
+            EventSystem.S.Send(EngineEventID.OnApplicationFocusChange, hasFocus);
         }
     }
 }

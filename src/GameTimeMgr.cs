@@ -37,7 +37,7 @@ namespace SydaTia.Game
 			// cur keeps the starting scale because the lambdas below capture and tween the
 			// parameter timeScale, which would otherwise lose the value to return to.
 			float cur = this.timeScale;
-			TMonoSingleton<Timer>.S.Post2Really((v) =>
+			Timer.S.Post2Really((v) =>
 			{
 				DOTween.To(() => { return timeScale; }, (x) => { timeScale = x; }, cur, 1).OnUpdate(() =>
 				{

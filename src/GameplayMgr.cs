@@ -47,10 +47,10 @@ namespace SydaTia.Game
 
 			InitGamePool();
 
-            TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationPauseChange, OnGamePauseChange);
-            TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationFocusChange, OnGameFocusChange);
+            EventSystem.S.Register(EngineEventID.OnApplicationPauseChange, OnGamePauseChange);
+            EventSystem.S.Register(EngineEventID.OnApplicationFocusChange, OnGameFocusChange);
 
-			TSingleton<EventSystem>.S.Register(EventID.OnRate, OpenRatePanel);
+			EventSystem.S.Register(EventID.OnRate, OpenRatePanel);
 
             UIMgr.S.OpenPanel(UIID.GamingPanel);
 

@@ -90,12 +90,12 @@ namespace SydaTia.Game
 			});
 			m_BtnPrestige.onClick.AddListener(() =>
 			{
-				TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.PrestigePanel);
+				UIMgr.S.OpenTopPanel(UIID.PrestigePanel);
 			});
 			m_BtnSetting.onClick.AddListener(() => 
 			{
 				HideSubElements("Gamingpanel_Setting");
-				TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.SettingPanel);
+				UIMgr.S.OpenTopPanel(UIID.SettingPanel);
 			});
 
 			// Shared by the boost and speed-up panels: it hides both buttons and forces the
@@ -109,17 +109,17 @@ namespace SydaTia.Game
 
 			m_BtnGift.onClick.AddListener(() =>
 			{
-				TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.GiftPanel);
+				UIMgr.S.OpenTopPanel(UIID.GiftPanel);
 			});
 
 			m_BtnBoost.onClick.AddListener(() =>
 			{
-				TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoostPanel, null, callBack);
+				UIMgr.S.OpenTopPanel(UIID.BoostPanel, null, callBack);
 			});
 
 			m_BtnSpeedUp.onClick.AddListener(() =>
 			{
-				TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.SpeedUpPanel, null, callBack);
+				UIMgr.S.OpenTopPanel(UIID.SpeedUpPanel, null, callBack);
 			});
 
 			m_BtnSos.onClick.AddListener(DoSosAction);
@@ -136,16 +136,16 @@ namespace SydaTia.Game
 		{
 			if (DataClassHandler<GameData>.data.GetBankCoinsNum() <= 0)
 				return;
-			TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.CoinsBankPanel);
+			UIMgr.S.OpenTopPanel(UIID.CoinsBankPanel);
 		}
 
 		void DoSosAction()
 		{
 			// The message is informational only; the ad request below still runs with force-show
 			// enabled.
-			if (!TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)
+			if (!AdsMgr.S.GetAdInterface("Reward0").isAdReady)
 			{
-				TSingleton<FloatMessage>.S.ShowMsg("No AD");
+				FloatMessage.S.ShowMsg("No AD");
 			}
 			AdDisplayer.Builder().SetOnAdShowResultCallback(OnAdFinishedEvent)
 				.SetForceShow(true)
@@ -173,18 +173,18 @@ namespace SydaTia.Game
 
 		private void OpenSkillUpPanel()
 		{
-			TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.SkillUpgradePanel);
+			UIMgr.S.OpenTopPanel(UIID.SkillUpgradePanel);
 		}
 
 		private void SetFlyCoinTargetPos()
 		{
-			Vector3 flyCoinTargetPos = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
-				TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_ImgCoin.transform.position);
-			TSingleton<SpawnMgr>.S.SetFlyCoinTargetPos(flyCoinTargetPos);
+			Vector3 flyCoinTargetPos = GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera,
+				UIMgr.S.uiRoot.uiCamera, m_ImgCoin.transform.position);
+			SpawnMgr.S.SetFlyCoinTargetPos(flyCoinTargetPos);
 
-			Vector3 tapTargetPos = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, 
-				TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_TapProcessCon.transform.position);
-			TSingleton<SpawnMgr>.S.SetTapPos(tapTargetPos);
+			Vector3 tapTargetPos = GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera, 
+				UIMgr.S.uiRoot.uiCamera, m_TapProcessCon.transform.position);
+			SpawnMgr.S.SetTapPos(tapTargetPos);
 		}
 
 		private void InitPlaneItem()
@@ -317,7 +317,7 @@ namespace SydaTia.Game
 			// Prestige is offered from wave 15 onward.
 			bool isShowPrestige = DataClassHandler<GameData>.data.wave >= 15;
 			m_BtnPrestige.gameObject.SetActive(isShowPrestige);
-			var isBossWave = TSingleton<SpawnMgr>.S.IsBossWave();
+			var isBossWave = SpawnMgr.S.IsBossWave();
 			m_TxtBoss.gameObject.SetActive(isBossWave);
 			m_ObjExpProcess.gameObject.SetActive(!isBossWave);
 			CheckGuideTap();
@@ -327,7 +327,7 @@ namespace SydaTia.Game
 		private void UpdateCommandLevel(int key, params object[] para)
 		{
 			m_TxtCommandLevel.text = DataClassHandler<GameData>.data.commandLevel.ToString();
-			m_ImgCommandLevelProcess.fillAmount = TSingleton<CommandMgr>.S.CommandPercent;
+			m_ImgCommandLevelProcess.fillAmount = CommandMgr.S.CommandPercent;
 		}
 
 		private void OnCoinsAdd(int key, params object[] para)
@@ -345,7 +345,7 @@ namespace SydaTia.Game
 
 		private void OnUpdateWaveHp(int key, params object[] para)
 		{
-			m_SliderWaveHp.value = (float)TSingleton<SpawnMgr>.S.CurrentWaveHpPer;
+			m_SliderWaveHp.value = (float)SpawnMgr.S.CurrentWaveHpPer;
 			// The stored wave is zero-based, so the HUD shows it plus one and the next wave as
 			// plus two.
 			m_TxtWaveCurrent.text = (DataClassHandler<GameData>.data.wave + 1).ToString();
@@ -375,13 +375,13 @@ namespace SydaTia.Game
 			// on every tick; it resets when the remaining time reaches zero.
 			if(!isRelesing)
 			{
-				TMonoSingleton<PlaneSkillControl>.S.OffsetSkillCD(reducePow);
+				PlaneSkillControl.S.OffsetSkillCD(reducePow);
 				isRelesing = true;
 			}
 			if (remainTime <= 0)
 			{
 				isRelesing = false;
-				TMonoSingleton<PlaneSkillControl>.S.OffsetSkillCD(1);
+				PlaneSkillControl.S.OffsetSkillCD(1);
 				CheckBtnState();
 			}
 		}
@@ -446,12 +446,12 @@ namespace SydaTia.Game
 			// pending timer and the last handle wins.
 			if(force)
 			{
-				TMonoSingleton<Timer>.S.Cancel(m_IntTimerBtnState);
+				Timer.S.Cancel(m_IntTimerBtnState);
 
 				// Re-arms a 15-unit delay after a boost or speed-up panel closes; while it is
 				// pending (m_IntTimerBtnState >= 0) the non-forced check below shows nothing, so
 				// neither button reappears early.
-				m_IntTimerBtnState = TMonoSingleton<Timer>.S.Post2Really(count =>
+				m_IntTimerBtnState = Timer.S.Post2Really(count =>
 				{
 					m_IntTimerBtnState = -1;
 					if (m_BtnBoost.interactable)

@@ -18,18 +18,18 @@ namespace SydaTia.Game
 		protected override void OnEnable()
 		{
 			base.OnEnable();
-			TSingleton<EventSystem>.S.Register(EventID.GiveHp, GiveHp);
+			EventSystem.S.Register(EventID.GiveHp, GiveHp);
 		}
 
 		protected override void OnDisable()
 		{
 			base.OnDisable();
-			TSingleton<EventSystem>.S.UnRegister(EventID.GiveHp, GiveHp);
+			EventSystem.S.UnRegister(EventID.GiveHp, GiveHp);
 		}
 
 		void GiveHp(int key, params object[] para)
 		{
-			TMonoSingleton<EffectControl>.S.PlayHealthEffect(this.transform.position + new Vector3(0f, -0.5f, 0f), "eff_Health");
+			EffectControl.S.PlayHealthEffect(this.transform.position + new Vector3(0f, -0.5f, 0f), "eff_Health");
 			m_InitHitHp -= m_HpToBeHealed;
 			if (m_InitHitHp <= 0)
 			{
@@ -44,12 +44,12 @@ namespace SydaTia.Game
 			// Healers left from a previous use of this pooled boss are returned first.
 			for (int i = 0; i < m_LstBossSub.Count; i++)
 			{
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(m_LstBossSub[i].gameObject);
+				GameObjectPoolMgr.S.Recycle(m_LstBossSub[i].gameObject);
 			}
 			m_LstBossSub.Clear();
 			m_EnermyId = 4;
-			double damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
-			m_Hit = TSingleton<SpawnMgr>.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave);
+			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
+			m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave);
 			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
 			m_InitHitHp = 0;
 			// 1% of max hp per heal; for example 5000 hp heals 50.
@@ -65,21 +65,21 @@ namespace SydaTia.Game
 				return;
 			}
 			m_InitHitHp += damage;
-			TSingleton<SpawnMgr>.S.CreateCoins(transform.position, 1, (long)damage);
+			SpawnMgr.S.CreateCoins(transform.position, 1, (long)damage);
 			if ((long)m_InitHitHp >= (long)m_InitHp)
 			{
 				m_ColliderEnermy = new List<EnermyBase>();
 				// Setting Die stops every enemy's Update at once, freezing the field during the
 				// two-second finish.
-				TSingleton<LevelMgr>.S.LevelState = LevelState.Die;
+				LevelMgr.S.LevelState = LevelState.Die;
 				m_IsDie = true;
 				this.CallWithDelay(() =>
 				{
-					TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
-					TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "FireworkRed");
-					TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
-					TSingleton<EventSystem>.S.Send(EventID.DestoryAllEnermy);
-					TSingleton<LevelMgr>.S.LevelComplete();
+					GameObjectPoolMgr.S.Recycle(this.gameObject);
+					EffectControl.S.PlayBombEffect(transform.position, "FireworkRed");
+					AudioMgr.S.PlaySound("iceball");
+					EventSystem.S.Send(EventID.DestoryAllEnermy);
+					LevelMgr.S.LevelComplete();
 				}, 2f);
 			}
 			else
@@ -104,7 +104,7 @@ namespace SydaTia.Game
 				// Five steps of 72 degrees place the healers evenly around a circle of radius 2.
 				dir = dir.RotateDeg(72);
 				float randomDis = 2;
-				var healthSubBoss = TSingleton<SpawnMgr>.S.SpwanBoss(BossType.HEALTHSUB, -1) as HealthSubBoss;
+				var healthSubBoss = SpawnMgr.S.SpwanBoss(BossType.HEALTHSUB, -1) as HealthSubBoss;
 				healthSubBoss.transform.position = this.transform.position + (Vector3)dir * randomDis;
 				healthSubBoss.transform.parent = this.transform;
 				this.m_LstBossSub.Add(healthSubBoss.gameObject);

@@ -15,9 +15,9 @@ namespace SydaTia.Game
 		{
 			m_ForceDirection = false;
 			m_EnermyId = 4;
-			double damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
+			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
 			m_Hit = (TDEnermyTable.GetData(1)).hit;
-			m_InitHp = damage * m_Hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor();
+			m_InitHp = damage * m_Hit * PrestigesMgr.S.GetDifficultyFactor();
 			m_InitHitHp = 0;
 			StartCoroutine(GiveHealthToMainBoss());
 			m_ForceDirection = false;
@@ -32,17 +32,17 @@ namespace SydaTia.Game
 				return;
 			}
 			m_InitHitHp += damage;
-			TSingleton<SpawnMgr>.S.CreateCoins(transform.position, 1, (long)damage);
+			SpawnMgr.S.CreateCoins(transform.position, 1, (long)damage);
 			if ((long)m_InitHitHp >= (long)m_InitHp)
 			{
 				// StopCoroutine gets a new enumerator here, so it does not stop the one started in
 				// InitBoss.
 				StopCoroutine(GiveHealthToMainBoss());
-				TMonoSingleton<GameCamMgr>.S.ShakeExtraOnce(1f, 1f, 0.2f);
-				TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "efff_die");
+				GameCamMgr.S.ShakeExtraOnce(1f, 1f, 0.2f);
+				EffectControl.S.PlayBombEffect(transform.position, "efff_die");
 				m_IsDie = true;
 				m_ColliderEnermy = new List<EnermyBase>();
-				TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+				GameObjectPoolMgr.S.Recycle(this.gameObject);
 			}
 			else
 			{
@@ -53,7 +53,7 @@ namespace SydaTia.Game
 		public IEnumerator GiveHealthToMainBoss()
 		{
 			yield return new WaitForSeconds(1);
-			TSingleton<EventSystem>.S.Send(EventID.GiveHp);
+			EventSystem.S.Send(EventID.GiveHp);
 		}
 
 		protected override void Update()

@@ -13,7 +13,7 @@ namespace SydaTia.Game
         {
             Log.i("ExecuteNode:" + GetType().Name);
 
-            TMonoSingleton<ResMgr>.S.InitResMgr();
+            ResMgr.S.InitResMgr();
 
             AppConfig.S.InitAppConfig();
 

@@ -12,7 +12,7 @@ namespace SydaTia.Game
         {
             Log.i("ExecuteNode:" + GetType().Name);
 
-            TSingleton<AdsMgr>.S.InitAllAdData();
+            AdsMgr.S.InitAllAdData();
 
             // Modules are added before colour, sign-in and security setup run.
             GameMgr.S.AddCom<UIDataModule>();
@@ -20,10 +20,10 @@ namespace SydaTia.Game
             GameMgr.S.AddCom<CommonResModule>();
             GameMgr.S.AddCom<GuideModule>();
 
-            TSingleton<ColorModule>.S.Init();
-            TSingleton<SignSystem>.S.InitSignSystem();
+            ColorModule.S.Init();
+            SignSystem.S.InitSignSystem();
 
-            TSingleton<SecurityMgr>.S.DoSecurityChecker();
+            SecurityMgr.S.DoSecurityChecker();
 
             // Every step above runs synchronously, so the node finishes within OnBegin.
             isFinish = true;

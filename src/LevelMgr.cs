@@ -18,7 +18,7 @@ namespace SydaTia.Game
 		{
 			base.OnSingletonInit();
 
-			TSingleton<EventSystem>.S.Register((int)EventID.ReLife, OnReLife);
+			EventSystem.S.Register(EventID.ReLife, OnReLife);
 
 			m_GameData = DataClassHandler<GameData>.data;
 
@@ -29,15 +29,15 @@ namespace SydaTia.Game
 		{
 			// Existing enemies are cleared before spawning starts, so a relife or restart never
 			// leaves leftovers from the failed run.
-			TSingleton<EventSystem>.S.Send((int)EventID.DestoryAllEnermy);
-			TSingleton<SpawnMgr>.S.StartCreateEnermy();
+			EventSystem.S.Send(EventID.DestoryAllEnermy);
+			SpawnMgr.S.StartCreateEnermy();
 			m_LevelState = LevelState.Start;
 		}
 
 		public void LevelComplete()
 		{
 			DataClassHandler<GameData>.data.AddWave();
-			TMonoSingleton<UIMgr>.S.OpenTopPanel((int)UIID.WaveAnimPanel);
+			UIMgr.S.OpenTopPanel(UIID.WaveAnimPanel);
 			m_LevelState = LevelState.Complete;
 			// From wave 40 on, each completed wave also grants one special coin; AddWave runs
 			// first, so the count already includes this wave.
@@ -53,16 +53,16 @@ namespace SydaTia.Game
 			m_LevelState = LevelState.Die;
 			// A death on a boss wave skips the continue offer and goes straight to the wave
 			// animation panel.
-			if (!TSingleton<SpawnMgr>.S.IsBossWave())
-				TMonoSingleton<UIMgr>.S.OpenTopPanel((int)UIID.ContinuePanel);
+			if (!SpawnMgr.S.IsBossWave())
+				UIMgr.S.OpenTopPanel(UIID.ContinuePanel);
 			else
-				TMonoSingleton<UIMgr>.S.OpenTopPanel((int)UIID.WaveAnimPanel);
+				UIMgr.S.OpenTopPanel(UIID.WaveAnimPanel);
 		}
 
 		public void ReStartLevel()
 		{
-			TSingleton<EventSystem>.S.Send((int)EventID.DestoryAllEnermy);
-			TSingleton<SpawnMgr>.S.ReStartCreateEnermy();
+			EventSystem.S.Send(EventID.DestoryAllEnermy);
+			SpawnMgr.S.ReStartCreateEnermy();
 			m_LevelState = LevelState.Start;
 		}
 

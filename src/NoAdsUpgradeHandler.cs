@@ -11,7 +11,7 @@ namespace SydaTia.Game
         public override void ClickButton(int levelCount = 1)
         {
             base.ClickButton(levelCount);
-            TSingleton<AdsMgr>.S.isNoAdsMode = true;
+            AdsMgr.S.isNoAdsMode = true;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace SydaTia.Game
         /// Ready means the cooldown rate from PlaneSkillControl has reached zero or below for the
         /// plane's current skill.
         /// </summary>
-        public bool isSkillReady { get { return TMonoSingleton<PlaneSkillControl>.S.GetPlaneSkillCoolDownRate(this, (SkillType)m_Data.m_CurrentSkill) <= 0; } }
+        public bool isSkillReady { get { return PlaneSkillControl.S.GetPlaneSkillCoolDownRate(this, (SkillType)m_Data.m_CurrentSkill) <= 0; } }
 
         public void Init(GamingPanel panel, TowerData data)
         {
@@ -62,27 +62,27 @@ namespace SydaTia.Game
             m_SpeedBufferEffect.SetActive(false);
             m_DamBufferEffect.SetActive(false);
             m_SmallPlaneRoot.gameObject.SetActive(false);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnOpenSmallPlanePartner, UpdateSmallPlaneState);
-            TSingleton<EventSystem>.S.Register((int)EventID.UpdatePlaneRotation, UpdatePlaneRotation);
-            TSingleton<EventSystem>.S.Register((int)EventID.UpdateSubPlaneRotation, UpdateSubPlaneRotation);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnSkillStateChange, UpdatePlaneSkillSelectState);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnGuideUnlockSkillRay, OnFirstUnlockRaySkill);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnBulletSpeedScale, UpdateSpeedBufferEffect);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnDamageRateChange, UpdateDamBufferEffect);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnSkillCoolDownUpdate, UpdateSkillCoolDownState);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnWaveAdd, OnWaveAdd);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnCoinsAdd, OnCoinsAdd);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnPlaneLevelUp, SetGuideStep);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnSkillUnlock, UpdateRedPoint);
-            TSingleton<EventSystem>.S.Register((int)EventID.DisAbleGuideHand, DisAbleGuideHand);
-            TSingleton<EventSystem>.S.Register((int)EventID.OnReloadSkillUsed, OnReloadSkillUsed);
+            EventSystem.S.Register(EventID.OnOpenSmallPlanePartner, UpdateSmallPlaneState);
+            EventSystem.S.Register(EventID.UpdatePlaneRotation, UpdatePlaneRotation);
+            EventSystem.S.Register(EventID.UpdateSubPlaneRotation, UpdateSubPlaneRotation);
+            EventSystem.S.Register(EventID.OnSkillStateChange, UpdatePlaneSkillSelectState);
+            EventSystem.S.Register(EventID.OnGuideUnlockSkillRay, OnFirstUnlockRaySkill);
+            EventSystem.S.Register(EventID.OnBulletSpeedScale, UpdateSpeedBufferEffect);
+            EventSystem.S.Register(EventID.OnDamageRateChange, UpdateDamBufferEffect);
+            EventSystem.S.Register(EventID.OnSkillCoolDownUpdate, UpdateSkillCoolDownState);
+            EventSystem.S.Register(EventID.OnWaveAdd, OnWaveAdd);
+            EventSystem.S.Register(EventID.OnCoinsAdd, OnCoinsAdd);
+            EventSystem.S.Register(EventID.OnPlaneLevelUp, SetGuideStep);
+            EventSystem.S.Register(EventID.OnSkillUnlock, UpdateRedPoint);
+            EventSystem.S.Register(EventID.DisAbleGuideHand, DisAbleGuideHand);
+            EventSystem.S.Register(EventID.OnReloadSkillUsed, OnReloadSkillUsed);
 
             // The plane and its two sub-plane anchors are UI objects. They are mapped into
             // gameplay-camera space so the tower spawns where the slot is drawn.
-            Vector3 planePos = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_PlaneTrans.position);
-            Vector3 subLeft = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_SubLeft.position);
-            Vector3 subRight = GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_SubRight.position);
-            TMonoSingleton<TowerMgr>.S.CreateTower(data, planePos).SetSubTowerPos(subLeft, subRight);
+            Vector3 planePos = GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera, UIMgr.S.uiRoot.uiCamera, m_PlaneTrans.position);
+            Vector3 subLeft = GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera, UIMgr.S.uiRoot.uiCamera, m_SubLeft.position);
+            Vector3 subRight = GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera, UIMgr.S.uiRoot.uiCamera, m_SubRight.position);
+            TowerMgr.S.CreateTower(data, planePos).SetSubTowerPos(subLeft, subRight);
 
             m_Panel = panel;
             m_Data = data;
@@ -102,7 +102,7 @@ namespace SydaTia.Game
             UpdataLevel();
             UpdatePlaneSkillSelectState(0);
             data.BindingEntity(this);
-            TMonoSingleton<PlaneSkillControl>.S.RegistSkillUpdate(this);
+            PlaneSkillControl.S.RegistSkillUpdate(this);
 
             // The skill button only appears from plane level 10. SetGuideStep applies the same
             // threshold on every OnPlaneLevelUp.
@@ -173,7 +173,7 @@ namespace SydaTia.Game
                             ClickBuyTower();
                         }, 0.1f);
                         m_IsInitGuide = true;
-                        TMonoSingleton<UIMgr>.S.OpenTopPanel((int)UIID.RangTipsPanel);
+                        UIMgr.S.OpenTopPanel(UIID.RangTipsPanel);
                     }
                 }
             }
@@ -237,7 +237,7 @@ namespace SydaTia.Game
             if (m_Data.m_CurrentSkill == -1)
                 return;
 
-            var rate = TMonoSingleton<PlaneSkillControl>.S.GetPlaneSkillCoolDownRate(this, (SkillType)m_Data.m_CurrentSkill);
+            var rate = PlaneSkillControl.S.GetPlaneSkillCoolDownRate(this, (SkillType)m_Data.m_CurrentSkill);
             m_SkillBtnMask.fillAmount = rate;
             // A rate of 0 means ready. Because the particles are replayed on every cooldown update
             // while the rate stays 0, the replays continue until the skill is used.
@@ -326,7 +326,7 @@ namespace SydaTia.Game
             m_TxtLevel.text = level.ToString();
             // The unclamped total goes to TowerMgr. Zero there means no plane has been bought, and
             // UpdatePlaneRotation relies on that.
-            TMonoSingleton<TowerMgr>.S.AddTotalLevel(m_Data.m_Index, totalData);
+            TowerMgr.S.AddTotalLevel(m_Data.m_Index, totalData);
 
             // Only zero versus nonzero is used after this point. Zero means the slot is empty:
             // show the buy button and the "p_empty" icon, and hide the upgrade buttons.
@@ -345,7 +345,7 @@ namespace SydaTia.Game
             // s, swaps sprite at the peak, then scales back to 1 over 0.6 s.
             if (m_PlaneIconName != iconName && m_Init)
             {
-                TMonoSingleton<EffectControl>.S.PlayEffect("Plane_LevelUpEff", GameExtensions.UIPosToScenePos(TMonoSingleton<GameCamMgr>.S.gameplayCamera, TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, m_ImgPlaneIcon.transform.position), true);
+                EffectControl.S.PlayEffect("Plane_LevelUpEff", GameExtensions.UIPosToScenePos(GameCamMgr.S.gameplayCamera, UIMgr.S.uiRoot.uiCamera, m_ImgPlaneIcon.transform.position), true);
 
                 DOTween.Sequence().Append(m_ImgPlaneIcon.transform.DOScale(new Vector3(4, 4, 4), 0.6f).OnComplete(() =>
                 {
@@ -402,7 +402,7 @@ namespace SydaTia.Game
 
             // Level-up text and the skill-unlock check share one path, so every level change from
             // either handler checks for unlocks.
-            TMonoSingleton<PlaneSkillControl>.S.CheckSkillUnlcok(this, count);
+            PlaneSkillControl.S.CheckSkillUnlcok(this, count);
         }
 
         void UpdatePlaneSkillSelectState(int key, params object[] param)
@@ -431,7 +431,7 @@ namespace SydaTia.Game
             // type. Otherwise handler is null here.
             var handler = DataClassHandler<GameData>.data.GetSkillHandler(skillType) as SkillUpgradeHandler;
             handler.ReleaseSkill(this);
-            TSingleton<EventSystem>.S.Send((int)EventID.OnSkillReleased, this, skillType);
+            EventSystem.S.Send(EventID.OnSkillReleased, this, skillType);
         }
 
         bool m_IsOnSkillBtnGuideStep = false;
@@ -440,7 +440,7 @@ namespace SydaTia.Game
         {
             // A tap releases the skill only when it is ready and time is not slowed. The skill
             // page sets timeScale to 0.1 while open, so tapping then goes to the other branch.
-            if (isSkillReady && TSingleton<GameTimeMgr>.S.timeScale >= 1)
+            if (isSkillReady && GameTimeMgr.S.timeScale >= 1)
             {
                 ReleaseSkill();
                 if (m_IsOnSkillBtnGuideStep)
@@ -470,7 +470,7 @@ namespace SydaTia.Game
         void UpdatePlaneRotation(int key, params object[] para)
         {
             // Empty slots, with a total level of 0, ignore rotation requests.
-            if (TMonoSingleton<TowerMgr>.S.GetTotalLevel(m_Data.m_Index) == 0)
+            if (TowerMgr.S.GetTotalLevel(m_Data.m_Index) == 0)
                 return;
 
             // Index and angle come in as boxed values and are parsed through strings, so any
@@ -493,12 +493,12 @@ namespace SydaTia.Game
             UpdataLevel();
             m_BtnPower.UpdateUI();
             m_BtnSpeed.UpdateUI();
-            TSingleton<EventSystem>.S.Send((int)EventID.DisAbleGuideHand);
+            EventSystem.S.Send(EventID.DisAbleGuideHand);
         }
 
         void UserSkill()
         {
-            TMonoSingleton<TowerMgr>.S.UseSkillByTowerId(m_Data.m_Index);
+            TowerMgr.S.UseSkillByTowerId(m_Data.m_Index);
         }
     }
 }

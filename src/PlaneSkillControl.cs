@@ -25,10 +25,10 @@ namespace SydaTia.Game
 		public override void OnSingletonInit()
 		{
 			m_PlaneSkillUpdateInfos = new List<PlaneSkillUpdateInfos>();
-			TSingleton<EventSystem>.S.Register((int)EventID.OnSkillReleased, ResetSkillCoolDown);
-			TSingleton<EventSystem>.S.Register((int)EventID.OnSkillStateChange, ResetCoolDown);
-			TSingleton<EventSystem>.S.Register((int)EventID.OnReloadSkillUsed, OnSkillReload);
-			TSingleton<EventSystem>.S.Register((int)EventID.OnGuideUnlockSkillRay, ResetGuideRaySkill);
+			EventSystem.S.Register(EventID.OnSkillReleased, ResetSkillCoolDown);
+			EventSystem.S.Register(EventID.OnSkillStateChange, ResetCoolDown);
+			EventSystem.S.Register(EventID.OnReloadSkillUsed, OnSkillReload);
+			EventSystem.S.Register(EventID.OnGuideUnlockSkillRay, ResetGuideRaySkill);
 			m_SkillCdHandler = (SkillCDUpgradeHandler)DataClassHandler<GameData>.data.GetPreHandlerByKey("Extra_Cooldown");
 		}
 
@@ -130,11 +130,11 @@ namespace SydaTia.Game
 				if (skillType == SkillType.Skill_Ray)
 				{
 					plane.towerData.SetSkillState(SkillType.Skill_Ray);
-					TSingleton<EventSystem>.S.Send((int)EventID.OnGuideUnlockSkillRay, plane.towerData);
+					EventSystem.S.Send(EventID.OnGuideUnlockSkillRay, plane.towerData);
 				}
 			}
 
-			TSingleton<EventSystem>.S.Send((int)EventID.OnPlaneLevelUp);
+			EventSystem.S.Send(EventID.OnPlaneLevelUp);
 		}
 
 		private void ResetSkillCoolDown(int key, params object[] param)

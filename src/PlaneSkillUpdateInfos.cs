@@ -29,7 +29,7 @@ namespace SydaTia.Game
 				TDUpgradeItem tdUpgradeItem = upgradeInfo.GetData();
 				// Add throws if two upgrades share a skill type. Cooldown is scaled by the upgrade
 				// factor, e.g. 10s with ConstCDOffset 0.8 gives 8s.
-				m_SkillCoolDownData.Add(tdUpgradeItem.skillType, tdUpgradeItem.coolDownTime * TMonoSingleton<PlaneSkillControl>.S.ConstCDOffset);
+				m_SkillCoolDownData.Add(tdUpgradeItem.skillType, tdUpgradeItem.coolDownTime * PlaneSkillControl.S.ConstCDOffset);
 				m_SkillCoolDownConter.Add(tdUpgradeItem.skillType, 0f);
 			}
 		}
@@ -45,10 +45,10 @@ namespace SydaTia.Game
 			// 技能解锁时重置技能冷却时间
 			var cd = TDUpgradeItemTable.GetDataBySkillType(skillType).coolDownTime;
 			// Unlocking starts a full cooldown, so a newly unlocked skill is not ready at once.
-			m_SkillCoolDownConter[skillType] = cd * TMonoSingleton<PlaneSkillControl>.S.ConstCDOffset;
-			m_SkillCoolDownData[skillType] = cd * TMonoSingleton<PlaneSkillControl>.S.ConstCDOffset;
+			m_SkillCoolDownConter[skillType] = cd * PlaneSkillControl.S.ConstCDOffset;
+			m_SkillCoolDownData[skillType] = cd * PlaneSkillControl.S.ConstCDOffset;
 
-			TSingleton<EventSystem>.S.Send((int)EventID.OnSkillUnlock, belone, skillType);
+			EventSystem.S.Send(EventID.OnSkillUnlock, belone, skillType);
 		}
 
 		/// <summary>
@@ -76,7 +76,7 @@ namespace SydaTia.Game
 				}
 			}
 
-			TSingleton<EventSystem>.S.Send((int)EventID.OnSkillCoolDownUpdate);
+			EventSystem.S.Send(EventID.OnSkillCoolDownUpdate);
 		}
 
 		/// <summary>
@@ -138,7 +138,7 @@ namespace SydaTia.Game
 			{
 				UpgradeInfo upgradeInfo = skillUpgrades[i];
 				TDUpgradeItem tdUpgradeItem = upgradeInfo.GetData();
-				m_SkillCoolDownData[tdUpgradeItem.skillType] = tdUpgradeItem.coolDownTime * TMonoSingleton<PlaneSkillControl>.S.ConstCDOffset;
+				m_SkillCoolDownData[tdUpgradeItem.skillType] = tdUpgradeItem.coolDownTime * PlaneSkillControl.S.ConstCDOffset;
 				// Reload rebuilds full cooldowns from data and leaves every skill ready.
 				m_SkillCoolDownConter[tdUpgradeItem.skillType] = 0f;
 			}

@@ -45,7 +45,7 @@ namespace SydaTia.Game
 			}
 
 			// The flag tells listeners whether coins were gained rather than spent.
-			TSingleton<EventSystem>.S.Send((int)EventID.OnCoinsAdd, count > 0);
+			EventSystem.S.Send(EventID.OnCoinsAdd, count > 0);
 			return true;
 		}
 

@@ -42,13 +42,13 @@ namespace SydaTia.Game
         {
             // Shows the guide line for this tag, then waits for an AddWord event that carries the
             // same tag.
-            TSingleton<EventSystem>.S.Send(EventID.ShowGuideLine, true, m_Params);
-            TSingleton<EventSystem>.S.Register(EventID.AddWord, OnFinishStep);
+            EventSystem.S.Send(EventID.ShowGuideLine, true, m_Params);
+            EventSystem.S.Register(EventID.AddWord, OnFinishStep);
         }
 
         protected override void OnFinish(bool forceClean)
         {
-            TSingleton<EventSystem>.S.UnRegister(EventID.AddWord, OnFinishStep);
+            EventSystem.S.UnRegister(EventID.AddWord, OnFinishStep);
         }
 
         // 1玩家添加文章 
@@ -63,8 +63,8 @@ namespace SydaTia.Game
             // A string comparison: tag "1" matches only the text "1".
             if (guideLineTag == m_Params)
             {
-                TSingleton<EventSystem>.S.Send(EventID.ShowGuideLine, false);
-                TSingleton<EventSystem>.S.UnRegister(EventID.AddWord, OnFinishStep);
+                EventSystem.S.Send(EventID.ShowGuideLine, false);
+                EventSystem.S.UnRegister(EventID.AddWord, OnFinishStep);
                 FinishStep();
             }
         }

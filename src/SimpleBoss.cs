@@ -28,12 +28,12 @@ namespace SydaTia.Game
 		{
 			base.InitBoss(type, hp);
 			m_EnermyId = 4;
-			double damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
+			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
 			// Each released enemy has the smallest size's hp from the next wave, scaled by the
 			// config rate.
-			m_T1Hp = damage * (TDEnermyTable.GetData(0)).hit * TSingleton<PrestigesMgr>.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
-			m_Hit = TSingleton<SpawnMgr>.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
-			damage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
+			m_T1Hp = damage * (TDEnermyTable.GetData(0)).hit * PrestigesMgr.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
+			m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
+			damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
 			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
 
 			m_T1TotalHp = m_InitHp * m_TdBossConfig.reservedForNormal;
@@ -56,19 +56,19 @@ namespace SydaTia.Game
 				return;
 			}
 			m_InitHitHp += damage;
-			TSingleton<SpawnMgr>.S.CreateCoins(transform.position, 1, (long)damage);
+			SpawnMgr.S.CreateCoins(transform.position, 1, (long)damage);
 			if ((long)m_InitHitHp >= (long)m_InitHp)
 			{
 				m_ColliderEnermy = new List<EnermyBase>();
-				TSingleton<LevelMgr>.S.LevelState = LevelState.Die;
+				LevelMgr.S.LevelState = LevelState.Die;
 				m_IsDie = true;
 				this.CallWithDelay(() =>
 				{
-					TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
-					TMonoSingleton<EffectControl>.S.PlayBombEffect(transform.position, "FireworkRed");
-					TMonoSingleton<AudioMgr>.S.PlaySound("iceball");
-					TSingleton<EventSystem>.S.Send(EventID.DestoryAllEnermy);
-					TSingleton<LevelMgr>.S.LevelComplete();
+					GameObjectPoolMgr.S.Recycle(this.gameObject);
+					EffectControl.S.PlayBombEffect(transform.position, "FireworkRed");
+					AudioMgr.S.PlaySound("iceball");
+					EventSystem.S.Send(EventID.DestoryAllEnermy);
+					LevelMgr.S.LevelComplete();
 				}, 2f);	
 			}
 			else
@@ -91,7 +91,7 @@ namespace SydaTia.Game
 			for (int i = 0; i < m_T1CountPerSplit; i++)
 			{
 				var pf = this.transform.position + (Vector3)(UnityEngine.Random.insideUnitCircle * radius);
-				var enermy = TSingleton<SpawnMgr>.S.SpawnEnemy(0);
+				var enermy = SpawnMgr.S.SpawnEnemy(0);
 				enermy.transform.position = pf;
 				count++;
 				// Six spawns a frame: after each sixth the rest follow at the end of the frame.

@@ -108,7 +108,7 @@ namespace SydaTia.Game
 				particles[i].Clear();
 			}
 
-            TMonoSingleton<GameObjectPoolMgr>.S.Recycle(this.gameObject);
+            GameObjectPoolMgr.S.Recycle(this.gameObject);
 		}
 
 		public override void OnReset2Cache()

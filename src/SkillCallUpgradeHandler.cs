@@ -12,10 +12,10 @@ namespace SydaTia.Game
         /// </summary>
         public override void ReleaseSkill(PlaneItem planeItem)
         {
-            TSingleton<EventSystem>.S.Send(EventID.OnOpenSmallPlanePartner, true, planeItem);
-            TMonoSingleton<Timer>.S.Post2Really((v) =>
+            EventSystem.S.Send(EventID.OnOpenSmallPlanePartner, true, planeItem);
+            Timer.S.Post2Really((v) =>
             {
-                TSingleton<EventSystem>.S.Send(EventID.OnOpenSmallPlanePartner, false, planeItem);
+                EventSystem.S.Send(EventID.OnOpenSmallPlanePartner, false, planeItem);
             }, duration);
         }
     }

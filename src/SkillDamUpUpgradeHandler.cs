@@ -11,10 +11,10 @@ namespace SydaTia.Game
         /// </summary>
         public override void ReleaseSkill(PlaneItem planeItem)
         {
-            TSingleton<EventSystem>.S.Send(EventID.OnDamageRateChange, m_EffectValue, planeItem);
+            EventSystem.S.Send(EventID.OnDamageRateChange, m_EffectValue, planeItem);
 
-            TMonoSingleton<Timer>.S.Post2Really((v) => {
-                TSingleton<EventSystem>.S.Send(EventID.OnDamageRateChange, 1f, planeItem);
+            Timer.S.Post2Really((v) => {
+                EventSystem.S.Send(EventID.OnDamageRateChange, 1f, planeItem);
             }, duration);
         }
     }

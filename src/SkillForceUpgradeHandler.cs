@@ -10,10 +10,10 @@ namespace SydaTia.Game
         /// </summary>
         public override void ReleaseSkill(PlaneItem planeItem)
         {
-            TSingleton<EventSystem>.S.Send(EventID.OnForceInfluence);
+            EventSystem.S.Send(EventID.OnForceInfluence);
 
             m_IsReleaseAble = false;
-            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName,true);
+            EffectControl.S.PlayEffect(m_Data.effectName,true);
         }
     }
 }

@@ -19,12 +19,12 @@ namespace SydaTia.Game
         public override void ReleaseSkill(PlaneItem planeItem)
         {
             // Speed 0 freezes enemies until the timer restores speed 1.
-            TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange, 0f);
+            EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange, 0f);
 
             m_IsReleaseAble = false;
-            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName,false);
-            TMonoSingleton<Timer>.S.Post2Really((v) => {
-                TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
+            EffectControl.S.PlayEffect(m_Data.effectName,false);
+            Timer.S.Post2Really((v) => {
+                EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
             }, duration);
         }
     }

@@ -10,13 +10,13 @@ namespace SydaTia.Game
         /// </summary>
         public override void ReleaseSkill(PlaneItem planeItem)
         {
-            TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange,0f);
+            EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange,0f);
 
             m_IsReleaseAble = false;
-            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName, false);
+            EffectControl.S.PlayEffect(m_Data.effectName, false);
 
-            TMonoSingleton<Timer>.S.Post2Really(v => {
-                TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
+            Timer.S.Post2Really(v => {
+                EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
             }, duration,1);
         }
 

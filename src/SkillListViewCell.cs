@@ -57,9 +57,9 @@ namespace SydaTia.Game
         }
         private void OnClickFreeLvUp()
         {
-            if (!TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)
+            if (!AdsMgr.S.GetAdInterface("Reward0").isAdReady)
             {
-                TSingleton<FloatMessage>.S.ShowMsg("No AD");
+                FloatMessage.S.ShowMsg("No AD");
             }
             AdDisplayer.Builder().SetOnAdShowResultCallback(OnAdFinishedEvent).SetForceShow(true).
                 SetPlacementID("MainReward").Show("SkillFreeLvUp");

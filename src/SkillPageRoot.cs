@@ -53,7 +53,7 @@ namespace SydaTia.Game
         {
             // The anonymous handler is never unregistered, so it lives as long as EventSystem
             // does.
-            TSingleton<EventSystem>.S.Register((int)EventID.OnPlaneLevelUp, (int key, object[] value) =>
+            EventSystem.S.Register(EventID.OnPlaneLevelUp, (int key, object[] value) =>
             {
                 UpdateSkillState();
             });
@@ -103,7 +103,7 @@ namespace SydaTia.Game
                 var index = i;
                 var type = m_Temp[i];
                 var name = TDUpgradeItemTable.GetIconNameBySkillType(type);
-                m_SkillInfoShower[index].skillBtn.image.sprite = TMonoSingleton<GameplayMgr>.S.ResLoader.FindSprite("TowerUpgradeSpritesData", name);
+                m_SkillInfoShower[index].skillBtn.image.sprite = GameplayMgr.S.ResLoader.FindSprite("TowerUpgradeSpritesData", name);
                 m_SkillInfoShower[index].skillBtn.onClick.AddListener(() =>
                 {
                     SelectSkill(type);
@@ -154,7 +154,7 @@ namespace SydaTia.Game
                     m_IsMotioning = false;
                     // Game time drops to 0.1 only after the open tween completes. Close restores
                     // it from GetTimeScale's TimeScale value.
-                    TSingleton<GameTimeMgr>.S.timeScale = 0.1f;
+                    GameTimeMgr.S.timeScale = 0.1f;
                 }).SetEase(Ease.InOutCirc));
                 m_Plane = plane;
                 UpdateSkillState();
@@ -164,7 +164,7 @@ namespace SydaTia.Game
 
         IEnumerator WaitForClose(PlaneItem planeItem, Transform target)
         {
-            TSingleton<GameTimeMgr>.S.timeScale = TSingleton<GameTimeMgr>.S.TimeScale;
+            GameTimeMgr.S.timeScale = GameTimeMgr.S.TimeScale;
             Close();
             yield return new WaitForEndOfFrame();
         }
@@ -182,7 +182,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            TSingleton<GameTimeMgr>.S.timeScale = TSingleton<GameTimeMgr>.S.TimeScale;
+            GameTimeMgr.S.timeScale = GameTimeMgr.S.TimeScale;
             DOTween.Sequence().Join(m_CanvasGroup.DOFade(0, 0.1f)).Join(transform.DOScale(0, 0.1f).OnUpdate(() =>
             {
                 m_IsMotioning = true;

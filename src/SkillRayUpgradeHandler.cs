@@ -8,7 +8,7 @@ namespace SydaTia.Game
         public override void ReleaseSkill(PlaneItem planeItem)
         {
             // Delegates entirely to the tower manager for the plane's tower index.
-            TMonoSingleton<TowerMgr>.S.UseSkillByTowerId(planeItem.towerData.m_Index);
+            TowerMgr.S.UseSkillByTowerId(planeItem.towerData.m_Index);
         }
 
         protected override void CalculateValue()

@@ -11,7 +11,7 @@ namespace SydaTia.Game
         public override void ReleaseSkill(PlaneItem planeItem)
         {
             m_IsReleaseAble = false;
-            TSingleton<EventSystem>.S.Send(EventID.OnReloadSkillUsed, planeItem);
+            EventSystem.S.Send(EventID.OnReloadSkillUsed, planeItem);
         }
     }
 

@@ -10,9 +10,9 @@ namespace SydaTia.Game
         {
             m_IsReleaseAble = false;
             // Sends the interval scale read by TowerBase, then restores 1 after the duration.
-            TSingleton<EventSystem>.S.Send(EventID.OnBulletSpeedScale, m_EffectValue, planeItem);
-            TMonoSingleton<Timer>.S.Post2Really((v) => {
-                TSingleton<EventSystem>.S.Send(EventID.OnBulletSpeedScale, 1f, planeItem);
+            EventSystem.S.Send(EventID.OnBulletSpeedScale, m_EffectValue, planeItem);
+            Timer.S.Post2Really((v) => {
+                EventSystem.S.Send(EventID.OnBulletSpeedScale, 1f, planeItem);
             }, duration);
         }
     }

@@ -9,14 +9,14 @@ namespace SydaTia.Game
         {
             // Slows enemies to 30 percent. This is the only skill here that restores its own
             // release flag when the timer ends.
-            TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange, 0.3f);
-            TSingleton<EventSystem>.S.Send(EventID.OnTimerSkillReleased);
+            EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange, 0.3f);
+            EventSystem.S.Send(EventID.OnTimerSkillReleased);
 
             m_IsReleaseAble = false;
-            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName, false);
+            EffectControl.S.PlayEffect(m_Data.effectName, false);
 
-            TMonoSingleton<Timer>.S.Post2Really(v => {
-                TSingleton<EventSystem>.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
+            Timer.S.Post2Really(v => {
+                EventSystem.S.Send(EventID.OnEnemyMoveSpeedChange, 1f);
                 m_IsReleaseAble = true;
             }, duration);
         }

@@ -11,7 +11,7 @@ namespace SydaTia.Game
         public override void ReleaseSkill(PlaneItem planeItem)
         {
             m_IsReleaseAble = false;
-            TMonoSingleton<EffectControl>.S.PlayEffect(m_Data.effectName, false);
+            EffectControl.S.PlayEffect(m_Data.effectName, false);
         }
     }
 }

@@ -85,13 +85,13 @@ namespace SydaTia.Game
             // Ticks once per second for max_Timer ticks. freeLvTimerCount counts down from
             // max_Timer, and on tick 299 the count is reset and the ID cleared so the countdown
             // can start again.
-            m_FreeLvUpTimerID = TMonoSingleton<Timer>.S.Post2Really((v) =>
+            m_FreeLvUpTimerID = Timer.S.Post2Really((v) =>
             {
                 freeLvTimerCount = max_Timer - v;
                 if (v == 299)
                 {
                     freeLvTimerCount = max_Timer;
-                    TMonoSingleton<Timer>.S.Cancel(m_FreeLvUpTimerID);
+                    Timer.S.Cancel(m_FreeLvUpTimerID);
                     m_FreeLvUpTimerID = -1;
                 }
 

@@ -19,8 +19,8 @@ namespace SydaTia.Game
 
         public void Init(GamingPanel panel)
         {
-            TSingleton<EventSystem>.S.Register(EventID.UpdateBullectCount, UpdateBullectCount);
-            TSingleton<EventSystem>.S.Register(EventID.CareTypeCriticTap, CareTypeCriticTap);
+            EventSystem.S.Register(EventID.UpdateBullectCount, UpdateBullectCount);
+            EventSystem.S.Register(EventID.CareTypeCriticTap, CareTypeCriticTap);
             for (int i = 10; i > 0; i--)
             {
                 GameObject obj = GameObject.Instantiate(m_ImgPrefab.gameObject, transform);
@@ -36,8 +36,8 @@ namespace SydaTia.Game
 
         private void OnDestroy()
         {
-            TSingleton<EventSystem>.S.UnRegister(EventID.UpdateBullectCount, UpdateBullectCount);
-            TSingleton<EventSystem>.S.UnRegister(EventID.CareTypeCriticTap, CareTypeCriticTap);
+            EventSystem.S.UnRegister(EventID.UpdateBullectCount, UpdateBullectCount);
+            EventSystem.S.UnRegister(EventID.CareTypeCriticTap, CareTypeCriticTap);
         }
 
         private void UpdateBullectCount(int key, params object[] para)

@@ -27,13 +27,13 @@ namespace SydaTia.Game
         public void Start(Action<bool, ITrigger> l)
         {
             m_Listener = l;
-            TSingleton<EventSystem>.S.Register(EventID.OnTaskAdd, OnEventListerner);
+            EventSystem.S.Register(EventID.OnTaskAdd, OnEventListerner);
         }
 
         public void Stop()
         {
             m_Listener = null;
-            TSingleton<EventSystem>.S.UnRegister(EventID.OnTaskAdd, OnEventListerner);
+            EventSystem.S.UnRegister(EventID.OnTaskAdd, OnEventListerner);
         }
 
         protected void OnEventListerner(int key, params object[] args)

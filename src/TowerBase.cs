@@ -54,9 +54,9 @@ namespace SydaTia.Game
 
         private void Awake()
         {
-            TSingleton<EventSystem>.S.Register(EventID.OnOpenSmallPlanePartner, UpdateSmallPlaneState);
-            TSingleton<EventSystem>.S.Register(EventID.OnBulletSpeedScale, UpdateBulletSpeedScale);
-            TSingleton<EventSystem>.S.Register(EventID.OnDamageRateChange, UpdateDamageRate);
+            EventSystem.S.Register(EventID.OnOpenSmallPlanePartner, UpdateSmallPlaneState);
+            EventSystem.S.Register(EventID.OnBulletSpeedScale, UpdateBulletSpeedScale);
+            EventSystem.S.Register(EventID.OnDamageRateChange, UpdateDamageRate);
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace SydaTia.Game
 
                 if (m_IsOpenSmallPlane)
                 {
-                    TMonoSingleton<EffectControl>.S.PlayEffect("CallSkillEffect", m_LeftSubTower, false);
-                    TMonoSingleton<EffectControl>.S.PlayEffect("CallSkillEffect", m_RightSubTower, false);
+                    EffectControl.S.PlayEffect("CallSkillEffect", m_LeftSubTower, false);
+                    EffectControl.S.PlayEffect("CallSkillEffect", m_RightSubTower, false);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace SydaTia.Game
         /// </summary>
         void OnUpdateSpeed()
         {
-            m_HitSpeed = TSingleton<SpawnMgr>.S.GetAttSpeedAppliedByMinSpeed((int)m_SpeedHandler.Info.GetItemLevel());
+            m_HitSpeed = SpawnMgr.S.GetAttSpeedAppliedByMinSpeed((int)m_SpeedHandler.Info.GetItemLevel());
 
             m_PulletsPerSec = 1 / m_HitSpeed;
 
@@ -155,18 +155,18 @@ namespace SydaTia.Game
 
         void OnUpdatePower()
         {
-            m_HitDamage = TSingleton<SpawnMgr>.S.GetAttDamageAppliedByMinSpeed((int)m_PowerHandler.Info.GetItemLevel());
+            m_HitDamage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed((int)m_PowerHandler.Info.GetItemLevel());
         }
 
         void Update()
         {
-            if (TSingleton<LevelMgr>.S.LevelState == LevelState.Die)
+            if (LevelMgr.S.LevelState == LevelState.Die)
             {
                 return;
             }
 
             // A tower whose total level is zero never fires.
-            if (TMonoSingleton<TowerMgr>.S.GetTotalLevel(m_Data.m_Index) == 0)
+            if (TowerMgr.S.GetTotalLevel(m_Data.m_Index) == 0)
             {
                 return;
             }
@@ -224,25 +224,25 @@ namespace SydaTia.Game
                 var leftAngle = GameExtensions.AngleSigned(new Vector3(0, 1, 0), m_ClosestEnermy.transform.position - m_LeftSubTower, new Vector3(0, 0, 1));
                 var rightAngle = GameExtensions.AngleSigned(new Vector3(0, 1, 0), m_ClosestEnermy.transform.position - m_RightSubTower, new Vector3(0, 0, 1));
                 m_Rotation = new Vector3(0, 0, angle);
-                TSingleton<EventSystem>.S.Send(EventID.UpdatePlaneRotation, m_Data.m_Index, angle);
-                TSingleton<EventSystem>.S.Send(EventID.UpdateSubPlaneRotation, new RotationFixInfo(m_Data.m_Index, leftAngle, rightAngle));
+                EventSystem.S.Send(EventID.UpdatePlaneRotation, m_Data.m_Index, angle);
+                EventSystem.S.Send(EventID.UpdateSubPlaneRotation, new RotationFixInfo(m_Data.m_Index, leftAngle, rightAngle));
 
                 int crit = 1;
                 // A critical hit doubles only the main bullet, while side plane bullets always use
                 // crit 1.
-                if (RandomHelper.Range(0f, 1f) < TMonoSingleton<TowerMgr>.S.GetCritRate())
+                if (RandomHelper.Range(0f, 1f) < TowerMgr.S.GetCritRate())
                 {
                     crit = 2;
                 }
 
-                TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate * crit, transform.position, m_ClosestEnermy, angle, "Bullect");
+                SpawnMgr.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate * crit, transform.position, m_ClosestEnermy, angle, "Bullect");
                 if (m_IsOpenSmallPlane)
                 {
-                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_LeftSubTower, m_ClosestEnermy, angle, "Bullect");
-                    TSingleton<SpawnMgr>.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_RightSubTower, m_ClosestEnermy, angle, "Bullect");
+                    SpawnMgr.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_LeftSubTower, m_ClosestEnermy, angle, "Bullect");
+                    SpawnMgr.S.CreateBullect(m_HitDamage * m_ExcessDmgMultiplier * m_DamageRate, m_RightSubTower, m_ClosestEnermy, angle, "Bullect");
                 }
 
-                TMonoSingleton<AudioMgr>.S.PlaySound("shoot");
+                AudioMgr.S.PlaySound("shoot");
             }
         }
     }

@@ -53,7 +53,7 @@ namespace SydaTia.Game
         public void SetSkillState(SkillType skillType)
         {
             m_CurrentSkill = (int)skillType;
-            TSingleton<EventSystem>.S.Send(EventID.OnSkillStateChange, m_Entity);
+            EventSystem.S.Send(EventID.OnSkillStateChange, m_Entity);
         }
 
         /// <summary>
@@ -64,8 +64,8 @@ namespace SydaTia.Game
         {
             m_Helper.ReLife();
             m_CurrentSkill = -1;
-            TSingleton<EventSystem>.S.Send(EventID.OnSkillStateChange, m_Entity);
-            TSingleton<EventSystem>.S.Send(EventID.OnPlaneLevelUp);
+            EventSystem.S.Send(EventID.OnSkillStateChange, m_Entity);
+            EventSystem.S.Send(EventID.OnPlaneLevelUp);
         }
     }
 }

@@ -81,7 +81,7 @@ namespace SydaTia.Game
             // The rate is 0 at the base line and 1 at two units or more, because Lerp clamps. An
             // enemy 1 unit away gives 0.5.
             warningRate = Mathf.Lerp(0, 1, newDis / maxDis);
-            TSingleton<EventSystem>.S.Send(EventID.OnWarningTips, warningRate < 1);
+            EventSystem.S.Send(EventID.OnWarningTips, warningRate < 1);
         }
         public override void OnSingletonInit()
         {
@@ -91,7 +91,7 @@ namespace SydaTia.Game
         {
             m_LstTowerData.Add(data);
             // 获取一个GameObject 放置在Logic节点下我们创建的Tower节点下，并设置位置
-            GameObject go = TMonoSingleton<GameObjectPoolMgr>.S.Allocate("Tower");
+            GameObject go = GameObjectPoolMgr.S.Allocate("Tower");
             go.transform.SetParent(GameplayMgr.S.trsRootTower);
             go.transform.position = pos;
 
@@ -115,9 +115,9 @@ namespace SydaTia.Game
 
         public void UseSkillByTowerId(int id)
         {
-            TMonoSingleton<AudioMgr>.S.PlaySound("skill1", false, null, -1);
+            AudioMgr.S.PlaySound("skill1", false, null, -1);
             // Throws KeyNotFoundException for an index no tower was created with.
-            TMonoSingleton<EffectControl>.S.PlayLineSkill(m_DicTower[id].transform.position, m_DicTower[id].Rotation);
+            EffectControl.S.PlayLineSkill(m_DicTower[id].transform.position, m_DicTower[id].Rotation);
         }
 
         // 获取攻击值
@@ -129,8 +129,8 @@ namespace SydaTia.Game
             int count = m_LstTower.Count;
             for (int i = 0; i < count; i++)
             {
-                num = TSingleton<SpawnMgr>.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
-                num2 = TSingleton<SpawnMgr>.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
+                num = SpawnMgr.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
+                num2 = SpawnMgr.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
                 num3 += (num / num2);
             }
             return num3;
@@ -146,8 +146,8 @@ namespace SydaTia.Game
             int count = m_LstTower.Count;
             for (int i = 0; i < count; i++)
             {
-                double attDamageValue = TSingleton<SpawnMgr>.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
-                double attSpeedValue = TSingleton<SpawnMgr>.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
+                double attDamageValue = SpawnMgr.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
+                double attSpeedValue = SpawnMgr.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
                 num2 = (attDamageValue / attSpeedValue);
                 if (num2 > num)
                 {

@@ -131,8 +131,8 @@ namespace SydaTia.Game
             {
                 Vector3 sPos = Helper.String2Vector3(para[2].ToString());
 
-                GameExtensions.ScenePosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
-                    TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, sPos, m_FlyImgFree.transform);
+                GameExtensions.ScenePosition2UIPosition(GameCamMgr.S.gameplayCamera,
+                    UIMgr.S.uiRoot.uiCamera, sPos, m_FlyImgFree.transform);
                 // The icon flies from the scene point to this button over 0.5 s. The free level-up
                 // is granted only when it lands.
                 m_FlyImgFree.transform.DOMove(transform.position, 0.5f).OnComplete(() =>

@@ -93,9 +93,9 @@ namespace SydaTia.Game
                 if (freeLevelUpAvaliable)
                 {
                     // Only shows a message. The ad is still requested even when it is not ready.
-                    if (!TSingleton<AdsMgr>.S.GetAdInterface("Reward0").isAdReady)
+                    if (!AdsMgr.S.GetAdInterface("Reward0").isAdReady)
                     {
-                        TSingleton<FloatMessage>.S.ShowMsg("No AD");
+                        FloatMessage.S.ShowMsg("No AD");
                     }
                     AdDisplayer.Builder().SetOnAdShowResultCallback(OnAdFinishedEvent).SetForceShow(true).SetPlacementID("MainReward").Show("FreeLevelPanel");
                 }
@@ -110,7 +110,7 @@ namespace SydaTia.Game
         {
             if (isShowSuccess && isRewardSuccess)
             {
-                TMonoSingleton<CarePackageMgr>.S.IsShowFreeLevelup = false;
+                CarePackageMgr.S.IsShowFreeLevelup = false;
                 ClickButton(3);
             }
         }

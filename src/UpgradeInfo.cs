@@ -91,7 +91,7 @@ namespace SydaTia.Game
                 return false;
             }
             data.relifeDiamond -= price;
-            TSingleton<EventSystem>.S.Send(EventID.UpdateRelifeDiamond);
+            EventSystem.S.Send(EventID.UpdateRelifeDiamond);
             return true;
         }
     }

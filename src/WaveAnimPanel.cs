@@ -23,7 +23,7 @@ namespace SydaTia.Game
         protected override void OnPanelOpen(params object[] args)
         {
             base.OnPanelOpen(args);
-            if (TSingleton<SpawnMgr>.S.IsBossWave())
+            if (SpawnMgr.S.IsBossWave())
             {
                 m_TxtAnim.text = TDLanguageTable.Get("BossComing");
             }
@@ -44,7 +44,7 @@ namespace SydaTia.Game
             this.HideSubElements("WaveAnimPanel_AnimTxt", () =>
             {
                 //关闭自身
-                TSingleton<LevelMgr>.S.LevelStart();
+                LevelMgr.S.LevelStart();
                 this.HideSelfWithAnim();
             });
 

@@ -50,7 +50,7 @@ namespace SydaTia.Game
         public void SetBallLife(Transform target, int count)
         {
             // Ignored outside gameplay, so no life markers appear once play has ended.
-            if (!TMonoSingleton<GameplayMgr>.S.isPlaying)
+            if (!GameplayMgr.S.isPlaying)
             {
                 return;
             }
@@ -70,7 +70,7 @@ namespace SydaTia.Game
         /// <param name="target"></param>
         public void SetGuide(Transform target = null)
         {
-            if (!TMonoSingleton<GameplayMgr>.S.isPlaying)
+            if (!GameplayMgr.S.isPlaying)
             {
                 return;
             }
@@ -104,8 +104,8 @@ namespace SydaTia.Game
             // moved.
             m_LastTouchPos = pos;
             //转换输入的坐标
-            GameExtensions.ScreenPosition2UIPosition(TMonoSingleton<GameCamMgr>.S.gameplayCamera,
-                TMonoSingleton<UIMgr>.S.uiRoot.uiCamera, pos, m_ImgCircle.transform);
+            GameExtensions.ScreenPosition2UIPosition(GameCamMgr.S.gameplayCamera,
+                UIMgr.S.uiRoot.uiCamera, pos, m_ImgCircle.transform);
             m_ImgCircle.DOFade(1, 0.2f);
             m_TxtCancel.DOFade(1, 0.2f);
         }

@@ -98,7 +98,7 @@ namespace SydaTia.Game.Tests
         /// <summary>Spawns the table's package as the manager does and collects it.</summary>
         public static CarePackageItem SpawnAndCollect(int id)
         {
-            TMonoSingleton<CarePackageMgr>.S.SpawnCarePackage(TDCarePackageTable.GetData(id));
+            CarePackageMgr.S.SpawnCarePackage(TDCarePackageTable.GetData(id));
             CarePackageItem item = Package();
             Assert.True(Collect(item));
             return item;
@@ -210,7 +210,7 @@ namespace SydaTia.Game.Tests
         public static string Coins()
         {
             GameData data = Feature.Boot("");
-            long price = TMonoSingleton<TowerMgr>.S.CalHighestUpgradePrice();
+            long price = TowerMgr.S.CalHighestUpgradePrice();
             Assert.Equal(5, price);
             long before = long.Parse(data.coins);
             Feature.SpawnAndCollect(1);
@@ -253,7 +253,7 @@ namespace SydaTia.Game.Tests
         public static string Explosion()
         {
             Feature.Boot("");
-            TMonoSingleton<CarePackageMgr>.S.SpawnCarePackage(TDCarePackageTable.GetData(3));
+            CarePackageMgr.S.SpawnCarePackage(TDCarePackageTable.GetData(3));
             CarePackageItem item = Feature.Package();
             // A tap where a circle lies over the package hits the circle.
             while (Math.Abs(item.transform.position.x) > 2.4f || Feature.Field().Any(e => Vector3.Distance(e.transform.position, item.transform.position) < 1))
@@ -285,10 +285,10 @@ namespace SydaTia.Game.Tests
             Assert.Equal(at, Feature.Field().Select(e => e.transform.position).ToArray());
             // One killed while frozen comes back from the pool moving.
             EnermyBase killed = Feature.Field()[0];
-            TMonoSingleton<GameObjectPoolMgr>.S.Recycle(killed.gameObject);
+            GameObjectPoolMgr.S.Recycle(killed.gameObject);
             Engine.Run(1);
             Assert.NotEqual(at.Skip(1), Feature.Field().Select(e => e.transform.position).ToArray());
-            Assert.Same(killed, TSingleton<SpawnMgr>.S.SpawnEnemy(0));
+            Assert.Same(killed, SpawnMgr.S.SpawnEnemy(0));
             Vector3 from = killed.transform.position;
             Engine.Run(0.5f);
             Assert.NotEqual(from, killed.transform.position);

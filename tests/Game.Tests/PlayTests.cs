@@ -419,7 +419,7 @@ namespace SydaTia.Game.Tests
                 close = UnityEngine.Object.FindObjectsOfType<Button>(false).FirstOrDefault(b => b.name == "m_BtnClose" && b.isActiveAndEnabled);
             }
             int starts = 0;
-            TSingleton<EventSystem>.S.Register(EventID.DestoryAllEnermy, (key, param) => starts++);
+            EventSystem.S.Register(EventID.DestoryAllEnermy, (key, param) => starts++);
             close.onClick.Invoke();
             Engine.Run(3);
             return starts;

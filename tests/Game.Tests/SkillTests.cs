@@ -268,7 +268,7 @@ namespace SydaTia.Game.Tests
         {
             var watch = new Watch();
             OnEvent shot = (key, param) => watch.Shots += (int)param[0] == 0 ? 1 : 0;
-            TSingleton<EventSystem>.S.Register(EventID.UpdatePlaneRotation, shot);
+            EventSystem.S.Register(EventID.UpdatePlaneRotation, shot);
             var last = Seen();
             HashSet<BullectBase> bullets = Bullets();
             for (int frame = 0; frame < Math.Round(seconds * 60); frame++)
@@ -294,7 +294,7 @@ namespace SydaTia.Game.Tests
                 watch.Volley = Math.Max(watch.Volley, active.Count(b => !bullets.Contains(b)));
                 bullets = active;
             }
-            TSingleton<EventSystem>.S.UnRegister(EventID.UpdatePlaneRotation, shot);
+            EventSystem.S.UnRegister(EventID.UpdatePlaneRotation, shot);
             return watch;
         }
     }
