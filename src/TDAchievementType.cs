@@ -6,7 +6,7 @@ namespace SydaTia.Game
 	public class TDAchievementType
 	{
 		private string m_Process;
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		
 		public TDAchievementType()
 		{ 
@@ -20,7 +20,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 
@@ -38,13 +38,13 @@ namespace SydaTia.Game
 		/// </summary>
 		public void ReadRow(DataStreamReader dataR, int[] filedIndex)
 		{
-			int fetchCount=0;
-			while((fetchCount = dataR.MoreFieldOnRow()) != -1)
+			int fieldIndex=0;
+			while((fieldIndex = dataR.MoreFieldOnRow()) != -1)
 			{
-				switch (filedIndex[fetchCount])
+				switch (filedIndex[fieldIndex])
 				{
                 case 0:
-                    m_Id = (EInt)dataR.ReadInt();
+                    m_Id = dataR.ReadInt();
                     break;
                 case 1:
                     m_Process = dataR.ReadString();

@@ -9,12 +9,12 @@ namespace SydaTia.Game
 	public class TDBossConfig
 	{
 		private string m_Key;
-		private EInt m_Id = (EInt)0;
-		private EFloat m_MoveTime = (EFloat)0f;
-		private EFloat m_HpFactor = (EFloat)0f;
-		private EFloat m_ReservedForNormal = (EFloat)0f;
-		private EFloat m_SplitThreshold = (EFloat)0f;
-		private EFloat m_NormalEnemyHpRate = (EFloat)0f;
+		private EInt m_Id = 0;
+		private EFloat m_MoveTime = 0f;
+		private EFloat m_HpFactor = 0f;
+		private EFloat m_ReservedForNormal = 0f;
+		private EFloat m_SplitThreshold = 0f;
+		private EFloat m_NormalEnemyHpRate = 0f;
 		
 		public TDBossConfig()
 		{ 
@@ -28,7 +28,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_MoveTime;
+				return m_MoveTime;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_HpFactor;
+				return m_HpFactor;
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_ReservedForNormal;
+				return m_ReservedForNormal;
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_SplitThreshold;
+				return m_SplitThreshold;
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_NormalEnemyHpRate;
+				return m_NormalEnemyHpRate;
 			}
 		}
 
@@ -86,33 +86,33 @@ namespace SydaTia.Game
 		/// </summary>
 		public void ReadRow(DataStreamReader dataR, int[] filedIndex)
 		{
-			int fetchCount=0;
-			while((fetchCount = dataR.MoreFieldOnRow()) != -1)
+			int fieldIndex=0;
+			while((fieldIndex = dataR.MoreFieldOnRow()) != -1)
 			{
 				// filedIndex must cover every position MoreFieldOnRow can return, or the lookup
 				// throws.
-				switch (filedIndex[fetchCount])
+				switch (filedIndex[fieldIndex])
 				{
                 case 0:
-                    m_Id = (EInt)dataR.ReadInt();
+                    m_Id = dataR.ReadInt();
                     break;
                 case 1:
                     m_Key = dataR.ReadString();
                     break;
                 case 2:
-                    m_MoveTime = (EFloat)dataR.ReadFloat();
+                    m_MoveTime = dataR.ReadFloat();
                     break;
                 case 3:
-                    m_HpFactor = (EFloat)dataR.ReadFloat();
+                    m_HpFactor = dataR.ReadFloat();
                     break;
                 case 4:
-                    m_ReservedForNormal = (EFloat)dataR.ReadFloat();
+                    m_ReservedForNormal = dataR.ReadFloat();
                     break;
                 case 5:
-                    m_SplitThreshold = (EFloat)dataR.ReadFloat();
+                    m_SplitThreshold = dataR.ReadFloat();
                     break;
                 case 6:
-                    m_NormalEnemyHpRate = (EFloat)dataR.ReadFloat();
+                    m_NormalEnemyHpRate = dataR.ReadFloat();
                     break;
 				default:
 					break;

@@ -90,22 +90,22 @@ namespace SydaTia.Game
 				switch(filedIndex[fieldIndex])
  				{
  					case (int)DataFieldIndex.Id   :
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.CareType   :
-						m_CareType = (EInt)dataR.ReadInt();
+						m_CareType = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.UnlockPrestige   :
-						m_UnlockPrestige = (EInt)dataR.ReadInt();
+						m_UnlockPrestige = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.UnlockWave   :
-						m_UnlockWave = (EInt)dataR.ReadInt();
+						m_UnlockWave = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.EffectValue   :
-						m_EffectValue = (EFloat)dataR.ReadFloat();
+						m_EffectValue = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.EffectTime   :
-						m_EffectTime = (EFloat)dataR.ReadFloat();
+						m_EffectTime = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.Icon   :
 						m_Icon = dataR.ReadString();

@@ -97,28 +97,28 @@ namespace SydaTia.Game
 				switch(filedIndex[fieldIndex])
  				{
  					case (int)DataFieldIndex.Id   :
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.ReleaseCount   :
-						m_ReleaseCount = (EInt)dataR.ReadInt();
+						m_ReleaseCount = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.MoveTime   :
-						m_MoveTime = (EInt)dataR.ReadInt();
+						m_MoveTime = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.Hit   :
-						m_Hit = (EInt)dataR.ReadInt();
+						m_Hit = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.TotalHit   :
-						m_TotalHit = (EInt)dataR.ReadInt();
+						m_TotalHit = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.SpawningHit   :
-						m_SpawningHit = (EInt)dataR.ReadInt();
+						m_SpawningHit = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.FullHit   :
-						m_FullHit = (EInt)dataR.ReadInt();
+						m_FullHit = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.Size   :
-						m_Size = (EFloat)dataR.ReadFloat();
+						m_Size = dataR.ReadFloat();
 					break;
 					default:
 					break;

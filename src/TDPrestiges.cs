@@ -57,13 +57,13 @@ namespace SydaTia.Game
 				switch(filedIndex[fieldIndex])
  				{
  					case (int)DataFieldIndex.Id   :
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.WaveThreshold   :
-						m_WaveThreshold = (EInt)dataR.ReadInt();
+						m_WaveThreshold = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.BonusFactor   :
-						m_BonusFactor = (EInt)dataR.ReadInt();
+						m_BonusFactor = dataR.ReadInt();
 					break;
 					default:
 					break;

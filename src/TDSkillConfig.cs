@@ -134,7 +134,7 @@ namespace SydaTia.Game
 				switch(filedIndex[fieldIndex])
  				{
  					case (int)DataFieldIndex.Id   :
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.Key   :
 						m_Key = dataR.ReadString();
@@ -143,16 +143,16 @@ namespace SydaTia.Game
 						m_Name = dataR.ReadString();
 					break;
 					case (int)DataFieldIndex.CoolDownTime   :
-						m_CoolDownTime = (EFloat)dataR.ReadFloat();
+						m_CoolDownTime = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.InitValue   :
-						m_InitValue = (EFloat)dataR.ReadFloat();
+						m_InitValue = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.ValueRate   :
 						m_ValueRate = dataR.ReadString();
 					break;
 					case (int)DataFieldIndex.InitDuration   :
-						m_InitDuration = (EFloat)dataR.ReadFloat();
+						m_InitDuration = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.DurationRate   :
 						m_DurationRate = dataR.ReadString();

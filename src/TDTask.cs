@@ -86,7 +86,7 @@ namespace SydaTia.Game
                 switch (filedIndex[fieldIndex])
                 {
                     case (int)DataFieldIndex.Id:
-                        m_Id = (EInt)dataR.ReadInt();
+                        m_Id = dataR.ReadInt();
                         break;
                     case (int)DataFieldIndex.Title:
                         m_Title = dataR.ReadString();
@@ -101,7 +101,7 @@ namespace SydaTia.Game
                         m_TaskGoal = dataR.ReadString();
                         break;
                     case (int)DataFieldIndex.RewardValue:
-                        m_RewardValue = (EInt)dataR.ReadInt();
+                        m_RewardValue = dataR.ReadInt();
                         break;
                     default:
                         break;

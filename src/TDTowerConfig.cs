@@ -81,22 +81,22 @@ namespace SydaTia.Game
 				switch(filedIndex[fieldIndex])
  				{
  					case (int)DataFieldIndex.Id   :
-						m_Id = (EInt)dataR.ReadInt();
+						m_Id = dataR.ReadInt();
 					break;
 					case (int)DataFieldIndex.MileStone   :
-						m_MileStone = (EFloat)dataR.ReadFloat();
+						m_MileStone = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.DamageFactor   :
-						m_DamageFactor = (EFloat)dataR.ReadFloat();
+						m_DamageFactor = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.SpeedFactor   :
-						m_SpeedFactor = (EFloat)dataR.ReadFloat();
+						m_SpeedFactor = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.LastOfIntervalSpeedValue   :
-						m_LastOfIntervalSpeedValue = (EFloat)dataR.ReadFloat();
+						m_LastOfIntervalSpeedValue = dataR.ReadFloat();
 					break;
 					case (int)DataFieldIndex.LastOfIntervalDamValue   :
-						m_LastOfIntervalDamValue = (EFloat)dataR.ReadFloat();
+						m_LastOfIntervalDamValue = dataR.ReadFloat();
 					break;
 					default:
 					break;

@@ -116,8 +116,8 @@ namespace SydaTia.Game
         {
             return TDSkillConfigTable.dataList.FirstOrDefault(data => data.key == key);
         }
-        private  EInt m_Id = (EInt)0;
-        public int id { get { return (int)m_Id; } }
+        private  EInt m_Id = 0;
+        public int id { get { return m_Id; } }
         private  string m_Key;
         public string key { get { return m_Key; } }
 
@@ -148,11 +148,11 @@ namespace SydaTia.Game
         private string m_EffectName;
         public string effectName { get { return m_EffectName; } }
 
-        private  EInt m_UnlockReqLv = (EInt)0;
-        public int unlockReqLv { get { return (int)m_UnlockReqLv; } }
+        private  EInt m_UnlockReqLv = 0;
+        public int unlockReqLv { get { return m_UnlockReqLv; } }
 
-        private  EInt m_CostType = (EInt)0;
-        public int costType { get { return (int)m_CostType; } }
+        private  EInt m_CostType = 0;
+        public int costType { get { return m_CostType; } }
 
         private string m_Des;
         public string des { get { return m_Des; } }
@@ -179,7 +179,7 @@ namespace SydaTia.Game
                 switch (filedIndex[headIndex])
                 {
                         case 0:
-                    m_Id = (EInt)dataR.ReadInt();
+                    m_Id = dataR.ReadInt();
                 break;
                         case 1:
                     m_Key = dataR.ReadString();
@@ -212,10 +212,10 @@ namespace SydaTia.Game
                     m_EffectName = dataR.ReadString();
                 break;
                         case 11:
-                    m_UnlockReqLv = (EInt)dataR.ReadInt();
+                    m_UnlockReqLv = dataR.ReadInt();
                 break;
                         case 12:
-                    m_CostType = (EInt)dataR.ReadInt();
+                    m_CostType = dataR.ReadInt();
                 break;
                         case 13:
                     m_Des = dataR.ReadString();

@@ -17,8 +17,8 @@ namespace SydaTia.Game
         public void Reset()
         {
         }
-        private  EInt m_Id = (EInt)0;
-        public int id { get { return (int)m_Id; } }
+        private  EInt m_Id = 0;
+        public int id { get { return m_Id; } }
 
         private string m_Key;
         public string key { get { return m_Key; } }
@@ -41,7 +41,7 @@ namespace SydaTia.Game
                 switch (filedIndex[headIndex])
                 {
                         case 0:
-                    m_Id = (EInt)dataR.ReadInt();
+                    m_Id = dataR.ReadInt();
                 break;
                         case 1:
                     m_Key = dataR.ReadString();
