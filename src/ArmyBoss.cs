@@ -29,7 +29,6 @@ namespace SydaTia.Game
 			m_T1Hp = Att * TDEnermyTable.GetData(0).hit * PrestigesMgr.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
 			
 			m_Hit = SpawnMgr.S.GetWaveTotalHit (DataClassHandler<GameData>.data.wave + 1);
-			Att = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
 			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
 			// The reservedForNormal share is moved out of the boss's own health into minions, so
 			// the boss itself only has the rest.

@@ -157,11 +157,11 @@ namespace SydaTia.Game
 
         /// <summary>
         /// The decimal digit is the first digit of the remainder, truncated rather than rounded:
-        /// 1999 with index 1000 gives "1.9". index must be at least 10 so index / 10 is not zero.
+        /// 1999 with unit 1000 gives "1.9". unit must be at least 10 so unit / 10 is not zero.
         /// </summary>
-        private static string GetString(BigInteger num, BigInteger index, string sympol,string seg = "\n")
+        private static string GetString(BigInteger num, BigInteger unit, string sympol,string seg = "\n")
         {
-            return string.Format("{0}.{1}{2}{3}",num / index,int.Parse((num % index / (index / 10)).ToString()),seg,sympol);
+            return string.Format("{0}.{1}{2}{3}",num / unit,int.Parse((num % unit / (unit / 10)).ToString()),seg,sympol);
         }
 
     }

@@ -36,7 +36,7 @@ namespace SydaTia.Game
         {
             // The price grows geometrically from table strings. Example: initPrice 10, rate 1.5,
             // level 2 gives 10 * 2.25 = 22. The float result is truncated to long.
-            m_Price = (long)(int.Parse(m_Info.GetData().initPrice) * Mathf.Pow(float.Parse(m_Info.GetData().priceRate, CultureInfo.InvariantCulture), (int)m_Info.GetItemLevel()));
+            m_Price = (long)(int.Parse(m_Info.GetData().initPrice) * Mathf.Pow(float.Parse(m_Info.GetData().priceRate, CultureInfo.InvariantCulture), m_Info.GetItemLevel()));
         }
     }
 }

@@ -47,8 +47,6 @@ namespace SydaTia.Game
 
             m_EnermyId = 4;
 
-            var Att = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
-
             m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
 
             m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;

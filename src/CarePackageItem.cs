@@ -26,7 +26,7 @@ namespace SydaTia.Game
 		/// +1 walks forward through the waypoints, -1 back; flips at an end when the package is not
 		/// recycled.
 		/// </summary>
-		private int m_IntOps = 1;
+		private int m_StepDir = 1;
 
 		public void Init(Way way,TDCarePackage tdCare,bool needRecyle = true)
 		{
@@ -40,7 +40,7 @@ namespace SydaTia.Game
 
 			m_IsNeedRecyle = needRecyle;
 
-			m_IntOps = 1;
+			m_StepDir = 1;
 			m_IsLoad = true;
 		}
 
@@ -58,26 +58,26 @@ namespace SydaTia.Game
                 }else{
 
                     // Ping-pong: reverse and step back inside the path.
-                    m_IntOps = -m_IntOps;
-                    m_TargetPointIndex = m_TargetPointIndex + m_IntOps;
+                    m_StepDir = -m_StepDir;
+                    m_TargetPointIndex = m_TargetPointIndex + m_StepDir;
                 }
 			}else{
-				Vector3 normalized = m_EndPos - transform.position;
+				Vector3 toEnd = m_EndPos - transform.position;
 				// Within about 0.32 units counts as arrived.
-				if(Vector3.SqrMagnitude(normalized) >= 0.1f){
+				if(Vector3.SqrMagnitude(toEnd) >= 0.1f){
 					m_Timer += Time.deltaTime;
 					// Each hop takes about 4 seconds; t stops at 1, so a late frame lands on the
 					// end point.
 					transform.position = SimpleBezier(m_StartPos, m_EndPos, m_Peak, m_Timer, 4f);
 				}else{
-					m_TargetPointIndex = m_TargetPointIndex + m_IntOps;
+					m_TargetPointIndex = m_TargetPointIndex + m_StepDir;
 
 					if(m_TargetPointIndex >= m_Way.m_LstWayPoints.Count || m_TargetPointIndex <= 0){
 						if(m_IsNeedRecyle){
 							RecyleObj();
 						}else{
-							m_IntOps = -m_IntOps;
-							m_TargetPointIndex = m_TargetPointIndex + m_IntOps;
+							m_StepDir = -m_StepDir;
+							m_TargetPointIndex = m_TargetPointIndex + m_StepDir;
 						}
 					}else{
 						InitTrajectory();
@@ -90,13 +90,13 @@ namespace SydaTia.Game
 		{
 			m_StartPos = transform.position;
 			m_EndPos = m_Way.m_LstWayPoints[m_TargetPointIndex].transform.position;
-			Vector3 normalized = (m_StartPos + m_EndPos) / 2f;
-		    Vector3 a = (m_StartPos - m_EndPos).normalized;
+			Vector3 midPoint = (m_StartPos + m_EndPos) / 2f;
+		    Vector3 dir = (m_StartPos - m_EndPos).normalized;
 		    // Swaps x and y to bend the curve sideways; this is a true perpendicular only for
 		    // diagonal segments.
-		    Vector3 b = new Vector3(a.y, a.x, 0.0f);
+		    Vector3 side = new Vector3(dir.y, dir.x, 0.0f);
 		    // Control point 2 units off the midpoint.
-		    m_Peak = normalized + b * 2f;
+		    m_Peak = midPoint + side * 2f;
 
 			m_Timer = 0.0f;
 		}

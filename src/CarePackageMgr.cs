@@ -76,13 +76,13 @@ namespace SydaTia.Game
 
         public void SpawnCarePackage(TDCarePackage tdCare = null)
         {
-            // Only randomly chosen drops are flagged as pool types. Explicitly passed drops are
-            // not.
-            bool isFreeLvPoolType = false;
+            // Only randomly chosen drops are recycled at their way's end. Explicitly passed
+            // drops are not.
+            bool needRecyle = false;
             if (tdCare == null)
             {
                 tdCare = GetRndType(DataClassHandler<GameData>.data.wave, DataClassHandler<GameData>.data.prestiges);
-                isFreeLvPoolType = true;
+                needRecyle = true;
             }
 
             if (tdCare != null)
@@ -90,7 +90,7 @@ namespace SydaTia.Game
                 GameObject go = GameObjectPoolMgr.S.Allocate("CarePackageItem");
                 go.transform.SetParent(GameplayMgr.S.trsRootEntity);
                 CarePackageItem item = go.GetComponent<CarePackageItem>();
-                item.Init(m_LstWays[RandomHelper.Range(0, m_LstWays.Count)], tdCare, isFreeLvPoolType);
+                item.Init(m_LstWays[RandomHelper.Range(0, m_LstWays.Count)], tdCare, needRecyle);
             }
         }
 

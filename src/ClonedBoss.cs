@@ -30,8 +30,6 @@ namespace SydaTia.Game
 
             m_IsInvulnerable = false;
 
-            var Att = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
-
             m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
 
             m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;

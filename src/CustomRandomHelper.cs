@@ -18,9 +18,9 @@ namespace SydaTia.Game
 
             var totalCount = (int)((max - min) / step) ;
 
-            var randomScope = RandomHelper.Range(0, totalCount + 1);
+            var stepIndex = RandomHelper.Range(0, totalCount + 1);
 
-            return min + step * randomScope;
+            return min + step * stepIndex;
         }
 
         /// <summary>
@@ -31,8 +31,8 @@ namespace SydaTia.Game
         {
             seed = 214013 * seed + 2531011;
             var totalCount = (max - min) / step;            
-            var randomScope = RandomHelper.Range(0, totalCount + 1);
-            return min + step * randomScope;
+            var stepIndex = RandomHelper.Range(0, totalCount + 1);
+            return min + step * stepIndex;
         }
 
         static CustomRandomHelper()

@@ -114,7 +114,7 @@ namespace SydaTia.Game
         /// </summary>
         float ParticleSystemLength(ParticleSystem ps)
         {
-            float num = 0;
+            float length = 0;
 
             if (ps.emission.enabled)
             {
@@ -137,13 +137,13 @@ namespace SydaTia.Game
                     emitDuration = ps.main.startDelayMultiplier + Mathf.Max(ps.main.duration, ps.main.startLifetimeMultiplier);
                 }
 
-                if (emitDuration > num)
+                if (emitDuration > length)
                 {
-                    num = emitDuration;
+                    length = emitDuration;
                 }
             }
 
-            return num;
+            return length;
         }
 
 		#endregion
@@ -307,7 +307,7 @@ namespace SydaTia.Game
             if (p == null)
                 return;
 
-            var ctrller = p.AddMissingComponent<ParticleCtrller>();
+            p.AddMissingComponent<ParticleCtrller>();
 
             p.transform.SetParent(transform);
             p.transform.position = pos;
@@ -320,7 +320,7 @@ namespace SydaTia.Game
             if (p == null)
                 return;
 
-            var ctrller = p.AddMissingComponent<ParticleCtrller>();
+            p.AddMissingComponent<ParticleCtrller>();
 
             p.transform.SetParent(transform);
             // Raises the word 2 units and pulls it 1.5 units toward the camera so it sits in front

@@ -26,7 +26,7 @@ namespace SydaTia.Game
 		public SpriteRenderer renderer;
 		protected Vector3 m_TargetMovement;
 
-		private float m_ScreenWidth;
+		private float m_HalfScreenWidth;
 
 
 		protected Vector3 currentMovement;
@@ -58,7 +58,7 @@ namespace SydaTia.Game
 			EventSystem.S.Register(EventID.CareTypeFreezeEnermy, CareTypeFreezeEnermy);
 			// Half of the visible width in world units, used to pull high enemies back toward the
 			// centre.
-			m_ScreenWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
+			m_HalfScreenWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
 		}
 
 		protected virtual void OnDisable()
@@ -267,12 +267,12 @@ namespace SydaTia.Game
 			{
 				// Above y 7 a pull toward x 0 is added; at the screen edge it is 1/7 of a unit
 				// vector.
-				m_TargetMovement = m_TargetMovement + (Vector3.zero - transform.position).x * Vector3.right / m_ScreenWidth / 7f;
+				m_TargetMovement = m_TargetMovement + (Vector3.zero - transform.position).x * Vector3.right / m_HalfScreenWidth / 7f;
 			}
 			m_ExternalForce = Vector3.Lerp(m_ExternalForce, Vector3.zero, Time.deltaTime * 4);
 			if (this is BossBase && m_ForceDirection)
 			{
-				m_TargetMovement = Vector3.down.normalized * m_Speed * 1f;
+				m_TargetMovement = Vector3.down * m_Speed;
 				m_ExternalForce = Vector3.zero;
 			}
 			else
@@ -316,9 +316,8 @@ namespace SydaTia.Game
 					// Neighbours are treated as at least one unit above, so the push always has an
 					// upward part.
 					pos.y = Mathf.Max(transform.position.y + 1, pos.y);
-					float objc = pos.y;
-					float tang = objc - transform.position.y;
-					float rad = Mathf.Atan2(tang, pos.x - transform.position.x);
+					float dy = pos.y - transform.position.y;
+					float rad = Mathf.Atan2(dy, pos.x - transform.position.x);
 					enermy.AddForce(new Vector3(Mathf.Cos(rad) * 0.15f, Mathf.Sin(rad) * 0.15f, 0));
 				}
 			}
@@ -331,9 +330,9 @@ namespace SydaTia.Game
 			// stay at the left edge.
 			for (int i = 0; i < 4; i++)
 			{
-				var isLeft = i % 2;
+				var isRight = i % 2;
 				var subEnemy = SpawnMgr.S.SpawnEnemy(sizeId - 1, true);
-				subEnemy.transform.position = transform.position + new Vector3(-transform.localScale.x * 0.5f + offset * RandomHelper.Range(1f, 1.5f) * isLeft, transform.localScale.x * 0.5f - offset * RandomHelper.Range(0.2f, 0.5f));
+				subEnemy.transform.position = transform.position + new Vector3(-transform.localScale.x * 0.5f + offset * RandomHelper.Range(1f, 1.5f) * isRight, transform.localScale.x * 0.5f - offset * RandomHelper.Range(0.2f, 0.5f));
 			}
 		}
 		private void AddForce(Vector3 force)

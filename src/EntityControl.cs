@@ -33,9 +33,7 @@ namespace SydaTia.Game
 		void Init()
 		{
 			//Default Create
-			GameObject tmpObj = null;
-
-			tmpObj = m_ResLoader.LoadSync("SingleTable") as GameObject;
+			GameObject tmpObj = m_ResLoader.LoadSync("SingleTable") as GameObject;
 			GameObjectPoolMgr.S.AddPool("SingleTable", tmpObj, 5, 3);
 		}
 
@@ -50,8 +48,7 @@ namespace SydaTia.Game
 		/// </summary>
 		public GameObject GetObjByName(string name)
 		{
-			GameObject obj = null;
-			obj = GameObjectPoolMgr.S.Allocate(name);
+			GameObject obj = GameObjectPoolMgr.S.Allocate(name);
 			if (obj == null)
 				Log.e("obj==null   name = "+name);
 			return obj;

@@ -50,7 +50,7 @@ namespace SydaTia.Game
                     // 5, 2, lvl 3 gives 10 + 5 + 7 + 9 = 31. lvl 0 or below gives args[0].
                     for (int i = lvl - 1; i >= 0; i--)
                     {
-                        val += ((BigInteger)i * args[2] + args[1]);
+                        val += (i * args[2] + args[1]);
                     }
 
                     val += args[0];
@@ -77,8 +77,8 @@ namespace SydaTia.Game
                     // 2 gives 3 + 2 * 16 = 35.
                     for (int i = lvl; i >= 0; i--)
                     {
-                        var squreVal = 4L * i * i * i + 6L * i * i + (4 * i) + 1;
-                        val += (args[1] * new BigInteger(squreVal.ToString()));
+                        var term = 4L * i * i * i + 6L * i * i + (4 * i) + 1;
+                        val += (args[1] * new BigInteger(term.ToString()));
                     }
 
                     val += args[0];

@@ -223,11 +223,10 @@ namespace SydaTia.Game
 
                 if (!string.IsNullOrEmpty(now))
                 {
-					long nowLong = long.Parse(now);
-                    // The stored value replaces the parsed current time; if it fails to parse,
-                    // nowLong becomes 0.
-                    long.TryParse(last, out nowLong);
-                    DateTime dtLast = dt1970.AddMilliseconds(nowLong);
+					long lastStamp;
+                    // If the stored value fails to parse, lastStamp becomes 0.
+                    long.TryParse(last, out lastStamp);
+                    DateTime dtLast = dt1970.AddMilliseconds(lastStamp);
                     // Stamps are milliseconds since 1970 and are compared with local DateTime.Now,
                     // so the interval is in whole minutes.
                     var interval = (int)(DateTime.Now - dtLast).TotalMinutes;

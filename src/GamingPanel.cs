@@ -38,7 +38,7 @@ namespace SydaTia.Game
 		[SerializeField] private Text m_TxtTimeGift;
 		[SerializeField] private Button m_BtnBoost;
 		[SerializeField] private Text m_TxtTimeBoost;
-		private int m_BoostAdCount = 1;
+		private int m_BoostFactor = 1;
 
 		[SerializeField] private Image m_ImgCommandLevelProcess;
 		[SerializeField] private Text m_TxtCommandLevel;
@@ -354,12 +354,12 @@ namespace SydaTia.Game
 
 		private void OnReLife(int key, params object[] para)
 		{
-			int huoyanfengbao = DataClassHandler<GameData>.data.prestiges;
+			int prestiges = DataClassHandler<GameData>.data.prestiges;
 
-			m_ImgBonusBg.gameObject.SetActive(!(huoyanfengbao == 0));
-			// The multiplier shown is prestige rate times the boost factor m_BoostAdCount, which
+			m_ImgBonusBg.gameObject.SetActive(!(prestiges == 0));
+			// The multiplier shown is prestige rate times the boost factor m_BoostFactor, which
 			// UpdateBoostTime keeps current.
-			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostAdCount);
+			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostFactor);
 		}
 
 		private void UpdateSpeedUpTime(int key, params object[] para)
@@ -371,22 +371,22 @@ namespace SydaTia.Game
 			m_TxtTimeSpeedUp.text = remainTime <= 0 ? TDLanguageTable.Get("ReduceCD") : remainTime.FormatTime();
 			float reducePow = remainTime <= 0 ? 1 : 0.5f;
 			m_CoinsBufferImg.gameObject.SetActive(remainTime > 0);
-			// isRelesing makes the 0.5 (or 1) cooldown factor apply once per countdown rather than
-			// on every tick; it resets when the remaining time reaches zero.
-			if(!isRelesing)
+			// m_IsCdFactorSet makes the 0.5 (or 1) cooldown factor apply once per countdown rather
+			// than on every tick; it resets when the remaining time reaches zero.
+			if(!m_IsCdFactorSet)
 			{
 				PlaneSkillControl.S.OffsetSkillCD(reducePow);
-				isRelesing = true;
+				m_IsCdFactorSet = true;
 			}
 			if (remainTime <= 0)
 			{
-				isRelesing = false;
+				m_IsCdFactorSet = false;
 				PlaneSkillControl.S.OffsetSkillCD(1);
 				CheckBtnState();
 			}
 		}
 
-		private bool isRelesing = false;
+		private bool m_IsCdFactorSet = false;
 
 
 		private void UpdateGiftTime(int key, params object[] para)
@@ -409,9 +409,9 @@ namespace SydaTia.Game
 			m_BtnBoost.interactable = remainTime <= 0;
 			m_TxtTimeBoost.text = remainTime <= 0 ? TDLanguageTable.Get("BoostBtnDes") : remainTime.FormatTime();
 			// While a boost runs the multiplier is ten times the prestige rate, for example rate 2
-			// gives x20. m_BoostAdCount keeps the boost's own factor (1 or 10) for OnReLife.
-			m_BoostAdCount = remainTime <= 0 ? 1 : 10;
-			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostAdCount);
+			// gives x20. m_BoostFactor keeps the boost's own factor (1 or 10) for OnReLife.
+			m_BoostFactor = remainTime <= 0 ? 1 : 10;
+			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostFactor);
 			m_ImgBonusBg.gameObject.SetActive(remainTime > 0 || DataClassHandler<GameData>.data.prestiges > 0);
 			m_CD_BufferImg.gameObject.SetActive(remainTime > 0);
 			if (remainTime <= 0)

@@ -48,7 +48,6 @@ namespace SydaTia.Game
 			}
 			m_LstBossSub.Clear();
 			m_EnermyId = 4;
-			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
 			m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave);
 			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
 			m_InitHitHp = 0;
@@ -103,9 +102,9 @@ namespace SydaTia.Game
 			{
 				// Five steps of 72 degrees place the healers evenly around a circle of radius 2.
 				dir = dir.RotateDeg(72);
-				float randomDis = 2;
+				float radius = 2;
 				var healthSubBoss = SpawnMgr.S.SpwanBoss(BossType.HEALTHSUB, -1) as HealthSubBoss;
-				healthSubBoss.transform.position = this.transform.position + (Vector3)dir * randomDis;
+				healthSubBoss.transform.position = this.transform.position + (Vector3)dir * radius;
 				healthSubBoss.transform.parent = this.transform;
 				this.m_LstBossSub.Add(healthSubBoss.gameObject);
 			}

@@ -16,7 +16,7 @@ namespace SydaTia.Game
 			m_ForceDirection = false;
 			m_EnermyId = 4;
 			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave);
-			m_Hit = (TDEnermyTable.GetData(1)).hit;
+			m_Hit = TDEnermyTable.GetData(1).hit;
 			m_InitHp = damage * m_Hit * PrestigesMgr.S.GetDifficultyFactor();
 			m_InitHitHp = 0;
 			StartCoroutine(GiveHealthToMainBoss());

@@ -320,27 +320,27 @@ namespace SydaTia.Game
         {
             // Total is the speed level plus the power level. The shown level is total minus 3,
             // floored at 0. For example, speed 5 and power 4 give total 9 and show 6.
-            var totalData = m_HandlerSpeed.Info.GetItemLevel() + m_HandlerPower.Info.GetItemLevel();
+            var totalLevel = m_HandlerSpeed.Info.GetItemLevel() + m_HandlerPower.Info.GetItemLevel();
 
-            var level = Mathf.Clamp(totalData - 3, 0, int.MaxValue); 
+            var level = Mathf.Clamp(totalLevel - 3, 0, int.MaxValue); 
             m_TxtLevel.text = level.ToString();
             // The unclamped total goes to TowerMgr. Zero there means no plane has been bought, and
             // UpdatePlaneRotation relies on that.
-            TowerMgr.S.AddTotalLevel(m_Data.m_Index, totalData);
+            TowerMgr.S.AddTotalLevel(m_Data.m_Index, totalLevel);
 
             // Only zero versus nonzero is used after this point. Zero means the slot is empty:
             // show the buy button and the "p_empty" icon, and hide the upgrade buttons.
-            totalData = Mathf.Clamp(totalData, 0, 90);
+            totalLevel = Mathf.Clamp(totalLevel, 0, 90);
 
             // Icon art comes from the last skill unlocked at level minus 1. Before any unlock, the
             // defaults are used.
             TDSkillConfig unlock = TDUpgradeItemTable.GetLastUnlockSkillData(m_Data.GetLevel() - 1);
             string icon = unlock == null ? "plane_01" : unlock.planeIcon;
             string baseIcon = unlock == null ? "zuo01" : unlock.baseIcon;
-            string iconName = totalData == 0 ? "p_empty" : icon;
-            m_BtnPower.gameObject.SetActive(totalData != 0);
-            m_BtnSpeed.gameObject.SetActive(totalData != 0);
-            m_BtnBuy.gameObject.SetActive(totalData == 0);
+            string iconName = totalLevel == 0 ? "p_empty" : icon;
+            m_BtnPower.gameObject.SetActive(totalLevel != 0);
+            m_BtnSpeed.gameObject.SetActive(totalLevel != 0);
+            m_BtnBuy.gameObject.SetActive(totalLevel == 0);
             // After init, a changed icon plays a level-up effect. The icon scales up to 4 over 0.6
             // s, swaps sprite at the peak, then scales back to 1 over 0.6 s.
             if (m_PlaneIconName != iconName && m_Init)

@@ -111,20 +111,20 @@ namespace SydaTia.Game
 
 		public void CheckSkillUnlcok(PlaneItem plane, int levelCount)
 		{
-			var m_PlaneSkillUpdateInfo = m_PlaneSkillUpdateInfos.FirstOrDefault(sk => sk.belone == plane);
+			var planeInfo = m_PlaneSkillUpdateInfos.FirstOrDefault(sk => sk.belone == plane);
 
 			var allTowerSkills = TDUpgradeItemTable.dataList.Where(data => data.belong == "Player").ToArray();
 			// Every player skill whose unlock level this level-up of levelCount levels reached or
 			// passed unlocks, so each unlocks once, also when a free level-up adds several levels.
 			int level = plane.towerData.GetLevel();
 			var unlocked = allTowerSkills.Where(c => c.unlockReqLv > level - levelCount && c.unlockReqLv <= level).ToArray();
-			if (m_PlaneSkillUpdateInfo == null || unlocked.Length == 0)
+			if (planeInfo == null || unlocked.Length == 0)
 				return;
 
-			foreach (var am in unlocked)
+			foreach (var skillItem in unlocked)
 			{
-				var skillType = am.skillType;
-				m_PlaneSkillUpdateInfo.OnSkillUnLock(skillType);
+				var skillType = skillItem.skillType;
+				planeInfo.OnSkillUnLock(skillType);
 
 				// 当解锁的是主技能时 直接使用
 				if (skillType == SkillType.Skill_Ray)
@@ -143,10 +143,10 @@ namespace SydaTia.Game
 			{
 				var plane = param[0] as PlaneItem;
 				SkillType skillType = (SkillType)param[1];
-				var playerInfos = m_PlaneSkillUpdateInfos.FirstOrDefault(c => c.belone == plane);
+				var planeInfo = m_PlaneSkillUpdateInfos.FirstOrDefault(c => c.belone == plane);
 				// Expects param[0] a plane and param[1] a SkillType; a plane never registered
-				// leaves playerInfos null and throws.
-				playerInfos.ResetSkillCoolDown(skillType);
+				// leaves planeInfo null and throws.
+				planeInfo.ResetSkillCoolDown(skillType);
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace SydaTia.Game
         {
             //价格以|分割
             if (m_Info.GetItemLevel() < Helper.String2ListInt(m_Info.GetData().priceRate, "|").Count)
-                m_Price = Helper.String2ListInt(m_Info.GetData().priceRate, "|")[(int)m_Info.GetItemLevel()];
+                m_Price = Helper.String2ListInt(m_Info.GetData().priceRate, "|")[m_Info.GetItemLevel()];
             else
             {
                 m_Price = -1;

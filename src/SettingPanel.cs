@@ -62,8 +62,8 @@ namespace SydaTia.Game
         {
             // Vibration is stored as 1 or 0 under "Buzz_State". OnPanelOpen reads any value above
             // zero as on.
-            int state_state = isOn ? 1 : 0;
-            PlayerPrefs.SetInt ("Buzz_State", state_state);
+            int buzzState = isOn ? 1 : 0;
+            PlayerPrefs.SetInt ("Buzz_State", buzzState);
         }
         #endregion
         #region Protreted Funciton

@@ -95,7 +95,7 @@ namespace SydaTia.Game
         private void CloseSlef()
         {
             // The cancel sound plays before the hide animation starts.
-            AudioMgr.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_CANCEL, string.Empty));;
+            AudioMgr.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_CANCEL, string.Empty));
             HideSelfWithAnim();
         }
         /// <summary>

@@ -31,9 +31,8 @@ namespace SydaTia.Game
 			double damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
 			// Each released enemy has the smallest size's hp from the next wave, scaled by the
 			// config rate.
-			m_T1Hp = damage * (TDEnermyTable.GetData(0)).hit * PrestigesMgr.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
+			m_T1Hp = damage * TDEnermyTable.GetData(0).hit * PrestigesMgr.S.GetDifficultyFactor() * m_TdBossConfig.normalEnemyHpRate;
 			m_Hit = SpawnMgr.S.GetWaveTotalHit(DataClassHandler<GameData>.data.wave + 1);
-			damage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(DataClassHandler<GameData>.data.wave + 1);
 			m_InitHp = m_TotalLife * m_TdBossConfig.hpFactor;
 
 			m_T1TotalHp = m_InitHp * m_TdBossConfig.reservedForNormal;
@@ -90,9 +89,9 @@ namespace SydaTia.Game
 			var eof = new WaitForEndOfFrame();
 			for (int i = 0; i < m_T1CountPerSplit; i++)
 			{
-				var pf = this.transform.position + (Vector3)(UnityEngine.Random.insideUnitCircle * radius);
+				var spawnPos = this.transform.position + (Vector3)(UnityEngine.Random.insideUnitCircle * radius);
 				var enermy = SpawnMgr.S.SpawnEnemy(0);
-				enermy.transform.position = pf;
+				enermy.transform.position = spawnPos;
 				count++;
 				// Six spawns a frame: after each sixth the rest follow at the end of the frame.
 				if (count > 5)

@@ -18,13 +18,13 @@ namespace SydaTia.Game
 
 		[SerializeField]
 		private bool m_IsSingleSkill;
-		private long m_FameCount;
+		private long m_FrameCount;
 
 		protected long frameCount
 		{
 			get
 			{
-				return this.m_FameCount;
+				return this.m_FrameCount;
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace SydaTia.Game
 					return;
 				}
 
-				this.m_FameCount ++;
+				this.m_FrameCount ++;
 
 				if (this.m_ReleasingTimer >= this.m_AtrtackSpace)
 				{
@@ -97,7 +97,7 @@ namespace SydaTia.Game
 		{
 			m_DamagerValue = 0;
 			m_DurationValue = 0;
-			this.m_FameCount = 0;
+			this.m_FrameCount = 0;
 			this.m_DurationTimer = 0;
 			this.m_ReleasingTimer = 0;
 

@@ -12,7 +12,7 @@ namespace SydaTia.Game
         protected override void CalculatePrice()
         {
             if (m_Info.GetItemLevel() < Helper.String2ListInt(m_Info.GetData().priceRate, "|").Count)
-                m_Price = Helper.String2ListInt(m_Info.GetData().priceRate, "|")[(int)m_Info.GetItemLevel()];
+                m_Price = Helper.String2ListInt(m_Info.GetData().priceRate, "|")[m_Info.GetItemLevel()];
             else
             {
                 m_Price = -1;

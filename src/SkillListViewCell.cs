@@ -88,9 +88,9 @@ namespace SydaTia.Game
             m_SkillName.text = TDLanguageTable.Get(m_Handler.data.skillName);
             m_SkillIcon.sprite = m_Parent.FindSprite(m_Handler.data.icon);
 
-            var skillDatas = DataClassHandler<GameData>.data.lstTowerData;
+            var towerDatas = DataClassHandler<GameData>.data.lstTowerData;
             // The skill counts as unlocked once any tower has reached its unlockReqLv.
-            bool isUnlock = skillDatas.FirstOrDefault(plane => plane.GetLevel() >= m_Handler.data.unlockReqLv) != null;
+            bool isUnlock = towerDatas.FirstOrDefault(plane => plane.GetLevel() >= m_Handler.data.unlockReqLv) != null;
 
             long nextPrice = m_Handler.Price;
 
@@ -134,8 +134,8 @@ namespace SydaTia.Game
              
                 // Level 10 caps both free and paid upgrades. The paid button also needs the
                 // handler's isActionAble.
-                m_BtnFreeLvUp.interactable = level < 10;
-                m_UpgradeBtn.m_BtnAction.interactable = m_Handler.isActionAble && level < 10;
+                m_BtnFreeLvUp.interactable = level < TDUpgradeItemTable.MAX_SKILL_LEVEL;
+                m_UpgradeBtn.m_BtnAction.interactable = m_Handler.isActionAble && level < TDUpgradeItemTable.MAX_SKILL_LEVEL;
             }
         }
 

@@ -43,7 +43,7 @@ namespace SydaTia.Game
         [SerializeField] Transform m_InitRoot;
 
         PlaneItem m_Plane;
-        SkillType[] m_Temp;
+        SkillType[] m_SkillOrder;
         bool m_IsOpen;
         bool m_IsMotioning;
 
@@ -69,8 +69,8 @@ namespace SydaTia.Game
                 m_SkillInfoShower = new SkillInfoShower[12];
             }
             List<Transform> childList = m_InitRoot.GetChildTrsList();
-            // Children of m_InitRoot map to entries by index. The entry order must match m_Temp's
-            // skill order below.
+            // Children of m_InitRoot map to entries by index. The entry order must match
+            // m_SkillOrder below.
             for (int i = 0; i < childList.Count; i++)
             {
                 Transform t = childList[i];
@@ -81,7 +81,7 @@ namespace SydaTia.Game
             }
             // Parked far off-screen while hidden.
             transform.position = Vector3.one * -1000;
-            m_Temp = new SkillType[]
+            m_SkillOrder = new SkillType[]
             {
                 SkillType.Skill_TimeHole,
                 SkillType.Skill_DamUp,
@@ -96,12 +96,12 @@ namespace SydaTia.Game
                 SkillType.Skill_Ray,
                 SkillType.Skill_Lightning
             };
-            for (int i = 0; i < m_Temp.Length; i++)
+            for (int i = 0; i < m_SkillOrder.Length; i++)
             {
                 // Copies into locals so each listener captures its own skill, not the loop
                 // variable.
                 var index = i;
-                var type = m_Temp[i];
+                var type = m_SkillOrder[i];
                 var name = TDUpgradeItemTable.GetIconNameBySkillType(type);
                 m_SkillInfoShower[index].skillBtn.image.sprite = GameplayMgr.S.ResLoader.FindSprite("TowerUpgradeSpritesData", name);
                 m_SkillInfoShower[index].skillBtn.onClick.AddListener(() =>
@@ -203,9 +203,9 @@ namespace SydaTia.Game
             if (m_Plane == null)
                 return;
 
-            for (int i = 0; i < m_Temp.Length; i++)
+            for (int i = 0; i < m_SkillOrder.Length; i++)
             {
-                var skillStateInfo = TDUpgradeItemTable.GetDataBySkillType(m_Temp[i]);
+                var skillStateInfo = TDUpgradeItemTable.GetDataBySkillType(m_SkillOrder[i]);
                 var index = i;
                 // A skill is usable once the plane's level reaches the skill's unlockReqLv from
                 // TDUpgradeItemTable.

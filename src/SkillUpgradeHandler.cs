@@ -41,7 +41,7 @@ namespace SydaTia.Game
             get
             {
                 // Reads the price through Info rather than the Price property.
-                return PlayerInfoMgr.playerCoins >= (BigInteger)m_Info.GetPrice() || freeLevelUpAvaliable;
+                return PlayerInfoMgr.playerCoins >= m_Info.GetPrice() || freeLevelUpAvaliable;
             }
         }
 

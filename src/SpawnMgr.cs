@@ -77,10 +77,10 @@ namespace SydaTia.Game
 
         private void CareTypeCriticTap(int key, params object[] para)
         {
-            Vector3 v3 = Helper.String2Vector3(para[1].ToString());
+            Vector3 startPos = Helper.String2Vector3(para[1].ToString());
             GameObject go = GameObjectPoolMgr.S.Allocate("FlyCare");
             go.transform.SetParent(GameplayMgr.S.trsRootEntity);
-            go.transform.position = v3;
+            go.transform.position = startPos;
             // The critic tap charges are applied only when the fly animation ends, so taps during
             // the flight stay normal.
             go.transform.DOMove(m_FlyTapTarget, 0.5f).OnComplete(() => { GameObjectPoolMgr.S.Recycle(go);m_CareCriticTap = int.Parse(para[0].ToString()); });
@@ -98,28 +98,28 @@ namespace SydaTia.Game
         {
             // The multiplier is parsed as an int, so a fractional value in the event data fails to
             // parse.
-            float attr = int.Parse(para[0].ToString());
-            Vector3 v3 = Helper.String2Vector3(para[1].ToString());
-            double hrtDmg = TowerMgr.S.GetHighestDmg();
+            float multiplier = int.Parse(para[0].ToString());
+            Vector3 center = Helper.String2Vector3(para[1].ToString());
+            double highestDmg = TowerMgr.S.GetHighestDmg();
             // Hits every enemy within radius 1, dealing the highest tower damage times the
             // multiplier.
-            Collider2D[] colliders = Physics2D.OverlapCircleAll(v3, 1);
+            Collider2D[] colliders = Physics2D.OverlapCircleAll(center, 1);
             for (int i=0;i<colliders.Length;i++)
             {
                 EnermyBase enermy = colliders[i].gameObject.GetComponent<EnermyBase>();
                 if(enermy)
                 {
-                    enermy.Hit(hrtDmg * attr);
+                    enermy.Hit(highestDmg * multiplier);
                 }
             }
         }
 
         private void CareTypeCoin(int key, params object[] para)
         {
-         Vector3 v3 =Helper.String2Vector3(para[0].ToString());
+         Vector3 pos =Helper.String2Vector3(para[0].ToString());
             // The coins are only visual here (addRealCoin false). The gold is added once on the
             // next line, so it is not multiplied by the boosts.
-            CreateCoins(v3, 8, TowerMgr.S.CalHighestUpgradePrice(),false);
+            CreateCoins(pos, 8, TowerMgr.S.CalHighestUpgradePrice(),false);
             Ixberex.DataClassHandler<GameData>.data.AddGoldCount(TowerMgr.S.CalHighestUpgradePrice());
         }
 
@@ -538,7 +538,7 @@ namespace SydaTia.Game
             EventSystem.S.Send(EventID.UpdateBullectCount, m_TouchCount);
 
             bool isMax = m_TouchCount == 0;
-            List<EnermyBase> m_ClosestEnermy = new List<EnermyBase>();
+            List<EnermyBase> closestEnemies = new List<EnermyBase>();
             if (isMax)
             {
                 GameCamMgr.S.ShakeExtraOnce(1f, 1, 0.2f);             
@@ -547,16 +547,16 @@ namespace SydaTia.Game
                 // one on each pass.
                 for (int i = 0; i < 5; i++)
                 {
-                    GetCloseEnemyId(colliders, touchPos, m_ClosestEnermy,true);
+                    GetCloseEnemyId(colliders, touchPos, closestEnemies,true);
                 }
             }
             else
             {
                 Collider2D[] colliders = Physics2D.OverlapCircleAll(touchPos, TOUCH_RANGE);
-                GetCloseEnemyId(colliders,touchPos, m_ClosestEnermy);
+                GetCloseEnemyId(colliders,touchPos, closestEnemies);
             }
 
-            if(m_ClosestEnermy.Count==0)
+            if(closestEnemies.Count==0)
             {
                 // With no enemy in range, one bullet fires with a null target and zero rotation.
                 CreateBullect(dmg, touchPos,null, 0, "BullectTouch");
@@ -564,24 +564,24 @@ namespace SydaTia.Game
             {
                 // Targets are padded to five by repeating the nearest. A normal tap with one
                 // target still fires five bullets at it.
-                int spwanT = 5 - m_ClosestEnermy.Count;
-                for(int i=0;i< spwanT;i++)
+                int padCount = 5 - closestEnemies.Count;
+                for(int i=0;i< padCount;i++)
                 {
-                    m_ClosestEnermy.Add(m_ClosestEnermy[0]);
+                    closestEnemies.Add(closestEnemies[0]);
                 }              
-                for (int i=0;i< m_ClosestEnermy.Count;i++)
+                for (int i=0;i< closestEnemies.Count;i++)
                 {
                     float rotat = 0;
-                    if (m_ClosestEnermy[i] != null)
+                    if (closestEnemies[i] != null)
                     {
-                        rotat = Vector3.up.AngleSigned(m_ClosestEnermy[i].transform.position - touchPos, Vector3.forward);
+                        rotat = Vector3.up.AngleSigned(closestEnemies[i].transform.position - touchPos, Vector3.forward);
                     }    
-                    CreateBullect(dmg, touchPos, m_ClosestEnermy[i],rotat, "BullectTouch");
+                    CreateBullect(dmg, touchPos, closestEnemies[i],rotat, "BullectTouch");
                 }
             }          
         }
 
-        void GetCloseEnemyId(Collider2D[] colliders,Vector3 touchPos,List<EnermyBase> m_ClosestEnermy, bool isMax = false)
+        void GetCloseEnemyId(Collider2D[] colliders,Vector3 touchPos,List<EnermyBase> closestEnemies, bool isMax = false)
         {
             EnermyBase enermyBase;
             float minDistance = float.MaxValue;
@@ -596,7 +596,7 @@ namespace SydaTia.Game
                     {
                         // Only the max shot skips enemies already chosen, so its five passes
                         // return different enemies.
-                        if(isMax && m_ClosestEnermy.Contains(enermyBase))
+                        if(isMax && closestEnemies.Contains(enermyBase))
                         {
                             continue;
                         }
@@ -609,7 +609,7 @@ namespace SydaTia.Game
             // If no enemy is found, index stays -1 and nothing is added.
             if (index >= 0)
             {
-                m_ClosestEnermy.Add(colliders[index].GetComponent<EnermyBase>());
+                closestEnemies.Add(colliders[index].GetComponent<EnermyBase>());
             }
         }
 
@@ -641,19 +641,19 @@ namespace SydaTia.Game
                 type = GetWaveBossType();
             }
            // Boss1 is the fallback prefab for any type not listed.
-           string str = "Boss1";
+           string prefabName = "Boss1";
             switch (type)
             {
-                case BossType.SIMPLE: str = "Boss1";break;
-                case BossType.ARMY: str = "Boss2"; break;
-                case BossType.BOOM: str = "Boss5"; break;
-                case BossType.CLONED: str = "Boss3"; break;
-                case BossType.HEALED: str = "Boss7"; break;
-                case BossType.CLONEDFAKE: str = "Boss4"; break;
-                case BossType.BOMBSUB: str = "Boss6"; break;
-                case BossType.HEALTHSUB: str = "Boss8"; break;
+                case BossType.SIMPLE: prefabName = "Boss1";break;
+                case BossType.ARMY: prefabName = "Boss2"; break;
+                case BossType.BOOM: prefabName = "Boss5"; break;
+                case BossType.CLONED: prefabName = "Boss3"; break;
+                case BossType.HEALED: prefabName = "Boss7"; break;
+                case BossType.CLONEDFAKE: prefabName = "Boss4"; break;
+                case BossType.BOMBSUB: prefabName = "Boss6"; break;
+                case BossType.HEALTHSUB: prefabName = "Boss8"; break;
             }
-            GameObject enermy = GameObjectPoolMgr.S.Allocate(str);
+            GameObject enermy = GameObjectPoolMgr.S.Allocate(prefabName);
             enermy.transform.SetParent(GameplayMgr.S.trsRootEntity);
             BossBase boss = enermy.GetComponent<BossBase>();
             // hp -1 is passed through unchanged to InitBoss.

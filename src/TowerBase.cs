@@ -37,7 +37,7 @@ namespace SydaTia.Game
         private double m_CurrentHitTime;
         private long m_HitDamage;
         private double m_HitSpeed;
-        private double m_PulletsPerSec;
+        private double m_BulletsPerSec;
         private double m_HitInterval = 1f;
         private double m_HitSpeedScale = 1.0f;
         private double m_DamageRate = 1.0f;
@@ -67,11 +67,11 @@ namespace SydaTia.Game
         {
             if (param != null && param.Length > 1)
             {
-                float speedDiv = (float)param[0];
+                float speedScale = (float)param[0];
                 PlaneItem item = param[1] as PlaneItem;
                 if (item.towerData == m_Data)
                 {
-                    m_HitSpeedScale = speedDiv;
+                    m_HitSpeedScale = speedScale;
                 }
                 OnUpdateSpeed();
             }
@@ -137,16 +137,16 @@ namespace SydaTia.Game
         /// </summary>
         void OnUpdateSpeed()
         {
-            m_HitSpeed = SpawnMgr.S.GetAttSpeedAppliedByMinSpeed((int)m_SpeedHandler.Info.GetItemLevel());
+            m_HitSpeed = SpawnMgr.S.GetAttSpeedAppliedByMinSpeed(m_SpeedHandler.Info.GetItemLevel());
 
-            m_PulletsPerSec = 1 / m_HitSpeed;
+            m_BulletsPerSec = 1 / m_HitSpeed;
 
             // The multiplier is only raised here and never reset, so it stays from an earlier
             // clamp if the speed later rises above 0.1.
             if (m_HitSpeed < 0.1)
             {
                 m_HitSpeed = 0.1;
-                m_ExcessDmgMultiplier = m_PulletsPerSec /10f;
+                m_ExcessDmgMultiplier = m_BulletsPerSec /10f;
             }
 
             // The skill scale multiplies the interval, so a scale below 1 fires faster.
@@ -155,7 +155,7 @@ namespace SydaTia.Game
 
         void OnUpdatePower()
         {
-            m_HitDamage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed((int)m_PowerHandler.Info.GetItemLevel());
+            m_HitDamage = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(m_PowerHandler.Info.GetItemLevel());
         }
 
         void Update()
@@ -200,7 +200,6 @@ namespace SydaTia.Game
 
                 if (enermyBase != null)
                 {
-                    Vector3 curBornPoint = enermyBase.transform.position;
                     float dst = (enermyBase.transform.position - transform.position).sqrMagnitude;
 
                     if (dst < closestDst)

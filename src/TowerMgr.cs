@@ -115,7 +115,7 @@ namespace SydaTia.Game
 
         public void UseSkillByTowerId(int id)
         {
-            AudioMgr.S.PlaySound("skill1", false, null, -1);
+            AudioMgr.S.PlaySound("skill1");
             // Throws KeyNotFoundException for an index no tower was created with.
             EffectControl.S.PlayLineSkill(m_DicTower[id].transform.position, m_DicTower[id].Rotation);
         }
@@ -123,17 +123,17 @@ namespace SydaTia.Game
         // 获取攻击值
         public double GetTapDamage()
         {
-            double num = 0;
-            double num2 = 0;
-            double num3 = 0;
+            double attDamageValue = 0;
+            double attSpeedValue = 0;
+            double tapDamage = 0;
             int count = m_LstTower.Count;
             for (int i = 0; i < count; i++)
             {
-                num = SpawnMgr.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
-                num2 = SpawnMgr.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
-                num3 += (num / num2);
+                attDamageValue = SpawnMgr.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
+                attSpeedValue = SpawnMgr.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
+                tapDamage += (attDamageValue / attSpeedValue);
             }
-            return num3;
+            return tapDamage;
         }
 
         /// <summary>
@@ -141,20 +141,20 @@ namespace SydaTia.Game
         /// </summary>
         public double GetHighestDmg()
         {
-            double num = 0;
-            double num2 = 0;
+            double highestDmg = 0;
+            double dmg = 0;
             int count = m_LstTower.Count;
             for (int i = 0; i < count; i++)
             {
                 double attDamageValue = SpawnMgr.S.GetAttDamageValue(m_LstTower[i].PowerLevel);
                 double attSpeedValue = SpawnMgr.S.GetAttSpeedValue(m_LstTower[i].SpeedLevel);
-                num2 = (attDamageValue / attSpeedValue);
-                if (num2 > num)
+                dmg = (attDamageValue / attSpeedValue);
+                if (dmg > highestDmg)
                 {
-                    num = num2;
+                    highestDmg = dmg;
                 }
             }
-            return num;
+            return highestDmg;
         }
 
         /// <summary>
@@ -176,12 +176,12 @@ namespace SydaTia.Game
 
         public int GetTotalLevel()
         {
-            int num = 0;
+            int totalLevel = 0;
             foreach (int value in m_DicTowerLevel.Values)
             {
-                num += value;
+                totalLevel += value;
             }
-            return num;
+            return totalLevel;
         }
 
         // 获取暴击率

@@ -15,7 +15,7 @@ namespace SydaTia.Game
 
         protected override void CalculateValue()
         {
-            m_EffectValue = SpawnMgr.S.GetAttDamageAppliedByMinSpeed((int)m_Info.GetItemLevel());
+            m_EffectValue = SpawnMgr.S.GetAttDamageAppliedByMinSpeed(m_Info.GetItemLevel());
         }
     }
 

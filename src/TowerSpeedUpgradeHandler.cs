@@ -17,7 +17,7 @@ namespace SydaTia.Game
 
         protected override void CalculateValue()
         {
-            m_EffectValue = SpawnMgr.S.GetAttSpeedAppliedByMinSpeed((int)m_Info.GetItemLevel());
+            m_EffectValue = SpawnMgr.S.GetAttSpeedAppliedByMinSpeed(m_Info.GetItemLevel());
         }
     }
 }

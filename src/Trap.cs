@@ -14,12 +14,11 @@ namespace SydaTia.Game
             var results = Physics2D.CircleCastAll(transform.position, 3, Vector2.zero);
             foreach (var item in results)
             {
-                EnermyBase enemy = item.transform.GetComponent<EnermyBase>();
-                Vector3 a = item.transform.position;
-                Vector3 b = transform.position;
+                Vector3 itemPos = item.transform.position;
+                Vector3 trapPos = transform.position;
                 // The Lerp factor is the distance itself, clamped to 1. Objects 1 unit or more
                 // away stay put; one 0.5 away moves to 0.25 away.
-                item.transform.position = Vector3.Lerp(b, a, Vector3.Distance(a, b));
+                item.transform.position = Vector3.Lerp(trapPos, itemPos, Vector3.Distance(itemPos, trapPos));
             }
         }
 

@@ -41,7 +41,7 @@ namespace SydaTia.Game
         {
             if (DataClassHandler<GameData>.data.GetBankCoinsNum() > 0)
             {
-                UIMgr.S.OpenTopPanel(UIID.CoinsBankPanel, null);
+                UIMgr.S.OpenTopPanel(UIID.CoinsBankPanel);
                 UpdateUI();    
             }
         }

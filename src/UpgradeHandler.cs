@@ -77,7 +77,7 @@ namespace SydaTia.Game
                 // only while the price list still has an entry for the current level.
                 if (data.costType == 0)
                 {
-                    return PlayerInfoMgr.playerCoins >= (BigInteger)Price || freeLevelUpAvaliable;
+                    return PlayerInfoMgr.playerCoins >= Price || freeLevelUpAvaliable;
                 }
                 else
                 {
