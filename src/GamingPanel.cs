@@ -356,7 +356,7 @@ namespace SydaTia.Game
 		{
 			int prestiges = DataClassHandler<GameData>.data.prestiges;
 
-			m_ImgBonusBg.gameObject.SetActive(!(prestiges == 0));
+			m_ImgBonusBg.gameObject.SetActive(prestiges != 0);
 			// The multiplier shown is prestige rate times the boost factor m_BoostFactor, which
 			// UpdateBoostTime keeps current.
 			m_TxtBonusCoins.text = string.Format("x{0}", DataClassHandler<GameData>.data.GetPrestigesConiRate() * m_BoostFactor);

@@ -167,7 +167,7 @@ namespace SydaTia.Game
             
             m_Parent = parent;
             // The mask shows unless freeLvTimerCount equals max_Timer.
-            m_TimerMask.gameObject.SetActive(!(m_Handler.freeLvTimerCount == m_Handler.max_Timer));
+            m_TimerMask.gameObject.SetActive(m_Handler.freeLvTimerCount != m_Handler.max_Timer);
             this.UpdateUI();
         }
     }
